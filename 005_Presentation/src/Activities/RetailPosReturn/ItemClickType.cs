@@ -1,0 +1,9 @@
+namespace Presentation.Activities.RetailPosReturn
+{
+    public enum ItemClickType
+    {
+        Normal,
+        DecreaseQuantity,
+        IncreaseQuantity,
+    }
+}

@@ -1,0 +1,8 @@
+namespace PaymentService
+{
+    internal class Constants
+	{
+        public const string LastEftTransactionIdKey = "LastEftTransactionIdKey";
+		public const string SelectedPaymentServiceProviderKey = "SelectedPaymentServiceProviderKey";
+	}
+}

@@ -1,0 +1,7 @@
+namespace Presentation.Utils
+{
+    public interface IRefreshListener
+    {
+        void ShowIndicator(bool show);
+    }
+}

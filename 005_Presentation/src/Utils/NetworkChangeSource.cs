@@ -1,0 +1,8 @@
+namespace Presentation.Utils
+{
+    public enum NetworkChangeSource
+    {
+        NetworkConnection,
+        ServerConnection
+    }
+}
