@@ -49,13 +49,13 @@ namespace MelveDex.Engine.Plugin.AdyenCom
         {
             try
             {
-                dal.InitializeConnection(settingsService.GetValueString(SettingType.Address),
-                                            settingsService.GetValueString(SettingType.Port),
+                dal.InitializeConnection(settingsService.GetValueString(SettingType.EnvironmentType),
+                                            settingsService.GetValueString(SettingType.ApiKey),
                                             settingsService.GetValueString(SettingType.MerchantAccount),
                                             settingsService.GetValueConnectionType(SettingType.ConnectionType),
-                                            settingsService.GetValueString(SettingType.Company),
-                                            settingsService.GetValueString(SettingType.ApiKey),
-                                            settingsService.GetValueString(SettingType.TerminalId));
+                                            settingsService.GetValueString(SettingType.IpAddress),
+                                            settingsService.GetValueString(SettingType.KeyIdentifier),
+                                            settingsService.GetValueString(SettingType.Password));
                 // Clears a stop request left by an earlier TerminateAsync. Without this, a retry
                 // loop started by the ping below would end at once.
                 Restore.TerminateConnection = false;
@@ -221,7 +221,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom
 			// updated before subscribers run.
 			if (status != connectionStatus)
 			{
-				Logger.Log(LoggingLevel.Info, "Connection status changed to: "+ status.ToString());
+				Logger.Log(LoggingLevel.Information, "Connection status changed to: "+ status.ToString());
 				connectionStatus = status;
 				ConnectionStatusChanged?.Invoke(status);
 			}

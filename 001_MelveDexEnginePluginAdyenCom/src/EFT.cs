@@ -41,7 +41,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom
             {
                 this.eaManagement = eaManagement as EAManagement;
                 requestConstructor = new RequestConstructor();
-                responseConstructor = new ResponseConstructor(this.eaManagement.settingsService.GetValueInt(SettingType.TenderType));
+                responseConstructor = new ResponseConstructor(this.eaManagement.settingsService.GetValueInt(SettingType.ReceiptLineWidth));
             }
             else
             {

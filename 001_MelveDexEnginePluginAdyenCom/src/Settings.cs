@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using MelveDex.Engine.Domain.ExternalAccessoryManagement;
-using MelveDex.Engine.Domain.PaymentProcessors;
 using MelveDex.Engine.Domain.Services;
 
 namespace MelveDex.Engine.Plugin.AdyenCom
@@ -14,14 +13,14 @@ namespace MelveDex.Engine.Plugin.AdyenCom
         internal static ISettingsService CreateSettings(ISettingsService settingsService)
         {
             settingsService.AddSetting(new Setting(SettingType.Description, "Plugin Description", "Adyen is a cloud based solution that can connect directly to a terminal by IP. API Key is needed for a secure communication.", DataType.String, (value) => false, true));
-            settingsService.AddSetting(new Setting(SettingType.POSSystemID, "Sale ID", "POSSystemID12345", DataType.String, ValidateSaleId));
-            settingsService.AddSetting(new Setting(SettingType.LineWidth, "Number of characters in the receipt line", 40, DataType.Int, ValidateReceiptLineWidth));
-            settingsService.AddSetting(new Setting(SettingType.Environment, "Environment", "TEST", DataType.String, ValidateEnvironment));
+            settingsService.AddSetting(new Setting(SettingType.SaleId, "Sale ID", "POSSystemID12345", DataType.String, ValidateSaleId));
+            settingsService.AddSetting(new Setting(SettingType.ReceiptLineWidth, "Number of characters in the receipt line", 40, DataType.Int, ValidateReceiptLineWidth));
+            settingsService.AddSetting(new Setting(SettingType.EnvironmentType, "Environment", "TEST", DataType.String, ValidateEnvironment));
             settingsService.AddSetting(new Setting(SettingType.ConnectionType, "Connection Type", ConnectionType.CLOUD, DataType.Dropdown, ValidateConnectionType));
             settingsService.AddSetting(new Setting(SettingType.Timeout, "Timeout", 0, DataType.Int, ValidateTimeout));
-            settingsService.AddSetting(new Setting(SettingType.MerchantId, "Merchant ID", "Test_MelriVik_POS", DataType.String, ValidateMerchant));
-            settingsService.AddSetting(new Setting(SettingType.TerminalId, "Terminal ID", "", DataType.String, ValidateTerminalId));
-            settingsService.AddSetting(new Setting(SettingType.ApiKeyCloud, "API Key for cloud connection", "", DataType.String, ValidateAPIKey, isSecure: true));
+            settingsService.AddSetting(new Setting(SettingType.MerchantAccount, "Merchant ID", "Test_MelriVik_POS", DataType.String, ValidateMerchant));
+            settingsService.AddSetting(new Setting(SettingType.POIID, "Terminal ID", "", DataType.String, ValidateTerminalId));
+            settingsService.AddSetting(new Setting(SettingType.ApiKey, "API Key for cloud connection", "", DataType.String, ValidateAPIKey, isSecure: true));
             settingsService.AddSetting(new Setting(SettingType.IpAddress, "IP for local connection", "127.0.0.1", DataType.String, ValidateIP));
             settingsService.AddSetting(new Setting(SettingType.KeyIdentifier, "Key for local connection", "", DataType.String, ValidateMerchant, isSecure: true));
             settingsService.AddSetting(new Setting(SettingType.Password, "Password for local connection", "", DataType.String, ValidateMerchant, isSecure: true));

@@ -5,7 +5,7 @@ using Android.Graphics;
 using Infrastructure.Devices.Printer.Base;
 using MelveDex.Engine.Domain.ExternalAccessoryManagement;
 using MelveDex.Engine.Domain.Printer;
-using MelriVik.Omni.Domain.DataModel.Base.Printer;
+using LSRetail.Omni.Domain.DataModel.Base.Printer;
 
 
 namespace Infrastructure.Devices.Printer.PedPrinter
@@ -133,18 +133,18 @@ namespace Infrastructure.Devices.Printer.PedPrinter
             {
             if (fontType == FontType.Barcode)
                 {
-                return MelveDex.Engine.Domain.EFT.TextSize.BIG_LIRU;
+                return MelveDex.Engine.Domain.EFT.TextSize.Large;
                 }
             else
                 {
                 switch (fontSize)
                     {
                     case FontSize.Large:
-                        return MelveDex.Engine.Domain.EFT.TextSize.TWIDDLE;
+                        return MelveDex.Engine.Domain.EFT.TextSize.Large;
                     case FontSize.Small:
-                        return MelveDex.Engine.Domain.EFT.TextSize.SMALL_LIRU;
+                        return MelveDex.Engine.Domain.EFT.TextSize.Small;
                     default:
-                        return MelveDex.Engine.Domain.EFT.TextSize.MEDIUM_LIRU;
+                        return MelveDex.Engine.Domain.EFT.TextSize.Medium;
                     }
                 }
             }
@@ -159,7 +159,7 @@ namespace Infrastructure.Devices.Printer.PedPrinter
                 case FontType.Bold:
                     return MelveDex.Engine.Domain.EFT.TextWeight.Bold;
                 default:
-                    return MelveDex.Engine.Domain.EFT.TextWeight.Plain;
+                    return MelveDex.Engine.Domain.EFT.TextWeight.Normal;
                 }
             }
         }

@@ -5,7 +5,7 @@ using Infrastructure.Devices.Printer.Base;
 using Infrastructure.Devices.Printer.Base.Utils;
 using LinkOS.Plugin;
 using LinkOS.Plugin.Abstractions;
-using MelriVik.Omni.Domain.DataModel.Base.Printer;
+using LSRetail.Omni.Domain.DataModel.Base.Printer;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;

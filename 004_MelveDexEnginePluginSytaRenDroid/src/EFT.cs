@@ -222,6 +222,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             try
             {
                 var str = intent.Data.ToString();
+                str = str.Substring(str.IndexOf('?') + 1);
                 Logger.Log(LoggingLevel.Debug, "Data: " + str);
                 var allParts = str.Split(new[] { '&', '=' });
                 var response = new TransactionResponse()
@@ -377,7 +378,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             finalResponse.TenderType = GetTenderType(json.applicationLabel);
             finalResponse.AuthorizationStatus = GetAuthorizationStatus(json.result);
 
-            if (finalResponse.AuthorizationStatus.Equals(AuthorizationStatus.NotAvailable))
+            if (finalResponse.AuthorizationStatus.Equals(AuthorizationStatus.Unknown))
             {
                 finalResponse.ResultCode = GetResultCode(json.authorizationCode);
             }
@@ -434,7 +435,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     }
                     else if (s.Length > charLimit)
                     {
-                        textSize = TextSize.Normal;
+                        textSize = TextSize.Medium;
                     }
                     else if (s.Contains("CUSTOMER COPY") && type.Equals(Receipt.ReceiptType.Merchant))
                     {
@@ -591,15 +592,15 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             switch (resultCode)
             {
                 case "DECLINED":
-                    return AuthorizationStatus.Denied;
+                    return AuthorizationStatus.Failed;
                 case "APPROVED":
-                    return AuthorizationStatus.Approved;
+                    return AuthorizationStatus.Success;
                 case "CANCELLED":
                     return AuthorizationStatus.Cancelled;
                 case "NOT_DEFINED":
-                    return AuthorizationStatus.NotAvailable;
+                    return AuthorizationStatus.Unknown;
                 default:
-                    return AuthorizationStatus.NotAvailable;
+                    return AuthorizationStatus.Unknown;
             }
         }
 
@@ -652,7 +653,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             try
             {
                 var responsetQuery = ProcessQuery(intent);
-                if(responsetQuery.AuthorizationStatus == AuthorizationStatus.Cancelled || responsetQuery.AuthorizationStatus == AuthorizationStatus.NotAvailable)
+                if(responsetQuery.AuthorizationStatus == AuthorizationStatus.Cancelled || responsetQuery.AuthorizationStatus == AuthorizationStatus.Unknown)
                 {
                     return null;
                 }

@@ -53,7 +53,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
 
                 PaymentResponse transactionResponse = ((TransactionStatusResponse)adyenResponse.MessagePayload).RepeatedMessageResponse.RepeatedResponseMessageBody.PaymentResponse;
                 
-                return ProcessTransactionResponse(transactionResponse, TransactionType.Payment);
+                return ProcessTransactionResponse(transactionResponse, TransactionType.Purchase);
             } catch
             {
                 if (adyenResponse.MessagePayload is TransactionStatusResponse)
@@ -64,7 +64,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
 
                         TransactionResponse response = new TransactionResponse() 
                         { 
-                          AuthorizationStatus = AuthorizationStatus.Unauthorized, 
+                          AuthorizationStatus = AuthorizationStatus.Failed, 
                           ResultCode = ResultCode.Unsuccessful 
                         };
 
@@ -80,7 +80,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                             
                           response.EftMessage = repeatedMessageResponse.PaymentResponse.Response.AdditionalResponse;
 
-                          response.TransactionType = String.IsNullOrEmpty(payment_type) ? TransactionType.Payment : this.GetTransactionType(payment_type);
+                          response.TransactionType = String.IsNullOrEmpty(payment_type) ? TransactionType.Purchase : this.GetTransactionType(payment_type);
                         }
                         return response;
                     }
@@ -92,7 +92,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                 }
                 else
                 {
-                    Logger.Log(LoggingLevel.ERROR, "Received unknown response from the device, got: " + adyenResponse.MessagePayload.GetType() + " Expected: TransactionStatusResponse");
+                    Logger.Log(LoggingLevel.Error, "Received unknown response from the device, got: " + adyenResponse.MessagePayload.GetType() + " Expected: TransactionStatusResponse");
                     throw new EFTException(EFTException.EFTErrorCode.InvalidConnection, "Received unknown response from the device, got: " + adyenResponse.MessagePayload.GetType() + " Expected: TransactionStatusResponse");
                 }
             }
@@ -208,11 +208,11 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         {
             if (string.IsNullOrEmpty(authStatus))
             {
-                return AuthorizationStatus.Authorized;
+                return AuthorizationStatus.Success;
             }
             else
             {
-                return AuthorizationStatus.Unauthorized;
+                return AuthorizationStatus.Failed;
             }
         }
 
@@ -252,6 +252,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
             eftResponse.EFTTransactionId = posData.POITransactionID.TransactionID;
             eftResponse.TransactionType = type;
             eftResponse.ResultCode = this.GetResultCode(response.Result);
+            eftResponse.AuthorizationStatus = eftResponse.ResultCode == ResultCode.Success ? AuthorizationStatus.Success : AuthorizationStatus.Failed;
             return eftResponse;
         }
 
@@ -259,15 +260,15 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         {
             if (type.ToUpper().Equals("REFUND"))
             {
-                return TransactionType.Return;
+                return TransactionType.Refund;
             }
             else if (type.ToUpper().Equals("PURCHASE") || type.ToUpper().Equals("NORMAL"))
             {
-                return TransactionType.Payment;
+                return TransactionType.Purchase;
             }
             else
             {
-                return TransactionType.Unknown;
+                return TransactionType.NotAvailable;
             }
         }
 
@@ -275,7 +276,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         {
             if (code.ToUpper().Equals("SUCCESS"))
             {
-                return ResultCode.Successful;
+                return ResultCode.Success;
             }
             else if (code.ToUpper().Equals("FAILURE"))
             {
@@ -305,14 +306,14 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
 
         private Receipt CreateCustomerReceipt(PaymentReceipt[] adyenReceipt)
         {
-            Logger.Log(LoggingLevel.INFO, "CustomerReceipt:\n");
-            return new Receipt(Receipt.ReceiptType.CUSTOMER) { Lines = this.CreateDefultReceipt(adyenReceipt[1]) };
+            Logger.Log(LoggingLevel.Information, "CustomerReceipt:\n");
+            return new Receipt(Receipt.ReceiptType.Customer) { Lines = this.CreateDefultReceipt(adyenReceipt[1]) };
         }
 
         private Receipt CreateMerchantReceipt(PaymentReceipt[] adyenReceipt)
         {
-            Logger.Log(LoggingLevel.INFO, "MerchantReceipt:\n"); ;
-            return new Receipt(Receipt.ReceiptType.MERCHANT) { Lines = this.CreateDefultReceipt(adyenReceipt[0]) };
+            Logger.Log(LoggingLevel.Information, "MerchantReceipt:\n"); ;
+            return new Receipt(Receipt.ReceiptType.Merchant) { Lines = this.CreateDefultReceipt(adyenReceipt[0]) };
         }
 
         private List<ReceiptLine> CreateDefultReceipt(PaymentReceipt adyenReceipt)
@@ -343,7 +344,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                     receiptmessage += message + "\n";
                     lines.Add(new ReceiptLine() { Line = message });
                 }
-                Logger.Log(LoggingLevel.INFO, receiptmessage);
+                Logger.Log(LoggingLevel.Information, receiptmessage);
             }
             catch (Exception e)
             {

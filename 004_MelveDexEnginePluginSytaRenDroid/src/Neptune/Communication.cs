@@ -41,7 +41,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
             }
             catch (Exception ex)
             {
-                Logger.Log(LoggingLevel.Exception, ex.Message);
+                Logger.Log(LoggingLevel.Error, ex.Message);
                 throw new EAException(EAException.EAErrorCode.OpenChannelFailed.ToString(), ex);
             }
 
@@ -66,12 +66,12 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
             }
             catch (ChannelException ce)
             {
-                Logger.Log(LoggingLevel.Exception, "Comm Channel exception: " + ce.Message);
+                Logger.Log(LoggingLevel.Error, "Comm Channel exception: " + ce.Message);
                 throw new EAException(EAException.EAErrorCode.ChannelFail.ToString(), ce);
             }
             catch (Exception ex)
             {
-                Logger.Log(LoggingLevel.Exception, "Exception: " + ex.Message);
+                Logger.Log(LoggingLevel.Error, "Exception: " + ex.Message);
                 throw new EAException(EAException.EAErrorCode.ChannelFail.ToString(), ex);
             }
         }

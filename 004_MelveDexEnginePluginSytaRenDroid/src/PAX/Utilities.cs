@@ -1,5 +1,4 @@
 using Com.Pax.Dal.Entity;
-using Com.Pax.Gl.Page;
 
 
 namespace MelveDex.Engine.Plugin.SytaRen.Droid.PAX
