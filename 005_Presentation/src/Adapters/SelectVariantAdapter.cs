@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using MelriVik.Omni.Domain.DataModel.Base.Retail;
+using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using Presentation.Utils.Utils;
 
 namespace Presentation.Adapters

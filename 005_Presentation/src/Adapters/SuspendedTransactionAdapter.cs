@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using MelriVik.Omni.Domain.DataModel.Pos.Replication;
+using LSRetail.Omni.Domain.DataModel.Pos.Replication;
 using Presentation.Utils.Utils;
 
 namespace Presentation.Adapters

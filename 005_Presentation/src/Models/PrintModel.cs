@@ -9,27 +9,27 @@ using Infrastructure.Devices.Printer.LinkOS;
 using Infrastructure.Devices.Printer.ZQ110;
 using Infrastructure.Devices.Printer.PedPrinter;
 using MelveDex.Engine.Factory;
-using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.SystemSettings;
-using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
+using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.SystemSettings;
+using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
 using Presentation.Dialogs;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
-using MelriVik.Omni.Domain.DataModel.Base;
-using MelriVik.Omni.Domain.DataModel.Base.Printer;
-using MelriVik.Omni.Domain.DataModel.Pos;
-using MelriVik.Omni.Domain.DataModel.Pos.Items;
-using MelriVik.Omni.Domain.DataModel.Pos.Payments;
-using MelriVik.Omni.Domain.DataModel.Pos.TenderTypes;
-using MelriVik.Omni.Domain.DataModel.Pos.Transactions;
-using MelriVik.Omni.Domain.DataModel.Pos.Transactions.Calculators;
-using MelriVik.Omni.Domain.DataModel.Pos.Transactions.Calculators.Tax;
-using MelriVik.Omni.Domain.Services.Pos.Payment;
-using MelriVik.Omni.Domain.Services.Pos.SystemSettings;
-using MelriVik.Omni.Domain.Services.Pos.Transactions;
-using MelriVik.Omni.Domain.Services.Pos.Transactions.Calculators;
-using MelriVik.Omni.GUIExtensions.Android.Dialog;
-using MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Transactions;
-using MelriVik.Omni.OfflinePrintManager;
+using LSRetail.Omni.Domain.DataModel.Base;
+using LSRetail.Omni.Domain.DataModel.Base.Printer;
+using LSRetail.Omni.Domain.DataModel.Pos;
+using LSRetail.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Pos.Payments;
+using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes;
+using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
+using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Calculators;
+using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Calculators.Tax;
+using LSRetail.Omni.Domain.Services.Pos.Payment;
+using LSRetail.Omni.Domain.Services.Pos.SystemSettings;
+using LSRetail.Omni.Domain.Services.Pos.Transactions;
+using LSRetail.Omni.Domain.Services.Pos.Transactions.Calculators;
+using LSRetail.Omni.GUIExtensions.Android.Dialog;
+using LSRetail.Omni.Infrastructure.Data.Omniservice.Pos.Transactions;
+using LSRetail.Omni.OfflinePrintManager;
 
 namespace Presentation.Models
 {
@@ -40,8 +40,8 @@ namespace Presentation.Models
 
         public PrintModel(Context context) : base(context, null, true)
         {
-            transactionService = new TransactionService(new MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository());
-            remoteTransactionRepository = new MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Transactions.TransactionRepository();
+            transactionService = new TransactionService(new LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository());
+            remoteTransactionRepository = new LSRetail.Omni.Infrastructure.Data.Omniservice.Pos.Transactions.TransactionRepository();
         }
 
         private void InitPrinter(Context context)
@@ -496,7 +496,7 @@ namespace Presentation.Models
                 }
 
                 VATTaxCalculator taxCalc =
-                    new VATTaxCalculator(new MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository());
+                    new VATTaxCalculator(new LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository());
                 string taxRate = string.Empty;
                 if (transaction.SaleLines != null && transaction.SaleLines.Count > 0)
                 {

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using MelriVik.Omni.Domain.DataModel.Pos.Payments;
+using LSRetail.Omni.Domain.DataModel.Pos.Payments;
 
 namespace PaymentService
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using MelriVik.Omni.Domain.DataModel.Pos.Payments;
+using LSRetail.Omni.Domain.DataModel.Pos.Payments;
 
 namespace PaymentService
 {

@@ -29,7 +29,7 @@ using DecimalFormat = LSRetail.Omni.Domain.DataModel.Base.Utils.DecimalUtils.Dec
 
 namespace Presentation.Utils
 {
-    public class Utils
+    namespace Utils
     {
         public class Settings
         {

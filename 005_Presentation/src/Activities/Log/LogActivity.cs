@@ -8,7 +8,7 @@ using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Support.V4.View;
 using Java.Lang;
-using MelriVik.Omni.Domain.DataModel.Pos.Log;
+using LSRetail.Omni.Domain.DataModel.Pos.Log;
 using Presentation.Activities.Base;
 using Presentation.Utils;
 using Fragment = Android.Support.V4.App.Fragment;

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using MelriVik.Omni.Domain.DataModel.Pos.Log;
+using LSRetail.Omni.Domain.DataModel.Pos.Log;
 using Presentation.Utils;
 using ViewUtils = Presentation.Utils.Utils.ViewUtils;
 
 namespace Presentation.Activities.Log
 {
-	using Log = MelriVik.Omni.Domain.DataModel.Pos.Log.Log;
+	using Log = LSRetail.Omni.Domain.DataModel.Pos.Log.Log;
 
 	public class LogAdapter : RecyclerView.Adapter
 	{

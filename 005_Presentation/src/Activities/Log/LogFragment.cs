@@ -5,11 +5,11 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
-using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Log;
-using MelriVik.Omni.Domain.DataModel.Pos.Log;
-using MelriVik.Omni.Domain.Services.Pos.Log;
-using MelriVik.Omni.GUIExtensions.Android.Dialog;
+using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
+using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Log;
+using LSRetail.Omni.Domain.DataModel.Pos.Log;
+using LSRetail.Omni.Domain.Services.Pos.Log;
+using LSRetail.Omni.GUIExtensions.Android.Dialog;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Utils;
@@ -22,7 +22,7 @@ using ViewUtils = Presentation.Utils.Utils.ViewUtils;
 
 namespace Presentation.Activities.Log
 {
-	using Log = MelriVik.Omni.Domain.DataModel.Pos.Log.Log;
+	using Log = LSRetail.Omni.Domain.DataModel.Pos.Log.Log;
 
 	public class LogFragment : PosFragment, Android.Support.V7.Widget.PopupMenu.IOnMenuItemClickListener
 	{

@@ -1,7 +1,7 @@
 using Android.App;
 using Android.OS;
 using Android.Views;
-using MelriVik.Omni.Domain.DataModel.Pos.Navigation;
+using LSRetail.Omni.Domain.DataModel.Pos.Navigation;
 using Presentation.Activities.Base;
 
 namespace Presentation.Activities.LoyaltyContactCreate

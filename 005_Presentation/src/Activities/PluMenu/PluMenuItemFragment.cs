@@ -1,6 +1,6 @@
 using System;
-using MelriVik.Omni.Domain.DataModel.Base.Retail;
-using MelriVik.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Base.Retail;
+using LSRetail.Omni.Domain.DataModel.Pos.Items;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -9,7 +9,7 @@ using Presentation.Models;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
 using Android.Graphics;
-using MelriVik.Omni.Domain.DataModel.Base.Utils;
+using LSRetail.Omni.Domain.DataModel.Base.Utils;
 using System.Linq;
 
 namespace Presentation.Activities.PluMenu

@@ -4,7 +4,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Support.V7.App;
 using Android.Views;
-using MelriVik.Omni.GUIExtensions.Android.Dialog;
+using LSRetail.Omni.GUIExtensions.Android.Dialog;
 using Presentation.Activities.Base;
 using Presentation.Activities.Login;
 using Presentation.Utils;

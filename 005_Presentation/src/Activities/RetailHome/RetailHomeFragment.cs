@@ -11,7 +11,7 @@ using Presentation.Utils;
 using Presentation.Views;
 using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
-using MelriVik.Omni.GUIExtensions.Android.Dialog;
+using LSRetail.Omni.GUIExtensions.Android.Dialog;
 using Presentation.Dialogs;
 using Presentation.Models;
 using Android.Content;

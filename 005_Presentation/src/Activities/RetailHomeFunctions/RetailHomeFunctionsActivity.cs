@@ -14,16 +14,16 @@ using Presentation.Models;
 using Presentation.Dialogs;
 using Presentation.Views;
 using Presentation.Utils;
-using MelriVik.Omni.GUIExtensions;
-using MelriVik.Omni.GUIExtensions.Android.Dialog;
-using MelriVik.Omni.Domain.DataModel.Base;
-using MelriVik.Omni.Domain.DataModel.Base.ActivityResults;
-using MelriVik.Omni.Domain.DataModel.Base.Setup;
-using MelriVik.Omni.Domain.DataModel.Base.Utils;
-using MelriVik.Omni.Domain.DataModel.Pos;
-using MelriVik.Omni.Domain.DataModel.Pos.TenderTypes;
+using LSRetail.Omni.GUIExtensions;
+using LSRetail.Omni.GUIExtensions.Android.Dialog;
+using LSRetail.Omni.Domain.DataModel.Base;
+using LSRetail.Omni.Domain.DataModel.Base.ActivityResults;
+using LSRetail.Omni.Domain.DataModel.Base.Setup;
+using LSRetail.Omni.Domain.DataModel.Base.Utils;
+using LSRetail.Omni.Domain.DataModel.Pos;
+using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes;
 using Presentation.Activities.OfflineTransactions;
-using MelriVik.Omni.Domain.Services.Offline;
+using LSRetail.Omni.Domain.Services.Offline;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 
 namespace Presentation.Activities.RetailHomeFunctions

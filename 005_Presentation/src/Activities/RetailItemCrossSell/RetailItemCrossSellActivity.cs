@@ -8,7 +8,7 @@ using Presentation.Activities.Base;
 using Presentation.Views;
 using Android.Content;
 using Android.Content.PM;
-using ImageSize = MelriVik.Omni.Domain.DataModel.Base.Retail.ImageSize;
+using ImageSize = LSRetail.Omni.Domain.DataModel.Base.Retail.ImageSize;
 
 namespace Presentation.Activities.RetailItemCrossSell
 {

@@ -5,7 +5,7 @@ using Android.OS;
 using Android.Support.V4.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
-using MelriVik.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Pos.Items;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Models;

@@ -5,18 +5,18 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using MelriVik.Omni.Domain.DataModel.Pos.Items;
-using MelriVik.Omni.Domain.DataModel.Pos.Items.SpecialCase;
+using LSRetail.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Pos.Items.SpecialCase;
 using Presentation.Activities.Base;
 using Presentation.Activities.RetailHome;
 using Presentation.Activities.RetailItemStock;
 using Presentation.Models;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
-using ImageSize = MelriVik.Omni.Domain.DataModel.Base.Retail.ImageSize;
-using MelriVik.Omni.Domain.DataModel.Base.Requests;
-using MelriVik.Omni.Domain.DataModel.Base.Retail;
-using ImageView = MelriVik.Omni.Domain.DataModel.Base.Retail.ImageView;
+using ImageSize = LSRetail.Omni.Domain.DataModel.Base.Retail.ImageSize;
+using LSRetail.Omni.Domain.DataModel.Base.Requests;
+using LSRetail.Omni.Domain.DataModel.Base.Retail;
+using ImageView = LSRetail.Omni.Domain.DataModel.Base.Retail.ImageView;
 
 namespace Presentation.Activities.RetailItemLookupDetail
 {

@@ -8,7 +8,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Presentation.Activities.Base;
 using MelveDex.Engine.Domain.BarcodeReader;
-using MelriVik.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Pos.Items;
 using Presentation.Activities.RetailItemLookupDetail;
 using Presentation.Activities.SelectVariant;
 using Presentation.Adapters;
