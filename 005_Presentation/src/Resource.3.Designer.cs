@@ -4,7 +4,7 @@ namespace Presentation
 {
 	public partial class Resource
 	{
-		public class Layout
+		public partial class Layout
 		{
 			
 			static Layout()
@@ -422,7 +422,7 @@ namespace Presentation
 			public const int zxingscannerfragmentlayout = 2130903174;
 		}
 		
-		public class Menu
+		public partial class Menu
 		{
 			
 			static Menu()

@@ -9,7 +9,7 @@ namespace Presentation {
 	public partial class Resource
 	{
 		
-		public class String
+		public partial class String
 		{
 			
 			static String()

@@ -20,7 +20,7 @@ namespace Presentation
 		/// the fields are const, any caller compiled against the table embeds the number in its own
 		/// code. A changed value therefore reaches only code that is rebuilt against it.
 		/// </summary>
-		public class Animation
+		public partial class Animation
 		{
 			
 			/// <summary>
@@ -93,7 +93,7 @@ namespace Presentation
 		/// Animator identifiers use type byte 0x05. This table holds a single entry, so its one
 		/// value is also both the lowest and the highest in the type.
 		/// </summary>
-		public class Animator
+		public partial class Animator
 		{
 			
 			/// <summary>
@@ -127,7 +127,7 @@ namespace Presentation
 		/// class rather than System.Attribute. A custom attribute type declared within Resource
 		/// would need to write System.Attribute explicitly.
 		/// </summary>
-		public class Attribute
+		public partial class Attribute
 		{
 			
 			/// <summary>
@@ -1045,7 +1045,7 @@ namespace Presentation
 		/// or false value lives in the packaged resources and is read with Resources.GetBoolean and
 		/// the identifier.
 		/// </summary>
-		public class Boolean
+		public partial class Boolean
 		{
 			
 			/// <summary>
@@ -1108,7 +1108,7 @@ namespace Presentation
 		/// alpha, red, green and blue. Inside Resource, the bare name Color binds to this class
 		/// rather than Android.Graphics.Color.
 		/// </summary>
-		public class Color
+		public partial class Color
 		{
 			
 			/// <summary>

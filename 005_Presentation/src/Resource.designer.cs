@@ -5,7 +5,7 @@ namespace Presentation
 	public partial class Resource
 	{
 		
-		public class Dimension
+		public partial class Dimension
 		{
 			
 			// aapt resource value: 0x7f0500b7
@@ -675,7 +675,7 @@ namespace Presentation
 			}
 		}
 		
-		public class Drawable
+		public partial class Drawable
 		{
 			
 			// aapt resource value: 0x7f020000

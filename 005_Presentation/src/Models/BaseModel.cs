@@ -181,8 +181,8 @@ namespace Presentation.Models
                 //Log to database as low priority
                 await logService.SaveAsync(new LSRetail.Omni.Domain.DataModel.Pos.Log.Log()
                 {
-                    LogType = LSRetail.Omni.Domain.DataModel.Pos.Log.LogType.APP_ERROR,
-                    LogLevel = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.LOW,
+                    LogType = LSRetail.Omni.Domain.DataModel.Pos.Log.LogType.Application,
+                    LogLevel = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Debug,
                     Message = eMessage,
                     Stacktrace = exception.StackTrace
                 });

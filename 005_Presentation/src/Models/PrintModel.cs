@@ -23,10 +23,8 @@ using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Calculators;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Calculators.Tax;
-using LSRetail.Omni.Domain.Services.Pos.Payment;
 using LSRetail.Omni.Domain.Services.Pos.SystemSettings;
 using LSRetail.Omni.Domain.Services.Pos.Transactions;
-using LSRetail.Omni.Domain.Services.Pos.Transactions.Calculators;
 using LSRetail.Omni.GUIExtensions.Android.Dialog;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Pos.Transactions;
 using LSRetail.Omni.OfflinePrintManager;
@@ -50,16 +48,16 @@ namespace Presentation.Models
             {
                 PrinterTypes printerType = (PrinterTypes)PreferenceUtils.GetInt(context, "SelectedPrinter", 0);
 
-                if (printerType == PrinterTypes.BIXOLON)
+                if (printerType == PrinterTypes.BixolonSRP350)
                     AppData.Printer = new Infrastructure.Devices.Printer.Bixolon.Printer();
 
-                if (printerType == PrinterTypes.ZQ110)
+                if (printerType == PrinterTypes.ZQ110Printer)
                     AppData.Printer = new Infrastructure.Devices.Printer.ZQ110.Printer();
 
-                if (printerType == PrinterTypes.PEDPRINTER)
+                if (printerType == PrinterTypes.AptorPinpadPrinterModule)
                     AppData.Printer = new Infrastructure.Devices.Printer.PedPrinter.Printer(AppData.SettingsService.GetEaManagement());
 
-                if (printerType == PrinterTypes.LINKOS)
+                if (printerType == PrinterTypes.AptorLinkOSPrinterRs232EthBlBh)
                     AppData.Printer = new Infrastructure.Devices.Printer.LinkOS.Printer(PreferenceUtils.GetInt(context, "PrinterPrintWidth", 48));
             }
         }
@@ -187,7 +185,7 @@ namespace Presentation.Models
                     .SetPositiveButton(Resource.String.ok)
                     .SetNegativeButton(Resource.String.cancel);
                 AsyncDialog.PosDialogResult errorDialogResult = await errorDialog.Show();
-                if (errorDialogResult == AsyncDialog.PosDialogResult.PositiveDialogResult)
+                if (errorDialogResult == AsyncDialog.PosDialogResult.Ok)
                 {
                     printerName = await PrintTenderLineReceipt(tenderLine, printAsCopy, receiptType);
                 }
@@ -261,7 +259,7 @@ namespace Presentation.Models
                     .SetPositiveButton(Resource.String.ok)
                     .SetNegativeButton(Resource.String.cancel);
                 AsyncDialog.PosDialogResult errorDialogResult = await errorDialog.Show();
-                if (errorDialogResult == AsyncDialog.PosDialogResult.PositiveDialogResult)
+                if (errorDialogResult == AsyncDialog.PosDialogResult.Ok)
                 {
                     printerName = await PrintTenderLineReceipts(tenderLines, printAsCopy, receiptType);
                 }
@@ -304,7 +302,7 @@ namespace Presentation.Models
                     {
                         foreach (PaymentLine tenderLine in transaction.TenderLines)
                         {
-                            if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Payment)
+                            if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Deposit)
                             {
                                 // Customer receipt
                                 if (await Print(tenderLine.Payment.ReceiptInfo[0].Value) == false)
@@ -320,7 +318,7 @@ namespace Presentation.Models
                     {
                         foreach (PaymentLine tenderLine in transaction.TenderLines)
                         {
-                            if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Payment)
+                            if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Deposit)
                             {
                                 // Merchant receipt
                                 if (await Print(tenderLine.Payment.ReceiptInfo[1].Value) == false)
@@ -348,7 +346,7 @@ namespace Presentation.Models
                             printLines.Add(new PrintLine
                             {
                                 Text = line, LineType = PrintLineType.Normal, FontSize = FontSize.Normal,
-                                FontType = FontType.Regular
+                                FontType = FontType.Normal
                             });
                         }
 
@@ -374,7 +372,7 @@ namespace Presentation.Models
                 errorDialog.SetMessage(Resource.String.error_printing_transaction_receipt);
                 errorDialog.SetPositiveButton(Resource.String.ok);
                 errorDialog.SetNegativeButton(Resource.String.cancel);
-                if (await errorDialog.Show() == AsyncDialog.PosDialogResult.PositiveDialogResult)
+                if (await errorDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     return await PrintTransactionReceipt(transaction, transaction.OfflinePosted);
                 }
@@ -408,7 +406,7 @@ namespace Presentation.Models
                 printLines.Add(new PrintLine
                 {
                     Text = item.TrimEnd(),
-                    FontType = FontType.Regular,
+                    FontType = FontType.Normal,
                     FontSize = FontSize.Normal
                 });
             }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
-using LSRetail.Mobile.POS.Core.Domain.Terminals;
 using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Terminals;
 using LSRetail.Omni.Domain.DataModel.Base;
 using LSRetail.Omni.Domain.DataModel.Base.Setup;
 using LSRetail.Omni.Domain.DataModel.Base.Setup.SpecialCase;
-using LSRetail.Omni.Domain.DataModel.Pos.MelveDex.SpecialCases;
 using LSRetail.Omni.Domain.Services.Pos.Terminals;
 using Presentation.Utils;
 

@@ -1,3 +1,4 @@
+using LSRetail.Omni.Domain.DataModel.Base.Printer;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -1158,8 +1159,8 @@ namespace Presentation.Models
                         merchantReceiptInfo += line + Environment.NewLine;
                     }
                 }
-                payment.ReceiptInfo.Add(new ReceiptInfo("CustomerReceiptInfo", customerReceiptInfo));
-                payment.ReceiptInfo.Add(new ReceiptInfo("MerchantReceiptInfo", merchantReceiptInfo));
+                payment.ReceiptInfo.Add(new ReceiptInfo("CustomerReceiptInfo", new List<PrintLine> { new PrintLine { Text = customerReceiptInfo } }));
+                payment.ReceiptInfo.Add(new ReceiptInfo("MerchantReceiptInfo", new List<PrintLine> { new PrintLine { Text = merchantReceiptInfo } }));
                 transaction.AddTenderLine(payment);
             }
             catch (Exception ex)

@@ -9,7 +9,6 @@ using Presentation.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LSRetail.Omni.Domain.DataModel.Base.Base;
 using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using LSRetail.Omni.Domain.DataModel.Base.Setup;
 using LSRetail.Omni.Domain.DataModel.Pos.Log;
@@ -96,7 +95,7 @@ namespace PaymentService
                 {
                     customer.Add(new PrintLine
                     {
-                        LineType = PrintLineType.Text,
+                        LineType = PrintLineType.Normal,
                         Text = line.Line,
                         FontSize = MapFontSize(line.TextSize),
                         FontType = MapFontType(line.TextWeight)
@@ -111,7 +110,7 @@ namespace PaymentService
                 {
                     merch.Add(new PrintLine
                     {
-                        LineType = PrintLineType.Text,
+                        LineType = PrintLineType.Normal,
                         Text = line.Line,
                         FontSize = MapFontSize(line.TextSize),
                         FontType = MapFontType(line.TextWeight)
@@ -154,7 +153,7 @@ namespace PaymentService
 
             switch (authorizationStatus)
             {
-                case MelveDex.Engine.Domain.EFT.AuthorizationStatus.Aborted:
+                case MelveDex.Engine.Domain.EFT.AuthorizationStatus.Cancelled:
                     mapped = LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Aborted;
                     break;
                 case MelveDex.Engine.Domain.EFT.AuthorizationStatus.Failed:

@@ -16,16 +16,16 @@ namespace PaymentService
 
         public void Log(DateTime timeStamp, LoggingLevel logLevel, string message)
         {
-            LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Normal;
+            LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Info;
             if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.Log)
                 level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Debug;
-            else if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.UnrecoverableError || logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.UnrecoverableWarning)
+            else if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.CRITICAL || logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.UnrecoverableWarning)
                 level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Fatal;
             else if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.Error)
                 level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Warning;
-            else if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.Info)
+            else if (logLevel == MelveDex.Engine.Domain.Services.LoggingLevel.Information)
                 level = LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Info;
-            logRepository.Save(new Log() { Message = message, LogLevel = level, LogType = LSRetail.Omni.Domain.DataModel.Pos.Log.LogType.Error, TimeStamp = timeStamp });
+            logRepository.Save(new Log() { Message = message, LogLevel = level, LogType = LSRetail.Omni.Domain.DataModel.Pos.Log.LogType.Application, TimeStamp = timeStamp });
         }
     }
 }

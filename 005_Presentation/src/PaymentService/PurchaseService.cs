@@ -120,7 +120,7 @@ namespace PaymentService
             }
             catch (Exception ex)
             {
-                if (ex is EAException && ((EAException)ex).ErrorCode == EAException.EAErrorCode.Timeout)
+                if (ex is EAException && ((EAException)ex).ErrorCode == EAException.EAErrorCode.RequestTimedOut)
                 {
                     transaction.CouldHaveLostPaymentData = true;
                 }
@@ -147,7 +147,7 @@ namespace PaymentService
         {
             if (SettingsService.GetEaManagement().GetEFT() is IPIS)
             {
-                if (transactionResponse != null && transactionResponse.AuthorizationStatus != MelveDex.Engine.Domain.EFT.AuthorizationStatus.NoResponse)
+                if (transactionResponse != null && transactionResponse.AuthorizationStatus != MelveDex.Engine.Domain.EFT.AuthorizationStatus.Unknown)
                 {
                     await HandlePurchaseResponseAsync(transactionResponse, AppData.Transaction, tenderType);
                     AppData.Transaction.CouldHaveLostPaymentData = false;
@@ -161,7 +161,7 @@ namespace PaymentService
 
         public async Task HandlePurchaseResponseAsync(TransactionResponse transactionResponse, PayableTransaction transaction, TenderType cardTenderType, bool acceptSignature = true)
         {
-            if (transactionResponse == null || transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.NoResponse)
+            if (transactionResponse == null || transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Unknown)
             {
                 await HandleError(new EAException(EAException.EAErrorCode.NoPOSResponse, transactionResponse?.EftMessage));
                 return;
@@ -195,7 +195,7 @@ namespace PaymentService
                 return;
             }
 
-            if (transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Aborted)
+            if (transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Cancelled)
             {
                 await PurchaseController.PrintReceipts(LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Aborted);
 

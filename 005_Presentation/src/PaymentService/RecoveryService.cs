@@ -112,7 +112,7 @@ namespace PaymentService
                         && transactionResponse.MerchantReceipt == null)
                     {
                         await purchaseService.HandlePurchaseResponseAsync(transactionResponse, transaction, cardTenderType, false);
-                        if (transaction.TenderLines.FirstOrDefault((x) => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Card && x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId) != null)
+                        if (transaction.TenderLines.FirstOrDefault((x) => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit && x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId) != null)
                         {
                             await voidService.Void(transaction, terminal, transaction.TenderLines.Last(), true);
                             success = true;
@@ -138,7 +138,7 @@ namespace PaymentService
                         && transactionResponse.MerchantReceipt == null)
                     {
                         await refundService.HandleRefundResponseAsync(transactionResponse, transaction, cardTenderType, false);
-                        if (transaction.TenderLines.FirstOrDefault((x) => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Card && x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId) != null)
+                        if (transaction.TenderLines.FirstOrDefault((x) => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit && x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId) != null)
                         {
                             await voidService.Void(transaction, terminal, transaction.TenderLines.Last(), true);
                             success = true;
@@ -157,7 +157,7 @@ namespace PaymentService
             }
             else if (transactionResponse.TransactionType == TransactionType.Void)
             {
-                var lastTransaction = transaction.TenderLines.FirstOrDefault((x) => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Card && (x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Tender || x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Refund));
+                var lastTransaction = transaction.TenderLines.FirstOrDefault((x) => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit && (x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Payment || x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Refund));
                 if (lastTransaction != null && !lastTransaction.Voided)
                 {
                     await voidService.HandleVoidResponseAsync(transactionResponse, transaction, terminal, lastTransaction, true);

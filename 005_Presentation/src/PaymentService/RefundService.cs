@@ -114,7 +114,7 @@ namespace PaymentService
             catch (Exception ex)
             {
                 if (ex is MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException eaEx
-                    && eaEx.ErrorCode == MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException.EAErrorCode.PaymentTimeout)
+                    && eaEx.ErrorCode == MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException.EAErrorCode.RequestTimedOut)
                 {
                     transaction.CouldHaveLostPaymentData = true;
                 }
@@ -179,7 +179,7 @@ namespace PaymentService
                     transactionResponse.TransactionId,
                     transactionResponse.VerificationMethod,
                     transactionResponse.AuthorizationStatus,
-                    PaymentTransactionType.Tender,
+                    PaymentTransactionType.Refund,
                     transactionResponse.CustomerReceipt,
                     transactionResponse.MerchantReceipt
                     );
@@ -201,7 +201,7 @@ namespace PaymentService
                     await SaveTransaction(retailTransaction, transactionService);
                 }
             }
-            else if (transactionResponse.AuthorizationStatus == AuthorizationStatus.Declined)
+            else if (transactionResponse.AuthorizationStatus == AuthorizationStatus.Failed)
             {
                 await RefundController.PrintReceipts(Payments.AuthorizationStatus.Declined);
                 if (transaction is RetailTransaction retailTransaction)

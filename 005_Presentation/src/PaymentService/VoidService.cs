@@ -9,9 +9,6 @@ using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.Domain.Services.Pos.Transactions;
 using LSRetail.Omni.GUIExtensions.Android.Dialog;
-using LSRetail.Omni.Infrastructure.Data.OmniService.OmniService.Pos;
-using LSRetail.Omni.Infrastructure.Data.OmniService.Pos;
-using LSRetail.Omni.OfflinePrintManager.Models;
 using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
 using Plugin.Settings;
 using Presentation.Models;
@@ -72,7 +69,7 @@ namespace PaymentService
             {
                 voidResponse = new TransactionResponse();
                 voidResponse.EFTTransactionId = voidRequest.EFTTransactionId;
-                voidResponse.AuthorizationStatus = MelveDex.Engine.Domain.EFT.AuthorizationStatus.Authorised;
+                voidResponse.AuthorizationStatus = MelveDex.Engine.Domain.EFT.AuthorizationStatus.Success;
                 voidResponse.AmountBreakdown = new AmountBreakdown();
                 voidResponse.AmountBreakdown.TotalAmount = tenderLine.Payment.Amount.Value;
             }
@@ -98,7 +95,7 @@ namespace PaymentService
             }
             catch (Exception ex)
             {
-                if (ex is MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException && ((MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException)ex).ErrorCode == MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException.EAErrorCode.BinaryExportFailed)
+                if (ex is MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException && ((MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException)ex).ErrorCode == MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException.EAErrorCode.RequestTimedOut)
                 {
                     transaction.CouldHaveLostPaymentData = true;
                 }
@@ -123,7 +120,7 @@ namespace PaymentService
 
         private async Task HandlePisRequest(IPIS pis, VoidRequest voidRequest)
         {
-            Intent intent = (Intent)pis.GetVoidInitiationService(voidRequest, Application.Context.PackageName, "LSOmni.MelveDexPisResponseActivity");
+            Intent intent = (Intent)pis.GetVoidInitiationService(voidRequest, Application.Context.PackageName, "DordaVia.MelveDexPisResponseActivity");
             Context.StartActivity(intent);
         }
 
@@ -133,13 +130,13 @@ namespace PaymentService
 
             if (eft is IPIS)
             {
-                if (transactionResponse != null && transactionResponse.AuthorizationStatus != MelveDex.Engine.Domain.EFT.AuthorizationStatus.Timeout)
+                if (transactionResponse != null && transactionResponse.AuthorizationStatus != MelveDex.Engine.Domain.EFT.AuthorizationStatus.Unknown)
                 {
-                    var tenderLine = AppData.Transaction.TenderLines.FirstOrDefault(x => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == TenderTypeFunction.EFT && (x.Payment.TransactionType == PaymentTransactionType.Payment || x.Payment.TransactionType == PaymentTransactionType.IncomeExpense));
+                    var tenderLine = AppData.Transaction.TenderLines.FirstOrDefault(x => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == TenderTypeFunction.Deposit && (x.Payment.TransactionType == PaymentTransactionType.Payment || x.Payment.TransactionType == PaymentTransactionType.IncomeExpense));
 
                     if (tenderLine == null)
                     {
-                        tenderLine = AppData.Transaction.TenderLines.FirstOrDefault(x => x.Payment.TransactionId == transactionResponse.TransactionId && x.Payment.TenderType.Function == TenderTypeFunction.EFT && (x.Payment.TransactionType == PaymentTransactionType.Payment || x.Payment.TransactionType == PaymentTransactionType.IncomeExpense));
+                        tenderLine = AppData.Transaction.TenderLines.FirstOrDefault(x => x.Payment.TransactionId == transactionResponse.TransactionId && x.Payment.TenderType.Function == TenderTypeFunction.Deposit && (x.Payment.TransactionType == PaymentTransactionType.Payment || x.Payment.TransactionType == PaymentTransactionType.IncomeExpense));
                     }
 
                     await HandleVoidResponseAsync(transactionResponse, AppData.Transaction, AppData.TerminalGetCurrent(Context), tenderLine, true);
@@ -154,7 +151,7 @@ namespace PaymentService
 
         public async Task HandleVoidResponseAsync(TransactionResponse transactionResponse, PayableTransaction payableTransaction, Terminal terminal, PaymentLine tenderLine, bool printReceipts)
         {
-            if (transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Authorised)
+            if (transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Success)
             {
                 CrossSettings.Current.AddOrUpdateValue("LastEftTransactionIdKey", transactionResponse.EFTTransactionId);
 
@@ -179,7 +176,7 @@ namespace PaymentService
                 }
                 if (printReceipts)
                 {
-                    await PrintVoidReceipts(LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Authorised, tenderLine);
+                    await PrintVoidReceipts(LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Success, tenderLine);
                 }
             }
             else
@@ -192,13 +189,13 @@ namespace PaymentService
         private async Task PrintVoidReceipts(LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus authorizationStatus, PaymentLine paymentLine)
         {
 
-            if (authorizationStatus == LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Authorised)
+            if (authorizationStatus == LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus.Success)
             {
                 var dialog = new AsyncDialog(Context);
                 dialog.SetMessage(Resource.String.printing_receipt_question)
                     .SetPositiveButton(Resource.String.yes)
                     .SetNegativeButton(Resource.String.no);
-                if (await dialog.Show() == AsyncDialog.PosDialogResult.Yes)
+                if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     await PrintModel.PrintTenderLineReceipt(AppData.Transaction.TenderLines.Last(), false, PrintModel.ReceiptType.Customer);
                 }

@@ -87,7 +87,7 @@ namespace Presentation.Utils
                     }
                     catch (Exception ex)
                     {
-                        new BaseModel().LogError(ex);
+                        new BaseModel(Android.App.Application.Context).LogError(ex);
                     }
                 }
                 return transaction;

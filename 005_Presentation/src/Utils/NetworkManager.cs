@@ -37,7 +37,7 @@ namespace Presentation.Utils
                 return;
             }
 
-            if (source == NetworkChangeSource.Network)
+            if (source == NetworkChangeSource.NetworkConnection)
             {
                 if (isConnected == networkConnected)
                 {

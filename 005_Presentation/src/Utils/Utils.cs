@@ -601,7 +601,7 @@ namespace Presentation.Utils
             {
                 if (barcodeFormat == BarcodeFormat.QR_CODE)
                 {
-                    return BarcodeType.QrCode;
+                    return BarcodeType.QRCode;
                 }
 
                 return BarcodeType.Barcode;

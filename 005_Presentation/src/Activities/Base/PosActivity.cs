@@ -78,7 +78,7 @@ namespace Presentation.Activities.Base
         // Set content view for activity
         protected virtual void SetContentView()
         {
-            if (IsTablet && PreferenceUtils.GetBool(this, PrefKeys.UseLandscape))
+            if (IsTablet && PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {
                 SetContentView(Resource.Layout.PosActivityWithFragmentContainerHorizontal);
             }
@@ -92,7 +92,7 @@ namespace Presentation.Activities.Base
         {
             base.OnAttachFragment(fragment);
 
-            if (IsTablet && fragment is PosFragment && PreferenceUtils.GetBool(this, PrefKeys.UseLandscape))
+            if (IsTablet && fragment is PosFragment && PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {
                 CardView container = FindViewById<CardView>(ContentId);
                 if (container != null)
@@ -110,7 +110,7 @@ namespace Presentation.Activities.Base
         // Set starting orientation to landscape if it's set to landscape
         protected virtual void SetStartingOrientaion()
         {
-            if (PreferenceUtils.GetBool(this, PrefKeys.UseLandscape))
+            if (PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {
                 RequestedOrientation = ScreenOrientation.Landscape;
             }
@@ -261,13 +261,13 @@ namespace Presentation.Activities.Base
             {
                 SetOfflineStatus();
             }
-            else if (action == BroadcastUtils.NetworkStatusNotification)
+            else if (action == BroadcastUtils.NetworkStatusChanged)
             {
                 SetConnectionStatusBar();
                 // use current network connection to update status
                 NetworkChanged(AppData.NetworkManagerGetCurrent(this).IsConnected);
             }
-            else if (action == BroadcastUtils.LogoffNotification)
+            else if (action == BroadcastUtils.Logoff)
             {
                 if (AllowAutoLogoff)
                 {

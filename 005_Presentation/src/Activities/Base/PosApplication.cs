@@ -69,7 +69,7 @@ namespace Presentation.Activities.Base
 
         public void StartReplicationTimer()
         {
-            int updateFrequency = PreferenceUtils.GetInt(this, PrefKeys.UpdateFrequency);
+            int updateFrequency = PreferenceUtils.GetInt(this, PreferenceUtils.UpdateFrequency);
             if (updateFrequency == 0)
             {
                 return;
@@ -111,9 +111,9 @@ namespace Presentation.Activities.Base
         private async void ReplicationTimerOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
             Main replicator = new Main("");
-            string storeId = PreferenceUtils.GetString(this, PrefKeys.StoreId, "");
-            string terminalId = PreferenceUtils.GetString(this, PrefKeys.TerminalId, "");
-            int batchSize = PreferenceUtils.GetInt(this, PrefKeys.BatchSize);
+            string storeId = PreferenceUtils.GetString(this, PreferenceUtils.StoreId, "");
+            string terminalId = PreferenceUtils.GetString(this, PreferenceUtils.TerminalId, "");
+            int batchSize = PreferenceUtils.GetInt(this, PreferenceUtils.BatchSize);
 
             await Task.Run(() =>
             {
@@ -135,7 +135,7 @@ namespace Presentation.Activities.Base
                 await transactionModel.SaveLocalRetailTransaction();
                 AppData.Transaction = null;
             }
-            BroadcastUtils.SendBroadcast(this, BroadcastUtils.LogoffNotification);
+            BroadcastUtils.SendBroadcast(this, BroadcastUtils.Logoff);
         }
 
         // Check if Omni server is connected or not

@@ -11,7 +11,7 @@ namespace Presentation.Activities.Base
 
         protected override void SetContentView()
         {
-            if (IsTablet && PreferenceUtils.GetBool(this, PrefKeys.UseLandscape))
+            if (IsTablet && PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {
                 SetContentView(Resource.Layout.PosActivityWithNavigationMasterDetailHorizontal);
             }
@@ -31,7 +31,7 @@ namespace Presentation.Activities.Base
         public override void OnAttachFragment(Android.Support.V4.App.Fragment fragment)
         {
             OnAttachFragmentSkipContent(fragment);
-            if (IsTablet && fragment is PosFragment && PreferenceUtils.GetBool(this, PrefKeys.UseLandscape))
+            if (IsTablet && fragment is PosFragment && PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {
                 FindViewById<CardView>(DetailContentId).SetCardBackgroundColor((int)(fragment as PosFragment).TabletBackgroundColor);
             }

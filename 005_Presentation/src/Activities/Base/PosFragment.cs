@@ -51,7 +51,7 @@ namespace Presentation.Activities.Base
         public virtual void BroadcastReceived(Intent intent)
         {
             string action = intent.Action;
-            if (action == "Com.Melrivik.Omni.Pos.NetworkStatusChanged")
+            if (action == Utils.Utils.BroadcastUtils.NetworkStatusChanged)
             {
                 NetworkChangedAsync(AppData.NetworkManagerGetCurrent(Activity).IsConnected);
             }
@@ -86,7 +86,7 @@ namespace Presentation.Activities.Base
             {
                 await logService.SaveAsync(new Log()
                 {
-                    LogType = LogType.APPLICATIONEXCEPTION,
+                    LogType = LogType.Application,
                     LogLevel = LogLevel.Error,
                     Message = exception.Message,
                     Stacktrace = exception.StackTrace

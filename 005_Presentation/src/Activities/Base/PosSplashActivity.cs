@@ -14,7 +14,6 @@ using Android.Views;
 using Android.Widget;
 using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
 using System.Threading.Tasks;
-using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Printer;
 using LSRetail.Omni.Domain.DataModel.Pos.Replication;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Presentation.Activities.Base;
 using Presentation.Activities.RetailHome;
-using LSRetail.Omni.Domain.DataModel.Pos.Sales;
 using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using System;
@@ -18,10 +17,8 @@ using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
 using Android.Views.InputMethods;
-using LSRetail.Omni.Domain.Services.Replication;
 using LSRetail.Omni.GUIExtensions.Android.Utils;
 using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
-using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Sales;
 using Infrastructure.Replication;
 
 namespace Presentation.Activities.Journal

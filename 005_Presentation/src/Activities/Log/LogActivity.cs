@@ -61,7 +61,7 @@ namespace Presentation.Activities.Log
 			{
 				var logType = LogType.Server;
 				if (position == 1)
-					logType = LogType.Client;
+					logType = LogType.Application;
 
 				var fragment = new LogFragment { Arguments = new Bundle() };
 				fragment.Arguments.PutInt("LogType", (int)logType);

@@ -8,7 +8,7 @@ using Android.Support.V7.Content.Res;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using LSRetail.Omni.GUIExtensions.Android.Dialog.AsyncDialog;
+using static LSRetail.Omni.GUIExtensions.Android.Dialog.AsyncDialog;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Terminals;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Utils;
 using LSRetail.Omni.Licence;
@@ -474,7 +474,7 @@ namespace Presentation.Activities.Login
 
             var dialogResult = await editTextDialog.Show();
 
-            if (dialogResult == PosDialogResult.Positive && editTextDialog.EditText.Text == "1212")
+            if (dialogResult == PosDialogResult.Ok && editTextDialog.EditText.Text == "1212")
             {
                 Intent settingsIntent = new Intent();
                 settingsIntent.SetClass(Activity, typeof(SettingsActivity));

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.OS;
 using Android.Views;
-using LSRetail.Omni.Domain.DataModel.Pos.Navigation;
 using Presentation.Activities.Base;
 
 namespace Presentation.Activities.LoyaltyContactCreate

@@ -9,7 +9,6 @@ using Plugin.Settings.Abstractions;
 using Presentation.Activities.Base;
 using Presentation.Activities.LoyaltyContact;
 using Presentation.Models;
-using Presentation.Services.Interfaces;
 using Presentation.Utils;
 using Presentation.Views;
 using ViewUtils = Presentation.Utils.Utils.ViewUtils;

@@ -14,7 +14,6 @@ using LSRetail.Omni.Domain.DataModel.Pos.Currencies;
 using Presentation.Activities.Base;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Extensions;
 using Presentation.Utils.Utils;
 using Presentation.Views;
 using Currency = LSRetail.Omni.Domain.DataModel.Base.Setup.Currency;

@@ -14,8 +14,6 @@ using Presentation.Dialogs;
 using Presentation.Models;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
-using Presentation.Utils.Utils.Receipt.Default;
-using Presentation.Utils.Utils.Receipt.XamlReceipt;
 using Presentation.Views;
 using System.Collections.Generic;
 using Currency = LSRetail.Omni.Domain.DataModel.Base.Setup.Currency;
@@ -87,7 +85,7 @@ namespace Presentation.Activities.OfflineTransactions
             progressDialog.Show();
             foreach (var tr in transactions)
             {
-                var success = await transactionModel.PostOfflineTransactionRemotely(tr.RetailTransaction.Id);
+                var success = await transactionModel.PostOfflineTransactionRemotely(tr.RetailTransaction.Id, false);
                 if (!success)
                     break;
             }

@@ -28,11 +28,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Runtime;
 using Android.Util;
-using LSRetail.Omni.Domain.DataModel.Pos.Contacts;
-using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.LocalOptions;
 using PaymentService;
-using PaymentService.RecoveryService;
+using static PaymentService.RecoveryService;
 using DecimalUtils = LSRetail.Omni.Domain.DataModel.Base.Utils.DecimalUtils;
+using TenderType = LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderType;
+using AuthorizationStatus = LSRetail.Omni.Domain.DataModel.Pos.Payments.AuthorizationStatus;
 
 namespace Presentation.Activities.Payment
 {
@@ -213,7 +213,7 @@ namespace Presentation.Activities.Payment
             try
             {
                 cashTender = await transactionModel.GetTenderTypeByNameAsync(TenderTypeName.Cash,AppData.TerminalGetCurrent(Activity).Store.Id);
-                cardTender = await transactionModel.GetTenderTypeByNameAsync(TenderTypeName.PayCard, AppData.TerminalGetCurrent(Activity).Store.Id);
+                cardTender = await transactionModel.GetTenderTypeByNameAsync(TenderTypeName.Card, AppData.TerminalGetCurrent(Activity).Store.Id);
             }
             catch (Exception)
             {
@@ -268,7 +268,7 @@ namespace Presentation.Activities.Payment
             progressDialog.Dismiss();
             if (!calculated)
             {
-                if (await new AsyncDialog(Activity).SetMessage(Resource.String.calculate_transaction).SetPositiveButton(Resource.String.popup_yes).SetNegativeButton(Resource.String.popup_no).Show() == AsyncDialog.PosDialogResult.Positive)
+                if (await new AsyncDialog(Activity).SetMessage(Resource.String.calculate_transaction).SetPositiveButton(Resource.String.popup_yes).SetNegativeButton(Resource.String.popup_no).Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     await CalculateRetailTransaction();
                 }
@@ -334,7 +334,7 @@ namespace Presentation.Activities.Payment
             {
                 if (!AppData.TerminalGetCurrent(Context).Staff.CanAddPayment())
                 {
-                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Positive)
+                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Ok)
                         return;
                 }
                 if (AppData.Transaction.LoyaltyContact.Account.PointBalance == 0)
@@ -367,7 +367,7 @@ namespace Presentation.Activities.Payment
             {
                 if (!AppData.TerminalGetCurrent(Context).Staff.CanAddPayment())
                 {
-                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Positive)
+                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Ok)
                         return;
                 }
                 var amt = Math.Abs(AppData.Transaction.BalanceAmount.Value).ToString(DecimalUtils.GetCultureInfo(Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
@@ -392,7 +392,7 @@ namespace Presentation.Activities.Payment
             {
                 if (!AppData.TerminalGetCurrent(Context).Staff.CanAddPayment())
                 {
-                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Positive)
+                    if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Ok)
                         return;
                 }
                 var intent = new Intent();
@@ -621,7 +621,7 @@ namespace Presentation.Activities.Payment
                         receiptDialog.SetMessage(Resource.String.print_receipt_question);
                         receiptDialog.SetPositiveButton(Resource.String.popup_yes);
                         receiptDialog.SetNegativeButton(Resource.String.popup_no);
-                        if (await receiptDialog.Show() == AsyncDialog.PosDialogResult.Positive)
+                        if (await receiptDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                         {
                             await printModel.PrintTransactionReceipt(AppData.Transaction, AppData.Transaction.OfflinePosted);
                         }
@@ -725,14 +725,14 @@ namespace Presentation.Activities.Payment
         {
             if (!PreferenceUtils.GetBool(Context, "PrinterPrintReceiptsWithTransactionReceipt", false))
             {
-                if (authorizationStatus == AuthorizationStatus.Approved)
+                if (authorizationStatus == AuthorizationStatus.Success)
                 {
                     await printModel.PrintTenderLineReceipt(AppData.Transaction.TenderLines.Last(), false, PrintModel.ReceiptType.Merchant);
 
                     var dialog = new AsyncDialog(Context);
                     dialog.SetTitle(Resource.String.transaction_approved).SetMessage(Context.GetString(Resource.String.pis_print_question))
                         .SetPositiveButton(Resource.String.popup_yes).SetNegativeButton(Resource.String.popup_no);
-                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Positive)
+                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
                     {
                         await printModel.PrintTenderLineReceipt(AppData.Transaction.TenderLines.Last(), false, PrintModel.ReceiptType.Customer);
                     }
@@ -742,7 +742,7 @@ namespace Presentation.Activities.Payment
                     var dialog = new AsyncDialog(Context);
                     dialog.SetTitle(Resource.String.transaction_declined).SetMessage(Context.GetString(Resource.String.pis_print_question))
                         .SetPositiveButton(Resource.String.popup_yes).SetNegativeButton(Resource.String.popup_no);
-                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Positive)
+                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
                     {
                         await printModel.PrintTenderLineReceipt(AppData.Transaction.TenderLines.Last(), false, PrintModel.ReceiptType.Customer);
                     }
@@ -752,7 +752,7 @@ namespace Presentation.Activities.Payment
                     var dialog = new AsyncDialog(Context);
                     dialog.SetTitle(Resource.String.transaction_failed).SetMessage(Context.GetString(Resource.String.pis_print_question))
                         .SetPositiveButton(Resource.String.popup_yes).SetNegativeButton(Resource.String.popup_no);
-                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Positive)
+                    if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
                     {
                         await printModel.PrintTenderLineReceipt(AppData.Transaction.TenderLines.Last(), false, PrintModel.ReceiptType.Customer);
                     }

@@ -57,7 +57,7 @@ namespace Presentation.Activities.RetailHome
                 dialog.SetPositiveButton(Resource.String.Confirm);
                 dialog.SetNegativeButton(Resource.String.No);
                 var result = await dialog.Show();
-                if (result == AsyncDialog.PosDialogResult.Yes)
+                if (result == AsyncDialog.PosDialogResult.Ok)
                 {
                     LogoffUser(returnUser);
                 }

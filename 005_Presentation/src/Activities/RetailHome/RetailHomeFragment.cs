@@ -17,7 +17,6 @@ using Presentation.Models;
 using Android.Content;
 using Presentation.Utils.Utils;
 using Presentation.Activities.Journal;
-using Presentation.Activities.Profile;
 
 namespace Presentation.Activities.RetailHome
 {
@@ -142,7 +141,7 @@ namespace Presentation.Activities.RetailHome
         {
             base.OnCreateOptionsMenu(menu, inflater);
 
-            if (AppUtils.IsPackageInstalled("melrivik.omni.inventory.android", Activity))
+            if (AppUtils.IsPackageInstalled(AppData.InventoryPackageName, Activity))
             {
                 inflater.Inflate(Resource.Menu.hint, menu);
             }

@@ -17,13 +17,11 @@ using Presentation.Utils;
 using LSRetail.Omni.GUIExtensions;
 using LSRetail.Omni.GUIExtensions.Android.Dialog;
 using LSRetail.Omni.Domain.DataModel.Base;
-using LSRetail.Omni.Domain.DataModel.Base.ActivityResults;
 using LSRetail.Omni.Domain.DataModel.Base.Setup;
 using LSRetail.Omni.Domain.DataModel.Base.Utils;
 using LSRetail.Omni.Domain.DataModel.Pos;
 using LSRetail.Omni.Domain.DataModel.Pos.TenderTypes;
 using Presentation.Activities.OfflineTransactions;
-using LSRetail.Omni.Domain.Services.Offline;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 
 namespace Presentation.Activities.RetailHomeFunctions

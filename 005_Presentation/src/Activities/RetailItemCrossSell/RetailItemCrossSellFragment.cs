@@ -89,7 +89,7 @@ namespace Presentation.Activities.RetailItemCrossSell
             base.BroadcastReceived(intent);
             switch (intent.Action)
             {
-                case "Com.Melrivik.Omni.Pos.RetailItemAddedToTransaction":
+                case BroadcastUtils.RetailItemAddedToTransaction:
                     var resultIntent = new Intent();
                     resultIntent.PutExtra("SaleLineId", AppData.Transaction.SaleLines[AppData.Transaction.NumberOfSaleLines - 1].LineNumber);
                     Activity.SetResult(Result.Ok, resultIntent);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using MelveDex.Engine.Domain.BarcodeReader;
-using LSRetail.Omni.Domain.DataModel.Base.Base;
 using LSRetail.Omni.Domain.DataModel.Base.Requests;
 using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using LSRetail.Omni.Domain.DataModel.Pos.Hints;
@@ -383,7 +382,7 @@ namespace Presentation.Activities.RetailItemDetail
                 case Resource.Id.retailItemQty:
                     Intent overrideQtyIntent = new Intent();
                     overrideQtyIntent.SetClass(Activity, typeof(NumpadActivity));
-                    overrideQtyIntent.PutExtra("NumpadMode", (int)NumpadMode.Quantity);
+                    overrideQtyIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.QtyDecimalPlacesInput);
                     overrideQtyIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_changeqty));
                     overrideQtyIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_changeqty));
                     overrideQtyIntent.PutExtra("NumpadMax", 10000.ToString());
@@ -393,7 +392,7 @@ namespace Presentation.Activities.RetailItemDetail
                 case Resource.Id.retailItemPricePerUnit:
                     Intent overridePriceIntent = new Intent();
                     overridePriceIntent.SetClass(Activity, typeof(NumpadActivity));
-                    overridePriceIntent.PutExtra("NumpadMode", (int)NumpadMode.Default);
+                    overridePriceIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.CurrencyInput);
                     overridePriceIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_priceover));
                     overridePriceIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_priceover));
                     overridePriceIntent.PutExtra("NumpadDefaultAmount", saleLine.UnitPriceWithTax.Value.ToString(cultureInfo));
@@ -414,7 +413,7 @@ namespace Presentation.Activities.RetailItemDetail
                     Intent intentVariant = new Intent();
                     intentVariant.SetClass(Activity, typeof(SelectVariantActivity));
                     intentVariant.PutExtra("RetailItemId", saleLine.Item.Id);
-                    intentVariant.PutExtra("VariantMode", (int)VariantMode.ItemLookup);
+                    intentVariant.PutExtra("VariantMode", (int)SelectVariantFragment.SelectVariantMode.ReturnVariantId);
                     StartActivityForResult(intentVariant, SelectVariantRequestCode);
                     break;
             }
@@ -461,7 +460,7 @@ namespace Presentation.Activities.RetailItemDetail
                     {
                         percentageIntent.PutExtra("NumpadDefaultAmount", saleLine.LineDiscount.Percentage.ToString());
                     }
-                    percentageIntent.PutExtra("NumpadMode", (int)NumpadMode.Percentage);
+                    percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentigeInput);
                     percentageIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_linepercentagediscount));
                     percentageIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_linediscountpercentagehint));
                     StartActivityForResult(percentageIntent, LineDiscountPercentigeRequestCode);
@@ -474,7 +473,7 @@ namespace Presentation.Activities.RetailItemDetail
                     {
                         amountIntent.PutExtra("NumpadDefaultAmount", saleLine.LineDiscount.Amount.Value.ToString());
                     }
-                    amountIntent.PutExtra("NumpadMode", (int)NumpadMode.Default);
+                    amountIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.CurrencyInput);
                     amountIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_linediscount));
                     amountIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_linediscounthint));
                     StartActivityForResult(amountIntent, LineDiscountAmountRequestCode);

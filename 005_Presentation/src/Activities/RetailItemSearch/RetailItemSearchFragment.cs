@@ -100,7 +100,7 @@ namespace Presentation.Activities.RetailItemSearch
                 var intent = new Intent();
                 intent.SetClass(Activity, typeof (SelectVariantActivity));
                 intent.PutExtra("RetailItemId", itemId);
-                intent.PutExtra("VariantMode", (int)SelectVariantFragment.VariantMode.ItemLookup);
+                intent.PutExtra("VariantMode", (int)SelectVariantFragment.SelectVariantMode.ReturnVariantId);
                 StartActivityForResult(intent, SelectVariantRequestCode);
             }
             else

@@ -222,7 +222,7 @@ namespace Presentation.Activities.RetailPos
 					{
 						intentDiscPercentage.PutExtra("NumpadDefaultAmount", AppData.Transaction.ManualDiscount.Percentage.ToString());
 					}
-					intentDiscPercentage.PutExtra("NumpadMode", (int)NumpadActivity.NumpadMode.NoDecimals);
+					intentDiscPercentage.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.QtyNoDecimalPlacesInput);
 					intentDiscPercentage.PutExtra("NumpadTitle", Resources.GetString(Resource.String.RetailPosTotalDiscount));
 					intentDiscPercentage.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.RetailPosTotalDiscountPercentPrompt));
 					StartActivityForResult(intentDiscPercentage, TotalDiscountPercentResult);
@@ -235,7 +235,7 @@ namespace Presentation.Activities.RetailPos
 					{
 						intentDiscAmount.PutExtra("NumpadDefaultAmount", AppData.Transaction.ManualDiscount.Amount.Value.ToString());
 					}
-					intentDiscAmount.PutExtra("NumpadMode", (int)NumpadActivity.NumpadMode.TwoDecimals);
+					intentDiscAmount.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.CurrencyInput);
 					intentDiscAmount.PutExtra("NumpadTitle", Resources.GetString(Resource.String.RetailPosTotalDiscountDetails));
 					intentDiscAmount.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.RetailPosTotalDiscountAmountPrompt));
 					StartActivityForResult(intentDiscAmount, TotalDiscountAmountResult);

@@ -173,9 +173,10 @@ namespace Presentation.Activities.Settings
                 ExternalAccessoryType.VerifonePoint,
                 ExternalAccessoryType.PayEx,
                 ExternalAccessoryType.Valitor,
-                ExternalAccessoryType.SytaRen
+                ExternalAccessoryType.SytaRen,
+                ExternalAccessoryType.Adyen
             };
-            var dataList = new List<string>() { "Demo", "Unintegrated", "Verifone Point", "PayEx", "Valitor", "SytaRen" };
+            var dataList = new List<string>() { "Demo", "Unintegrated", "Verifone Point", "PayEx", "Valitor", "SytaRen", "Adyen" };
 
             pedSpinner = view.FindViewById<Spinner>(Resource.Id.paySpinner);
             var adapter = new ArrayAdapter(Activity, Android.Resource.Layout.SimpleSpinnerItem, dataList);
@@ -384,13 +385,13 @@ namespace Presentation.Activities.Settings
                             mainPort.Text = setting.Value.ToString();
                             mainPort.InputType = setting.SensitiveData ? Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword : Android.Text.InputTypes.ClassText;
                         }
-                        else if (setting.Key == SettingType.MerchantID)
+                        else if (setting.Key == SettingType.MerchantAccount)
                         {
                             merchantIdLayout.Visibility = ViewStates.Visible;
                             merchantId.Text = setting.Value.ToString();
                             merchantId.InputType = setting.SensitiveData ? Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword : Android.Text.InputTypes.ClassText;
                         }
-                        else if(setting.Key == SettingType.TerminalID)
+                        else if(setting.Key == SettingType.POIID)
                         {
                             terminalIdLayout.Visibility = ViewStates.Visible;
                             terminalId.Text = setting.Value.ToString();
@@ -544,13 +545,13 @@ namespace Presentation.Activities.Settings
                     }
                     else if (control == merchantId)
                     {
-                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.MerchantID, merchantId.Text);
+                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.MerchantAccount, merchantId.Text);
                         merchantIdLayout.Error = string.Empty;
                         merchantIdLayout.ErrorEnabled = false;
                     }
                     else if (control == terminalId)
                     {
-                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.TerminalID, terminalId.Text);
+                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.POIID, terminalId.Text);
                         terminalIdLayout.Error = string.Empty;
                         terminalIdLayout.ErrorEnabled = false;
                     }

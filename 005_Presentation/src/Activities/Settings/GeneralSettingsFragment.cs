@@ -13,7 +13,6 @@ using Plugin.Settings;
 using Android.Support.V7.App;
 using LSRetail.Omni.Domain.DataModel.Pos.Log;
 using Presentation.Activities.Base;
-using Presentation.Adapters.Navigation;
 using Presentation.Dialogs;
 using Presentation.Utils;
 using Presentation.Utils.Utils;

@@ -34,13 +34,13 @@ namespace Presentation.Activities.TenderLine
                 if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Deposit)
                 {
                     viewHolder.ItemTitle.Text = tenderLine.Payment.TenderType.Name + " - " +
-                                                tenderLine.Payment.Amount.RoundForDisplay(true, viewHolder.ItemTitle.Context.GetDecimalFormat()) + Environment.NewLine +
+                                                tenderLine.Payment.Amount.RoundForDisplay(true, DecimalUtils.GetDecimalFormat(viewHolder.ItemTitle.Context)) + Environment.NewLine +
                                                 tenderLine.Payment.CardNumber;
                 }
                 else
                 {
                     viewHolder.ItemTitle.Text = tenderLine.Payment.TenderType.Name + " - " +
-                                tenderLine.Payment.Amount.RoundForDisplay(true, viewHolder.ItemTitle.Context.GetDecimalFormat());
+                                tenderLine.Payment.Amount.RoundForDisplay(true, DecimalUtils.GetDecimalFormat(viewHolder.ItemTitle.Context));
                 }
 
                 if (tenderLine.Voided)

@@ -54,7 +54,7 @@ namespace Presentation.Activities.TenderLine
 
             var transLines = ((PayableTransaction)AppData.Transaction).TenderLines.Where(x => x.Payment.TenderType.Function != TenderTypeFunction.Deposit ||
                                                                                                x.Payment.TenderType.Function == TenderTypeFunction.Deposit &&
-                                                                                               x.Payment.TransactionType == PaymentTransactionType.TenderDeclaration &&
+                                                                                               x.Payment.TransactionType == PaymentTransactionType.Payment &&
                                                                                                x.Payment.AuthorizationStatus == AuthorizationStatus.Success).ToList();
             adapter.SetItems(transLines);
 
@@ -110,7 +110,7 @@ namespace Presentation.Activities.TenderLine
 
             AsyncDialog dialog = new AsyncDialog(Activity);
             dialog.SetMessage(Resource.String.reprint_customer_receipt_question).SetPositiveButton(Resource.String.yes).SetNegativeButton(Resource.String.no);
-            if (await dialog.Show() == AsyncDialog.PosDialogResult.Success)
+            if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
             {
                 if (tenderLine.Voided)
                 {
@@ -131,7 +131,7 @@ namespace Presentation.Activities.TenderLine
         {
             AsyncDialog dialog = new AsyncDialog(Activity);
             dialog.SetMessage(Resource.String.void_line_question).SetPositiveButton(Resource.String.yes).SetNegativeButton(Resource.String.no);
-            if (await dialog.Show() == AsyncDialog.PosDialogResult.Success)
+            if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
             {
                 var progressDialog = new PosProgressDialog(Activity);
                 progressDialog.SetMessage(GetString(Resource.String.please_wait));

@@ -1,0 +1,4 @@
+namespace LSRetail.Omni.Domain.DataModel.Base.Loyalty
+{
+    public enum OfferType { Offer, Coupon }
+}
