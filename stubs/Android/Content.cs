@@ -1,4 +1,5 @@
-// Stand-in for Android.Content: Context, Intent, content providers and shared preferences.
+// Stand-in for Android.Content: Context (resources, services, broadcasts), Intent, intent filters, receivers,
+// content providers, shared preferences and the dialog click arguments.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ namespace Android.Content
         NoAnimation = 0x10000,
         ReorderToFront = 0x20000,
         NoHistory = 0x40000000,
+        GrantReadUriPermission = 0x1,
         ClearTop = 0x4000000,
         NewTask = 0x10000000,
         SingleTop = 0x20000000
@@ -25,6 +27,66 @@ namespace Android.Content
 
     public abstract class Context : Java.Lang.Object
     {
+        public const string ActivityService = "activity";
+        public const string ConnectivityService = "connectivity";
+        public const string WindowService = "window";
+
+        /// <summary>Receivers registered by the app's contexts, in order.</summary>
+        private static readonly List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> receivers =
+            new List<(BroadcastReceiver, IntentFilter, Context)>();
+
+        public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.System;
+        public virtual Android.Content.PM.PackageManager PackageManager => Android.Content.PM.PackageManager.Device;
+        public virtual Android.Content.Res.AssetManager Assets => Android.Content.Res.AssetManager.App;
+
+        public string GetString(int resId) => Resources.GetString(resId);
+        public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
+
+        public virtual Java.Lang.Object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case ConnectivityService: return new Android.Net.ConnectivityManager();
+                case ActivityService: return new Android.App.ActivityManager();
+                case WindowService: return Android.Views.WindowManager.Current;
+                default: return null;
+            }
+        }
+
+        public virtual void StartActivity(Intent intent) => Android.App.Activity.Start(this, intent, -1);
+
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (receivers) receivers.Add((receiver, filter, this));
+            return null;
+        }
+
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (receivers)
+                if (receivers.RemoveAll(r => r.receiver == receiver) == 0)
+                    throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
+        }
+
+        /// <summary>Hands the intent to every receiver registered for its action, on the UI thread.</summary>
+        public virtual void SendBroadcast(Intent intent)
+        {
+            List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> matching;
+            lock (receivers) matching = receivers.Where(r => r.filter.HasAction(intent.Action)).ToList();
+            foreach (var r in matching)
+                DeviceState.Post(() =>
+                {
+                    bool stillRegistered;
+                    lock (receivers) stillRegistered = receivers.Any(x => x.receiver == r.receiver);
+                    if (stillRegistered) r.receiver.OnReceive(r.context, intent);
+                });
+        }
+
+        public virtual Java.IO.File GetExternalFilesDir(string type) =>
+            Dir(type == null ? Path.Combine(DeviceState.ExternalDir, "files") : Path.Combine(DeviceState.ExternalDir, "files", type));
+
+        public virtual Java.IO.File GetDir(string name, FileCreationMode mode) => Dir(Path.Combine(DeviceState.DataDir, "app_" + name));
+
         public virtual string PackageName => DeviceState.PackageName;
 
         public virtual Context ApplicationContext => Android.App.Application.Context;
@@ -69,6 +131,7 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionMain = "android.intent.action.MAIN";
+        public const string ActionCloseSystemDialogs = "android.intent.action.CLOSE_SYSTEM_DIALOGS";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraStream = "android.intent.extra.STREAM";
@@ -151,6 +214,38 @@ namespace Android.Content
             chooser.PutExtra("android.intent.extra.TITLE", title);
             return chooser;
         }
+    }
+
+    public class IntentFilter : Java.Lang.Object
+    {
+        private readonly List<string> actions = new List<string>();
+
+        public IntentFilter() { }
+        public IntentFilter(string action) { actions.Add(action); }
+
+        public void AddAction(string action) => actions.Add(action);
+        public bool HasAction(string action) => actions.Contains(action);
+        public int CountActions() => actions.Count;
+    }
+
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    public enum TrimMemory { Complete = 80, Moderate = 60, Background = 40, UiHidden = 20, RunningCritical = 15, RunningLow = 10, RunningModerate = 5 }
+
+    public interface IDialogInterface
+    {
+        void Cancel();
+        void Dismiss();
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+        /// <summary>The button (DialogButtonType as int) or the index of the item tapped.</summary>
+        public int Which { get; }
     }
 
     /// <summary>An app's provider of content:// URIs.</summary>
@@ -283,7 +378,7 @@ namespace Android.Content
 
 namespace Java.IO
 {
-    public class FileNotFoundException : System.IO.IOException
+    public class FileNotFoundException : IOException
     {
         public FileNotFoundException(string message) : base(message) { }
     }

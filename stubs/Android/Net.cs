@@ -1,4 +1,4 @@
-// Stand-in for Android.Net.Uri: parses and builds URIs as Android does (query values encoded with Uri.Encode's rules).
+// Stand-in for Android.Net: Uri (parses and builds URIs as Android does, query values encoded with Uri.Encode's rules) and the connectivity manager.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -44,6 +44,10 @@ namespace Android.Net
         public IList<string> PathSegments => Path.Split('/', StringSplitOptions.RemoveEmptyEntries);
 
         public static Uri Parse(string uriString) => new Uri(uriString);
+
+        /// <summary>An opaque URI: scheme:ssp#fragment, the parts encoded.</summary>
+        public static Uri FromParts(string scheme, string ssp, string fragment) =>
+            new Uri(scheme + ":" + Encode(ssp) + (fragment == null ? string.Empty : "#" + Encode(fragment)));
 
         public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
 
@@ -107,5 +111,31 @@ namespace Android.Net
                 return sb.ToString();
             }
         }
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>The device's network: connected when DeviceState.NetworkConnected says so.</summary>
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
+
+        public NetworkInfo ActiveNetworkInfo =>
+            Android.Runtime.DeviceState.NetworkConnected ? new NetworkInfo(NetworkInfo.State.Connected) : null;
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        private readonly State state;
+
+        public NetworkInfo(State state) { this.state = state; }
+
+        public enum State { Connecting = 0, Connected = 1, Suspended = 2, Disconnecting = 3, Disconnected = 4, Unknown = 5 }
+
+        public bool IsConnected => state == State.Connected;
+        public bool IsConnectedOrConnecting => state == State.Connected || state == State.Connecting;
+
+        public State GetState() => state;
     }
 }

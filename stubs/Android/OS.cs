@@ -1,10 +1,26 @@
-// Stand-in for Android.OS: Bundle (extras and arguments) and file descriptors.
+// Stand-in for Android.OS: Bundle (extras and arguments), file descriptors, tokens, the API level.
 using System.Collections.Generic;
 using System.IO;
 
 namespace Android.OS
 {
     public interface IParcelable { }
+
+    /// <summary>A token (a window's, here).</summary>
+    public interface IBinder { }
+
+    public class Binder : Java.Lang.Object, IBinder { }
+
+    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, M = 23, N = 24, O = 26, P = 28 }
+
+    public static class Build
+    {
+        public static class VERSION
+        {
+            /// <summary>The device's API level.</summary>
+            public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.P;
+        }
+    }
 
     public class Bundle : Java.Lang.Object
     {

@@ -24,7 +24,9 @@ namespace Tests.Devices
             {
                 Android.Runtime.DeviceState.DataDir = Path.Combine(Path.GetTempPath(), "adyen-tests-" + Guid.NewGuid());
                 (app, Terminal) = await AdyenTerminal.StartAsync();
-                // The plug-in pings with a one-second timeout: make the first TLS handshake before it.
+                // The plug-in pings with a one-second timeout and blocks a pool thread per request: have
+                // threads ready and make the first TLS handshake before it.
+                System.Threading.ThreadPool.SetMinThreads(16, 16);
                 var handler = new System.Net.Http.HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
                 using var http = new System.Net.Http.HttpClient(handler);
                 await http.GetAsync("https://127.0.0.1:8443/");

@@ -190,7 +190,7 @@ namespace Presentation.Adapters
                         if (viewHolder?.Image != null && viewHolder.Image.Tag.ToString() == saleLine.Item.Id) //Set image only if we still need it
                         {
                             viewHolder.Image.Tag = string.Empty; //Set to empty so if the user changes the line while the image is decoded, there will be no image flash while loading it again
-                            viewHolder.Image.SetImageDrawable(new ImageUtils.CircleDrawable(ImageUtils.DecodeImage(image.Image, scaleDown: true)));
+                            viewHolder.Image.SetImageDrawable(new ImageUtils.CircleDrawable(ImageUtils.DecodeImage(image.Image, true)));
                         }
                     }
                 }

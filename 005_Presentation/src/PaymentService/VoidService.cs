@@ -13,6 +13,7 @@ using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
 using Plugin.Settings;
 using Presentation.Models;
 using Presentation.Utils;
+using Presentation;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -6,6 +6,7 @@
  * SubscribeToScanner. CheckLastBarcode replays a scan that the settings service holds but that has
  * not been reported here.
  */
+using Presentation.Utils.Utils;
 using System;
 using Android.Content;
 using MelveDex.Engine.Domain.BarcodeReader;

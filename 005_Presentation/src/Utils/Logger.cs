@@ -4,6 +4,7 @@
  * behind a single-slot semaphore. The remaining methods convert between LogLevel values and their
  * localized display names.
  */
+using Presentation.Utils.Utils;
 using System.Threading;
 using System.Collections.Generic;
 using Android.Content;

@@ -84,7 +84,7 @@ namespace Presentation.Activities.Base
             }
             try
             {
-                await logService.SaveAsync(new Log()
+                await logService.SaveAsync(new LSRetail.Omni.Domain.DataModel.Pos.Log.Log()
                 {
                     LogType = LogType.Application,
                     LogLevel = LogLevel.Error,

@@ -17,7 +17,6 @@ using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
 using Android.Views.InputMethods;
-using LSRetail.Omni.GUIExtensions.Android.Utils;
 using LSRetail.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
 using Infrastructure.Replication;
 

@@ -5,7 +5,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.GUIExtensions.Android.Dialog;
-using LSRetail.Omni.GUIExtensions.Android.Widget.RecyclerView;
 using Presentation.Activities.Base;
 using Presentation.Models;
 

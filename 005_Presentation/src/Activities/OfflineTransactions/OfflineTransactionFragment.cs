@@ -8,7 +8,6 @@ using Android.Widget;
 using LSRetail.Omni.Domain.DataModel.Base.Utils;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.GUIExtensions.Android.Dialog;
-using LSRetail.Omni.GUIExtensions.Android.Widget.RecyclerView;
 using Presentation.Activities.Base;
 using Presentation.Dialogs;
 using Presentation.Models;

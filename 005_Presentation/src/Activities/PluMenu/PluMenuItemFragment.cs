@@ -1,3 +1,4 @@
+using ImageView = Android.Widget.ImageView;
 using System;
 using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using LSRetail.Omni.Domain.DataModel.Pos.Items;

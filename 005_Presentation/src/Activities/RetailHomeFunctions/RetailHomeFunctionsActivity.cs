@@ -181,7 +181,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             dialog.SetNegativeButton(Resource.String.cancel);
             if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
             {
-                transactionModel.PrintXZReport(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, xreport: true);
+                transactionModel.PrintXZReport(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, isXreport: true);
             }
         }
 
@@ -204,7 +204,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             dialog.SetNegativeButton(Resource.String.cancel);
             if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
             {
-                transactionModel.PrintXZReport(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, xreport: false);
+                transactionModel.PrintXZReport(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, isXreport: false);
             }
         }
 

@@ -34,6 +34,8 @@ using Presentation.Views;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Discounts;
 using LSRetail.Omni.Domain.DataModel.Base.Setup;
 using DecimalUtils = Presentation.Utils.Utils.DecimalUtils;
+using ImageView = Android.Widget.ImageView;
+using PopupMenu = Android.Widget.PopupMenu;
 
 namespace Presentation.Activities.RetailItemDetail
 {
@@ -90,7 +92,7 @@ namespace Presentation.Activities.RetailItemDetail
             HasOptionsMenu = true;
             View view = ViewUtils.Inflate(inflater, Resource.Layout.RetailItemView, null, true);
 
-            if (Activity is PosActivity && ((PosActivity)Activity).IsTablet && PreferenceUtils.GetBool(Activity, Constants.useLandscape))
+            if (Activity is PosActivity && ((PosActivity)Activity).IsTablet && PreferenceUtils.GetBool(Activity, PreferenceUtils.UseLandscape))
             {
                 view.FindViewById(Resource.Id.rightFrame).Visibility = ViewStates.Gone;
             }
@@ -253,8 +255,8 @@ namespace Presentation.Activities.RetailItemDetail
 
             switch (action)
             {
-                case Constants.BroadcastTransactionUpdated:
-                case Constants.BroadcastRetailItemAddedToTranaction:
+                case BroadcastUtils.TransactionUpdated:
+                case BroadcastUtils.RetailItemAddedToTransaction:
                     UpdateSaleLine();
                     break;
             }

@@ -13,6 +13,7 @@ using Presentation.Activities.RetailItemStock;
 using Presentation.Models;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
+using Presentation.Views;
 using ImageSize = LSRetail.Omni.Domain.DataModel.Base.Retail.ImageSize;
 using LSRetail.Omni.Domain.DataModel.Base.Requests;
 using LSRetail.Omni.Domain.DataModel.Base.Retail;

@@ -9,6 +9,7 @@ using Android.Views;
 using Presentation.Activities.Base;
 using MelveDex.Engine.Domain.BarcodeReader;
 using LSRetail.Omni.Domain.DataModel.Pos.Items;
+using LSRetail.Omni.Domain.DataModel.Pos.Items.SpecialCase;
 using Presentation.Activities.RetailItemLookupDetail;
 using Presentation.Activities.SelectVariant;
 using Presentation.Adapters;

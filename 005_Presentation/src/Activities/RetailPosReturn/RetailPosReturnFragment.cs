@@ -179,7 +179,7 @@ namespace Presentation.Activities.RetailPosReturn
         {
             if (!string.IsNullOrEmpty(code))
             {
-                var barcodeItem = await retailItemModel.GetRetailItemByBarcode(code, stopOnFirstVariant: true );
+                var barcodeItem = await retailItemModel.GetRetailItemByBarcode(code);
                 if (barcodeItem == null)
                 {
                     return;

@@ -480,7 +480,7 @@ namespace Presentation.Activities.Settings
                             saleId.Text = setting.Value.ToString();
                             saleId.InputType = setting.SensitiveData ? Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword : Android.Text.InputTypes.ClassText;
                         }
-                        else if (setting.Key == SettingType.Connection)
+                        else if (setting.Key == SettingType.ConnectionType)
                         {
                             connectionLayout.Visibility = ViewStates.Visible;
                             connection.Text = setting.Value.ToString();
@@ -623,7 +623,7 @@ namespace Presentation.Activities.Settings
                     }
                     else if (control == connection)
                     {
-                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.Connection, connection.Text);
+                        AppData.SettingsService.SetPaymentProviderSetting(SettingType.ConnectionType, connection.Text);
                         connectionLayout.Error = string.Empty;
                         connectionLayout.ErrorEnabled = false;
                     }
