@@ -229,6 +229,9 @@ namespace Android.App
         /// <summary>Starts the activity an intent names (its class, or the [IntentFilter] that matches its action and scheme).</summary>
         internal static void Start(Context from, Intent intent, int requestCode)
         {
+            // The chooser: the device has one app for each kind of share, so it goes straight to it.
+            if (intent.Action == "android.intent.action.CHOOSER")
+                intent = (Intent)intent.GetParcelableExtra("android.intent.extra.INTENT");
             Type type = Resolve(intent);
             Activity caller = from as Activity;
             DeviceState.Post(() =>
@@ -265,6 +268,8 @@ namespace Android.App
                 }
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
+                string label = type.GetCustomAttribute<ActivityAttribute>()?.Label;
+                activity.Title = label != null && label.StartsWith("@string/") ? activity.GetString(AppResources.Id("String", label.Substring(8))) : label;
                 activity.caller = caller;
                 activity.requestCode = requestCode;
                 activity.TaskId = taskCounter;

@@ -61,6 +61,16 @@ namespace Android.Support.V4.App
             }
         }
 
+        public bool IsMenuVisible { get; private set; } = true;
+
+        /// <summary>Whether the fragment's items show in the options menu (a pager shows only its current page's).</summary>
+        public virtual void SetMenuVisibility(bool menuVisible)
+        {
+            if (IsMenuVisible == menuVisible) return;
+            IsMenuVisible = menuVisible;
+            if (HasOptionsMenu && IsAdded && Activity != null && Activity.IsResumed) Activity.InvalidateOptionsMenu();
+        }
+
         public FragmentManager ChildFragmentManager => childManager ?? (childManager = new FragmentManager(Activity, this));
 
         internal FragmentManager ChildManagerIfAny => childManager;
@@ -255,7 +265,7 @@ namespace Android.Support.V4.App
             foreach (Fragment f in added.ToList()) MoveTo(f, state);
         }
 
-        private IEnumerable<Fragment> MenuFragments => added.Where(f => f.State >= Fragment.FragmentState.Created).ToList();
+        private IEnumerable<Fragment> MenuFragments => added.Where(f => f.State >= Fragment.FragmentState.Created && f.IsMenuVisible).ToList();
 
         internal bool DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
@@ -413,9 +423,21 @@ namespace Android.Support.V4.App
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
             Fragment fragment = GetItem(position);
+            fragment.SetMenuVisibility(false);
             (current ?? (current = manager.BeginTransaction())).Add(container.Id, fragment);
             return fragment;
         }
+
+        /// <summary>Only the page shown adds its items to the options menu.</summary>
+        public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
+        {
+            if (@object == primary) return;
+            primary?.SetMenuVisibility(false);
+            primary = (Fragment)@object;
+            primary.SetMenuVisibility(true);
+        }
+
+        private Fragment primary;
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) =>
             (current ?? (current = manager.BeginTransaction())).Remove((Fragment)@object);
@@ -506,6 +528,7 @@ namespace Android.Support.V4.View
             throw new Java.Lang.IllegalStateException("Required method destroyItem was not overridden");
         public virtual void StartUpdate(ViewGroup container) { }
         public virtual void FinishUpdate(ViewGroup container) { }
+        public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
         public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
 
@@ -555,6 +578,9 @@ namespace Android.Support.V4.View
                 CurrentItem = 0;
                 if (adapter != null) adapter.DataSetChanged += OnDataSetChanged;
                 Populate();
+                // A TabLayout placed inside the pager is its decor: it follows the pager's pages.
+                for (int i = 0; i < ChildCount; i++)
+                    (GetChildAt(i) as Android.Support.Design.Widget.TabLayout)?.SetupWithViewPager(this);
             }
         }
 
@@ -601,6 +627,7 @@ namespace Android.Support.V4.View
                 }
             for (int position = Math.Max(0, CurrentItem - offscreenPageLimit); position <= Math.Min(count - 1, CurrentItem + offscreenPageLimit); position++)
                 if (!pages.ContainsKey(position)) pages[position] = adapter.InstantiateItem(this, position);
+            if (pages.TryGetValue(CurrentItem, out Java.Lang.Object primary)) adapter.SetPrimaryItem(this, CurrentItem, primary);
             adapter.FinishUpdate(this);
         }
     }

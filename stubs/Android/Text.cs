@@ -99,7 +99,8 @@ namespace Android.Util
         private static int Write(string level, string tag, string msg)
         {
             string line = level + "/" + tag + ": " + msg;
-            Console.Error.WriteLine(line);
+            lock (typeof(Log))
+                System.IO.File.AppendAllText(System.IO.Path.Combine(Android.Runtime.DeviceState.DataDir, "logcat.txt"), line + System.Environment.NewLine);
             return line.Length;
         }
     }

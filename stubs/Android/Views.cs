@@ -344,11 +344,10 @@ namespace Android.Views
         public int Size() => items.Count;
         public bool HasVisibleItems => items.Any(i => i.IsVisible);
 
-        public bool PerformIdentifierAction(int id, int flags)
-        {
-            IMenuItem item = FindItem(id);
-            return item != null && item.IsEnabled && onSelected(item);
-        }
+        public bool PerformIdentifierAction(int id, int flags) => PerformItemAction(FindItem(id));
+
+        /// <summary>A tap on an item (the host's way to pick an item that has no id).</summary>
+        public bool PerformItemAction(IMenuItem item) => item != null && item.IsEnabled && onSelected(item);
     }
 
     public class MenuItem : Java.Lang.Object, IMenuItem
@@ -367,6 +366,7 @@ namespace Android.Views
         public int ItemId { get; }
         public int GroupId { get; }
         public Java.Lang.ICharSequence TitleFormatted => title == null ? null : new Java.Lang.String(title);
+        public override string ToString() => title;
         public Drawable Icon { get; private set; }
         public bool IsEnabled { get; private set; } = true;
         public bool IsVisible { get; private set; } = true;
@@ -384,7 +384,6 @@ namespace Android.Views
         public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
         public IMenuItem SetShowAsAction(ShowAsAction actionEnum) { ShowAsAction = actionEnum; return this; }
 
-        public override string ToString() => title;
     }
 
     /// <summary>An activity's window: its decor view holds the content; flags and background are kept.</summary>

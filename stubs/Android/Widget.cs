@@ -391,13 +391,32 @@ namespace Android.Widget
 
         public Java.Lang.Object GetItemAtPosition(int position) => RawAdapter?.GetItem(position);
 
-        /// <summary>Selects a row: a change tells the item-selected listener and event (nothing selected for an invalid row).</summary>
+        private int reportedPosition = InvalidPosition;
+        private bool layoutPending;
+
+        /// <summary>Selects a row; as on Android, the listener hears of a changed selection at the next layout pass.</summary>
         public virtual void SetSelection(int position)
         {
             if (position >= Count) position = Count - 1;
             if (position < 0) position = InvalidPosition;
-            if (position == SelectedItemPosition) return;
             SelectedItemPosition = position;
+            RequestLayout();
+        }
+
+        private void RequestLayout()
+        {
+            if (layoutPending) return;
+            layoutPending = true;
+            DeviceState.Post(Layout);
+        }
+
+        /// <summary>The layout pass: tells the item-selected listener and event when the selection differs from the last one told.</summary>
+        protected internal void Layout()
+        {
+            layoutPending = false;
+            int position = SelectedItemPosition;
+            if (position == reportedPosition) return;
+            reportedPosition = position;
             if (position == InvalidPosition)
             {
                 OnItemSelectedListener?.OnNothingSelected(this);
@@ -424,6 +443,7 @@ namespace Android.Widget
         {
             if (SelectedItemPosition >= Count || (SelectedItemPosition < 0 && Count > 0))
                 SelectedItemPosition = Count > 0 ? 0 : InvalidPosition;
+            RequestLayout();
         }
     }
 
@@ -451,7 +471,12 @@ namespace Android.Widget
 
         private void OnDataSetChanged(object sender, EventArgs e) => AdapterChanged();
 
-        public void SetSelection(int position, bool animate) => SetSelection(position);
+        /// <summary>Selects a row at once: the listener set at that moment hears of it now, not at the next layout.</summary>
+        public void SetSelection(int position, bool animate)
+        {
+            SetSelection(position);
+            Layout();
+        }
     }
 
     public class ListView : AdapterView

@@ -1,0 +1,41 @@
+// The other apps on the phone that the app hands work to: a mail app that takes shared files.
+using System.Collections.Generic;
+using System.IO;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+
+namespace Device
+{
+    public static class DeviceEvents
+    {
+        /// <summary>What the phone's own apps and devices did, for the host to print.</summary>
+        public static List<string> Lines { get; } = new List<string>();
+
+        public static void Add(string line)
+        {
+            lock (Lines) Lines.Add(line);
+        }
+    }
+
+    /// <summary>The mail app: takes a shared file (ACTION_SEND), keeps a copy in the device's shared folder.</summary>
+    [IntentFilter(new[] { Intent.ActionSend })]
+    public class MailApp : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var stream = (Android.Net.Uri)Intent.GetParcelableExtra(Intent.ExtraStream);
+            string folder = Path.Combine(DeviceState.DataDir, "..", Path.GetFileName(DeviceState.DataDir) + "-shared");
+            Directory.CreateDirectory(folder);
+            string copy = Path.GetFullPath(Path.Combine(folder, Path.GetFileName(stream.Path)));
+            using (Stream source = ContentResolver.OpenInputStream(stream))
+            using (FileStream target = File.Create(copy))
+                source.CopyTo(target);
+            DeviceEvents.Add("mail app: \"" + Intent.GetStringExtra(Intent.ExtraSubject) + "\" with " + Path.GetFileName(copy) +
+                             " (" + new FileInfo(copy).Length + " bytes), saved as " + copy);
+            Finish();
+        }
+    }
+}
