@@ -142,7 +142,7 @@ namespace Device
                 case "row":
                     return TapRow(Find<View>(arg), int.Parse(rest));
                 case "menu":
-                    return Menu(arg);
+                    return Menu(string.Join(" ", w.Skip(1)));
                 case "dialog":
                     return Dialog(arg);
                 case "dialogtype":
