@@ -205,7 +205,7 @@ namespace Android.App
             DeviceState.Post(() => Remove(this, true));
         }
 
-        private static void Remove(Activity activity, bool deliverResult)
+        private static void Remove(Activity activity, bool deliverResult, bool resumeNext = true)
         {
             bool wasTop;
             lock (stack)
@@ -219,7 +219,7 @@ namespace Android.App
             if (deliverResult && activity.requestCode >= 0 && activity.caller != null && !activity.caller.IsDestroyed)
                 activity.caller.OnActivityResult(activity.requestCode, activity.resultCode, activity.resultData);
             Activity top = Top;
-            if (wasTop && top != null && !top.IsResumed) top.PerformRestart();
+            if (resumeNext && wasTop && top != null && !top.IsResumed) top.PerformRestart();
             activity.PerformStop();
             activity.PerformDestroy();
         }
@@ -247,13 +247,16 @@ namespace Android.App
                 Activity existing = (flags & ActivityFlags.ClearTop) != 0 ? Stack.LastOrDefault(a => a.GetType() == type) : null;
                 if (existing != null)
                 {
-                    foreach (Activity a in Stack.SkipWhile(a => a != existing).Skip(1).Reverse()) Remove(a, false);
+                    foreach (Activity a in Stack.SkipWhile(a => a != existing).Skip(1).Reverse()) Remove(a, false, false);
                     if ((flags & ActivityFlags.SingleTop) != 0)
                     {
-                        if (existing.IsResumed) existing.PerformPause();
+                        // The existing instance gets the intent and comes back once: restarted when it was stopped.
+                        bool wasResumed = existing.IsResumed;
+                        if (wasResumed) existing.PerformPause();
                         existing.Intent = intent;
                         existing.OnNewIntent(intent);
-                        existing.PerformRestart();
+                        if (wasResumed) existing.PerformResume();
+                        else existing.PerformRestart();
                         return;
                     }
                     Remove(existing, false);

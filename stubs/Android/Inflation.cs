@@ -42,7 +42,7 @@ namespace Android.Runtime
                     LoadValue(e);
             DeviceState.LayoutFactory = (context, layout, parent) => layout >> 16 == 0x0109
                 ? new TextView(context) { Id = Android.Resource.Id.Text1 }
-                : Inflate(context, Element("layout", "Layout", layout));
+                : Inflate(context, Element("layout", "Layout", layout), parent);
             DeviceState.MenuFactory = (context, menu, target) => InflateMenu(context, Element("menu", "Menu", menu), target);
         }
 
@@ -132,13 +132,14 @@ namespace Android.Runtime
             return viewTypes.TryGetValue(elementName, out Type type) ? type : throw new InvalidOperationException("Unknown view " + elementName);
         }
 
-        private static View Inflate(Context context, XElement element)
+        private static View Inflate(Context context, XElement element, ViewGroup parent)
         {
             Type type = ViewType(element.Name.LocalName);
             var attrs = new XmlAttributes(element);
             ConstructorInfo withAttrs = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
             var view = (View)(withAttrs != null ? withAttrs.Invoke(new object[] { context, attrs }) : Activator.CreateInstance(type, context));
 
+            view.LayoutParameters = LayoutParams(parent, element);
             string id = Attr(element, "id");
             if (id != null && id.Contains("id/"))
                 view.Id = Id("Id", id.Substring(id.IndexOf('/') + 1));
@@ -159,9 +160,26 @@ namespace Android.Runtime
             if (view is LinearLayout linear && Attr(element, "orientation") == "horizontal") linear.Orientation = Orientation.Horizontal;
             if (view is ViewGroup group)
                 foreach (XElement child in element.Elements())
-                    group.AddView(Inflate(context, child));
+                    group.AddView(Inflate(context, child, group));
             return view;
         }
+
+        /// <summary>The parent's kind of layout parameters (as Android's generateLayoutParams), sized from layout_width/height.</summary>
+        private static ViewGroup.LayoutParams LayoutParams(ViewGroup parent, XElement element)
+        {
+            int width = Size(Attr(element, "layout_width")), height = Size(Attr(element, "layout_height"));
+            for (Type t = parent?.GetType(); t != null; t = t.BaseType)
+            {
+                Type nested = t.GetNestedType("LayoutParams");
+                if (nested != null && nested.GetConstructor(new[] { typeof(int), typeof(int) }) != null && nested != typeof(ViewGroup.LayoutParams))
+                    return (ViewGroup.LayoutParams)Activator.CreateInstance(nested, width, height);
+            }
+            return new ViewGroup.MarginLayoutParams(width, height);
+        }
+
+        private static int Size(string value) =>
+            value == null || value == "match_parent" || value == "fill_parent" ? ViewGroup.LayoutParams.MatchParent
+            : value == "wrap_content" ? ViewGroup.LayoutParams.WrapContent : (int)Dimension(value);
 
         private static string Attr(XElement element, string name) => (string)element.Attribute(AndroidNs + name);
 

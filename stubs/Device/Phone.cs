@@ -42,6 +42,9 @@ namespace Device
             DeviceState.AssetsDir = Path.Combine(appDir, "Assets");
             AppResources.Load(typeof(Presentation.Resource), Path.Combine(appDir, "Resources"));
 
+            // The app blocks pool threads (web calls waited on inside Task.Run, polls that sleep), which a
+            // phone's many cores absorb: give the pool threads at once rather than one a second.
+            System.Threading.ThreadPool.SetMinThreads(32, 32);
             Loop = new UiLoop();
             Loop.Crashed += e => { lock (Crashes) Crashes.Add(e.ToString()); };
             DeviceState.UiContext = Loop;
@@ -99,6 +102,13 @@ namespace Device
             return output.ToString();
         }
 
+        /// <summary>The user leaves the app (home button): the app is told its screen is hidden.</summary>
+        public void Hide()
+        {
+            Loop.Invoke(() => ((Application)Application.Context).OnTrimMemory(TrimMemory.UiHidden));
+            Loop.WaitIdle();
+        }
+
         public static Activity Top => Activity.Stack.LastOrDefault(a => !a.IsFinishing);
 
         private static Dialog TopDialog
@@ -113,6 +123,9 @@ namespace Device
 
         private string Command(string[] w)
         {
+            // A user's command is a touch on the screen: the top activity sees it first, as on a phone.
+            if (w[0] != "network")
+                Top?.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
             string arg = w.Length > 1 ? w[1] : null;
             string rest = w.Length > 2 ? w[2] : string.Empty;
             switch (w[0])

@@ -1,5 +1,6 @@
-// The phone's start: `dotnet run --project stubs/Device -- [--data DIR] [--script FILE]` boots the
-// app, then reads one command a line (from standard input or the script) and prints what changed.
+// The phone's start: `dotnet run --project stubs/Device -- [--data DIR] [--script FILE] [--server [PORT]]`
+// boots the app, then reads one command a line (from standard input or the script) and prints what
+// changed. --server also starts the stand-in servers in this process (back office on PORT, default 8090).
 using System;
 using System.IO;
 
@@ -11,10 +12,17 @@ namespace Device
         {
             string data = Path.Combine(Path.GetTempPath(), "pos-device");
             TextReader input = Console.In;
-            for (int i = 0; i < args.Length - 1; i++)
+            for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data") data = args[++i];
                 else if (args[i] == "--script") input = new StreamReader(args[++i]);
+                else if (args[i] == "--server")
+                {
+                    int port = i + 1 < args.Length && int.TryParse(args[i + 1], out int p) ? int.Parse(args[++i]) : 8090;
+                    Server.BackOffice.StartAsync(port).Wait();
+                    Server.AdyenTerminal.StartAsync().Wait();
+                    Console.WriteLine("Servers: http://127.0.0.1:" + port + Server.BackOffice.Path + " and https://127.0.0.1:8443/nexo/");
+                }
             }
 
             var phone = new Phone(data);
@@ -34,6 +42,7 @@ namespace Device
                     Console.WriteLine("! " + e.Message);
                 }
             }
+            phone.Hide();
             return 0;
         }
     }
