@@ -27,7 +27,7 @@ namespace Device
         {
             base.OnCreate(savedInstanceState);
             var stream = (Android.Net.Uri)Intent.GetParcelableExtra(Intent.ExtraStream);
-            string folder = Path.Combine(DeviceState.DataDir, "..", Path.GetFileName(DeviceState.DataDir) + "-shared");
+            string folder = DeviceState.DataDir + "-shared";
             Directory.CreateDirectory(folder);
             string copy = Path.GetFullPath(Path.Combine(folder, Path.GetFileName(stream.Path)));
             using (Stream source = ContentResolver.OpenInputStream(stream))

@@ -26,7 +26,7 @@ namespace Device
 
         public Phone(string dataDir)
         {
-            DataDir = Path.GetFullPath(dataDir);
+            DataDir = Path.GetFullPath(dataDir).TrimEnd(Path.DirectorySeparatorChar);
         }
 
         public string DataDir { get; }

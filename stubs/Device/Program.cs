@@ -26,7 +26,7 @@ namespace Device
             }
 
             var phone = new Phone(data);
-            Console.WriteLine("Device data folder: " + phone.DataDir);
+            Console.WriteLine("Device data folder: " + phone.DataDir + " (files shared to the phone's mail app: " + phone.DataDir + "-shared)");
             phone.Boot();
             Console.Write(phone.Execute("screen"));
             string line;
