@@ -181,10 +181,20 @@ namespace Android.App
         public virtual bool OnPreparePanel(int featureId, View view, IMenu menu) => OnPrepareOptionsPanel(view, menu) && menu.HasVisibleItems;
         public virtual bool OnMenuItemSelected(int featureId, IMenuItem item) => OnOptionsItemSelected(item);
 
+        private bool menuPending;
+
+        /// <summary>As on Android, the menu is built anew on the next pass of the UI thread, not inside the caller.</summary>
         public void InvalidateOptionsMenu()
         {
-            var menu = new Android.Views.Menu(this, item => OnMenuItemSelected(0, item));
-            OptionsMenu = OnCreatePanelMenu(0, menu) && OnPreparePanel(0, null, menu) ? menu : null;
+            if (menuPending) return;
+            menuPending = true;
+            DeviceState.Post(() =>
+            {
+                menuPending = false;
+                if (IsDestroyed) return;
+                var menu = new Android.Views.Menu(this, item => OnMenuItemSelected(0, item));
+                OptionsMenu = OnCreatePanelMenu(0, menu) && OnPreparePanel(0, null, menu) ? menu : null;
+            });
         }
 
         public void SetResult(Result resultCode) => SetResult(resultCode, null);
