@@ -123,19 +123,9 @@ namespace Android.App
 
         public void SetTitle(int titleId) => Title = GetString(titleId);
 
-        public void SetContentView(int layoutResId)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            LayoutInflater.From(this).Inflate(layoutResId, decor, true);
-        }
+        public void SetContentView(int layoutResId) => Window.SetContentView(layoutResId);
 
-        public void SetContentView(View view)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            decor.AddView(view);
-        }
+        public void SetContentView(View view) => Window.SetContentView(view);
 
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
@@ -363,19 +353,9 @@ namespace Android.App
         public virtual void SetTitle(int titleId) => SetTitle(Context.Resources.GetString(titleId));
         public void SetCancelable(bool flag) => Cancelable = flag;
 
-        public void SetContentView(int layoutResId)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            LayoutInflater.From(Context).Inflate(layoutResId, decor, true);
-        }
+        public void SetContentView(int layoutResId) => Window.SetContentView(layoutResId);
 
-        public void SetContentView(View view)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            decor.AddView(view);
-        }
+        public void SetContentView(View view) => Window.SetContentView(view);
 
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
@@ -511,9 +491,11 @@ namespace Android.App
                 return this;
             }
 
+            protected virtual AlertDialog NewDialog() => new AlertDialog(Context);
+
             public AlertDialog Create()
             {
-                var dialog = new AlertDialog(Context);
+                AlertDialog dialog = NewDialog();
                 p.Apply(dialog);
                 return dialog;
             }

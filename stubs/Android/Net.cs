@@ -41,7 +41,6 @@ namespace Android.Net
         public string Query { get; }
         public string Fragment { get; }
 
-        public IList<string> PathSegments => Path.Split('/', StringSplitOptions.RemoveEmptyEntries);
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
@@ -92,7 +91,6 @@ namespace Android.Net
             public Builder Scheme(string value) { scheme = value; return this; }
             public Builder Authority(string value) { authority = value; return this; }
             public Builder Path(string value) { path = value; return this; }
-            public Builder AppendPath(string segment) { path = path.TrimEnd('/') + "/" + Encode(segment); return this; }
             public Builder AppendQueryParameter(string key, string value)
             {
                 query.Add(Encode(key) + "=" + Encode(value));

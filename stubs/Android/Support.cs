@@ -774,50 +774,13 @@ namespace Android.Support.V7.App
         public AlertDialog(Context context) : base(context) { }
         public AlertDialog(Context context, int themeResId) : base(context, themeResId) { }
 
-        public new class Builder : Java.Lang.Object
+        /// <summary>The framework builder, making this library's dialog.</summary>
+        public new class Builder : Android.App.AlertDialog.Builder
         {
-            private readonly AlertParams p = new AlertParams();
+            public Builder(Context context) : base(context) { }
+            public Builder(Context context, int themeResId) : base(context, themeResId) { }
 
-            public Builder(Context context) { Context = context; }
-            public Builder(Context context, int themeResId) : this(context) { }
-
-            public Context Context { get; }
-
-            public Builder SetTitle(string title) { p.Title = title; return this; }
-            public Builder SetTitle(int titleId) => SetTitle(Context.Resources.GetString(titleId));
-            public Builder SetMessage(string message) { p.Message = message; return this; }
-            public Builder SetMessage(int messageId) => SetMessage(Context.Resources.GetString(messageId));
-            public Builder SetView(Android.Views.View view) { p.View = view; return this; }
-            public Builder SetView(int layoutResId) => SetView(LayoutInflater.From(Context).Inflate(layoutResId, null));
-            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Positive, text, handler);
-            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Positive, Context.Resources.GetString(textId), handler);
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Negative, text, handler);
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Negative, Context.Resources.GetString(textId), handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Neutral, text, handler);
-            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Neutral, Context.Resources.GetString(textId), handler);
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemsHandler = handler; return this; }
-            public Builder SetItems(int itemsId, EventHandler<DialogClickEventArgs> handler) => SetItems(Context.Resources.GetStringArray(itemsId), handler);
-
-            private Builder Button(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                p.Buttons[which] = (text, handler);
-                return this;
-            }
-
-            public AlertDialog Create()
-            {
-                var dialog = new AlertDialog(Context);
-                p.Apply(dialog);
-                return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                AlertDialog dialog = Create();
-                dialog.Show();
-                return dialog;
-            }
+            protected override Android.App.AlertDialog NewDialog() => new AlertDialog(Context);
         }
     }
 }

@@ -404,6 +404,19 @@ namespace Android.Views
 
         public View CurrentFocus => DecorView.focused;
 
+        /// <summary>The window's content: a layout inflated into the decor view, or a view, in place of what was there.</summary>
+        public void SetContentView(int layoutResId)
+        {
+            ((ViewGroup)DecorView).RemoveAllViews();
+            LayoutInflater.From(Context).Inflate(layoutResId, (ViewGroup)DecorView, true);
+        }
+
+        public void SetContentView(View view)
+        {
+            ((ViewGroup)DecorView).RemoveAllViews();
+            ((ViewGroup)DecorView).AddView(view);
+        }
+
         public void SetBackgroundDrawableResource(int resId) => BackgroundResource = resId;
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;

@@ -149,7 +149,7 @@ namespace Device
                     }
                     var spinner = Find<Spinner>(arg);
                     int position = int.TryParse(rest, out int n) ? n
-                        : Enumerable.Range(0, spinner.Count).First(i => Rows(spinner).ElementAt(i) == rest);
+                        : Enumerable.Range(0, spinner.Count).First(i => Row(spinner, i) == rest);
                     spinner.SetSelection(position);
                     return null;
                 case "row":
@@ -339,7 +339,7 @@ namespace Device
                 s.Append(" " + string.Join(" ", Enumerable.Range(0, tabs.TabCount)
                     .Select(i => (tabs.SelectedTabPosition == i ? "[" : "") + tabs.GetTabAt(i).Text + (tabs.SelectedTabPosition == i ? "]" : ""))));
             else if (view is Spinner spinner)
-                s.Append(" selected \"" + (spinner.SelectedItemPosition >= 0 ? Rows(spinner).ElementAt(spinner.SelectedItemPosition) : "") + "\" of " + spinner.Count);
+                s.Append(" selected \"" + (spinner.SelectedItemPosition >= 0 ? Row(spinner, spinner.SelectedItemPosition) : "") + "\" of " + spinner.Count);
             else if (view is TextView text)
             {
                 bool password = (text.InputType & Android.Text.InputTypes.TextVariationPassword) == Android.Text.InputTypes.TextVariationPassword;
@@ -354,13 +354,10 @@ namespace Device
         private static IEnumerable<string> Texts(View root) =>
             AllViews(root).Where(Visible).OfType<TextView>().Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t));
 
-        private static IEnumerable<string> Rows(AdapterView list)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                View row = list is Spinner spinner ? spinner.Adapter.GetView(i, null, list) : ((ListView)list).Adapter.GetView(i, null, list);
-                yield return string.Join(" | ", Texts(row));
-            }
-        }
+        private static IEnumerable<string> Rows(AdapterView list) => Enumerable.Range(0, list.Count).Select(i => Row(list, i));
+
+        /// <summary>The texts of a list's row as its adapter draws it.</summary>
+        private static string Row(AdapterView list, int position) =>
+            string.Join(" | ", Texts(list is Spinner spinner ? spinner.Adapter.GetView(position, null, list) : ((ListView)list).Adapter.GetView(position, null, list)));
     }
 }

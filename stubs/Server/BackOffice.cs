@@ -34,7 +34,7 @@ namespace Server
             operations = new Dictionary<string, Func<JObject, JToken>>
             {
                 ["Ping"] = args => "Back-office server stand-in is up",
-                ["TerminalRegistration"] = args => { Registrations.Add((string)args["terminalId"] + " " + (string)args["uniqueDeviceId"]); return null; },
+                ["TerminalRegistration"] = args => null,
                 ["TerminalLastReceiptId"] = args => string.Empty,
                 ["LicenceStatus"] = args => Licence.Status((string)args["uniqueId"]),
                 ["TransactionCalculate"] = args => Calculate(Transaction(args))
@@ -45,9 +45,6 @@ namespace Server
 
         /// <summary>Every operation called, oldest first.</summary>
         public List<string> Calls { get; } = new List<string>();
-
-        /// <summary>The terminals registered, as "terminalId deviceId".</summary>
-        public List<string> Registrations { get; } = new List<string>();
 
         public static string DefaultSeed => System.IO.Path.Combine(AppContext.BaseDirectory, "seed.json");
 
