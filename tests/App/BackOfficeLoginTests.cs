@@ -102,14 +102,19 @@ namespace Tests.App
         public void Log_off_asks_first_and_the_terminal_logs_off_by_itself_after_its_idle_minutes()
         {
             (DeviceRun phone, _) = server.NewPhone("P0033");
+            int replications = server.BackOffice.Calls.Count(c => c == "ReplTerminals");
 
-            Transcript t = phone.Run(LogIn.Concat(new[] { "back", "dialog negative", "back", "dialog positive" }).Concat(LogIn).Concat(new[] { "wait 65000" }).ToArray());
+            Transcript t = phone.Run(LogIn.Concat(new[] { "back", "dialog negative", "back", "dialog positive" }).Concat(LogIn)
+                .Concat(new[] { "back", "dialog positive" }).Concat(LogIn).Concat(new[] { "wait 65000" }).ToArray());
 
             Assert.Contains("dialog: Do you want to log off?", t.After("back"));
             Assert.DoesNotContain("LoginActivity", t.After("dialog negative"));
             Assert.Contains("== LoginActivity", t.After("dialog positive"));
             Assert.Contains("== RetailHomeActivity", t.After("click login_button", 1));
             Assert.Contains("== LoginActivity", t.After("wait 65000"));
+            // The login screen replicates each time it comes back, and never fails for it.
+            Assert.True(server.BackOffice.Calls.Count(c => c == "ReplTerminals") >= replications + 3);
+            Assert.DoesNotContain("Replication failed.", t.Text);
         }
     }
 }

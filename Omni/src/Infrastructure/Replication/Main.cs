@@ -20,6 +20,9 @@ namespace Infrastructure.Replication
     {
         private const int DefaultBatchSize = 100;
 
+        /// <summary>The app may start a replication while another runs (the login screen, the timer); they take turns on the one connection.</summary>
+        private static readonly object Running = new object();
+
         private readonly string databaseName;
         private readonly ReplicationStatusRepository statusRepository = new ReplicationStatusRepository();
 
@@ -31,6 +34,12 @@ namespace Infrastructure.Replication
 
         /// <param name="progress">Told each table's progress text as it goes; may be null.</param>
         public void ReplicateAll(string storeId, string terminalId, bool fullReplication, int batchSize, Action<string> progress = null)
+        {
+            lock (Running)
+                ReplicateTables(storeId, terminalId, fullReplication, batchSize, progress);
+        }
+
+        private void ReplicateTables(string storeId, string terminalId, bool fullReplication, int batchSize, Action<string> progress)
         {
             DB.CreateTables(databaseName ?? string.Empty);
             var context = new ReplicationContext(storeId, terminalId, fullReplication, batchSize > 0 ? batchSize : DefaultBatchSize, progress);
