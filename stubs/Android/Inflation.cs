@@ -156,6 +156,8 @@ namespace Android.Runtime
                 if (Attr(element, "inputType")?.Contains("Password") ?? false)
                     text.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword;
             }
+            if (view is ImageView image && Attr(element, "src")?.StartsWith("@drawable/") == true)
+                image.SetImageResource(Id("Drawable", Attr(element, "src").Substring(10)));
             if (view is CompoundButton check && Attr(element, "checked") == "true") check.Checked = true;
             if (view is LinearLayout linear && Attr(element, "orientation") == "horizontal") linear.Orientation = Orientation.Horizontal;
             if (view is ViewGroup group)

@@ -131,7 +131,8 @@ namespace Device
             switch (w[0])
             {
                 case "type":
-                    Find<TextView>(arg).Text = rest;
+                    if (Find<View>(arg) is SearchView search) search.SetQuery(rest, false);
+                    else Find<TextView>(arg).Text = rest;
                     return null;
                 case "click":
                     return Find<View>(arg).PerformClick() ? null : arg + " does nothing when clicked";
@@ -152,6 +153,9 @@ namespace Device
                         : Enumerable.Range(0, spinner.Count).First(i => Row(spinner, i) == rest);
                     spinner.SetSelection(position);
                     return null;
+                case "pull":
+                    Find<SwipeRefreshLayout>(arg).PerformRefresh();
+                    return null;
                 case "row":
                     return TapRow(Find<View>(arg), int.Parse(rest));
                 case "menu":
@@ -162,7 +166,8 @@ namespace Device
                     AllViews(DialogRoot(TopDialog)).OfType<EditText>().First().Text = string.Join(" ", w.Skip(1));
                     return null;
                 case "ime":
-                    Find<TextView>(arg).OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
+                    if (Find<View>(arg) is SearchView query) query.SetQuery(query.Query, true);
+                    else Find<TextView>(arg).OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
                     return null;
                 case "back":
                     if (TopDialog != null) TopDialog.OnBackPressed();
@@ -170,6 +175,20 @@ namespace Device
                     return null;
                 case "up":
                     Top.OnMenuItemSelected(0, new Android.Views.Menu(Top, item => false).Add(0, Android.Resource.Id.Home, 0, "up"));
+                    return null;
+                case "scan":
+                    // The hardware scanner (DataWedge): a broadcast with the code and its label type.
+                    var scanned = new Intent(Presentation.Utils.Utils.BroadcastUtils.Motorola_TC55_Scanner);
+                    scanned.PutExtra("com.motorolasolutions.emdk.datawedge.data_string", arg);
+                    scanned.PutExtra("com.motorolasolutions.emdk.datawedge.label_type", rest == "qr"
+                        ? Presentation.Utils.Utils.MotorolaUtils.BarcodeTypeQrCode : Presentation.Utils.Utils.MotorolaUtils.BarcodeTypeEan13);
+                    Top?.SendBroadcast(scanned);
+                    return null;
+                case "camera":
+                    // What the camera reads the next time a screen opens it; "cancel": the user backs out.
+                    lock (ZXing.Mobile.MobileBarcodeScanner.Camera)
+                        ZXing.Mobile.MobileBarcodeScanner.Camera.Enqueue(arg == "cancel" ? null
+                            : new ZXing.Result(arg, null, null, rest == "qr" ? ZXing.BarcodeFormat.QR_CODE : ZXing.BarcodeFormat.CODE_128));
                     return null;
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
@@ -346,6 +365,10 @@ namespace Device
                 s.Append(" \"" + (password ? new string('*', (text.Text ?? "").Length) : text.Text) + "\"");
                 if (!string.IsNullOrEmpty(text.Hint)) s.Append(" hint \"" + text.Hint + "\"");
             }
+            else if (view is SearchView search)
+                s.Append(" \"" + search.Query + "\"");
+            else if (view is ImageView image && image.Drawable is Android.Graphics.Drawables.BitmapDrawable picture)
+                s.Append(" picture " + picture.Bitmap.Width + "x" + picture.Bitmap.Height);
             if (view is CompoundButton check) s.Append(check.Checked ? " on" : " off");
             if (!view.Enabled) s.Append(" disabled");
             return s.ToString();

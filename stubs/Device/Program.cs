@@ -20,7 +20,8 @@ namespace Device
                 {
                     int port = i + 1 < args.Length && int.TryParse(args[i + 1], out int p) ? int.Parse(args[++i]) : 8090;
                     Server.BackOffice.StartAsync(port).Wait();
-                    Server.AdyenTerminal.StartAsync().Wait();
+                    try { Server.AdyenTerminal.StartAsync().Wait(); }
+                    catch (AggregateException e) { Console.WriteLine("Adyen terminal stand-in not started: " + e.InnerException?.Message); }
                     Console.WriteLine("Servers: http://127.0.0.1:" + port + Server.BackOffice.Path + " and https://127.0.0.1:8443/nexo/");
                 }
             }

@@ -39,6 +39,7 @@ namespace Server
                 ["LicenceStatus"] = args => Licence.Status((string)args["uniqueId"]),
                 ["TransactionCalculate"] = args => Calculate(Transaction(args))
             };
+            Items.Register(operations, seed);
             foreach (JProperty table in seed.Properties().Where(p => p.Name.StartsWith("Repl")))
                 operations[table.Name] = args => Replicate((JArray)table.Value, args);
         }
