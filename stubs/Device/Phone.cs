@@ -148,6 +148,11 @@ namespace Device
                         tabs.GetTabAt(tab).Select();
                         return null;
                     }
+                    if (Find<View>(arg) is Android.Support.V4.View.ViewPager pages)
+                    {
+                        pages.SetCurrentItem(int.Parse(rest), true);
+                        return null;
+                    }
                     var spinner = Find<Spinner>(arg);
                     int position = int.TryParse(rest, out int n) ? n
                         : Enumerable.Range(0, spinner.Count).First(i => Row(spinner, i) == rest);

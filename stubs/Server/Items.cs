@@ -17,7 +17,8 @@ namespace Server
         {
             var prices = new SeedPrices(seed);
             operations["ImagesGetByItemId"] = args => new JArray(seed["ItemImages"]
-                .Where(i => (string)i["ItemId"] == (string)args["itemId"] && Same(i["VariantId"], args["variantId"])));
+                .Where(i => (string)i["ItemId"] == (string)args["itemId"] && Same(i["VariantId"], args["variantId"]))
+                .OrderBy(i => string.IsNullOrEmpty((string)i["VariantId"])));
             operations["ItemsInStockGet"] = args => new JArray(seed["ItemStock"]
                 .Where(s => (string)s["ItemId"] == (string)args["itemId"] && Same(s["VariantId"], args["variantId"]))
                 .Where(s => string.IsNullOrEmpty((string)args["storeId"]) || (string)s["StoreId"] == (string)args["storeId"]));

@@ -138,14 +138,14 @@ namespace Presentation.Activities.RetailPos
 			{
 				Title = Resources.GetString(Resource.String.RetailPosReturn),
 				Image = Resource.Drawable.PosOrderList5,
-				ActionType = (int)PosActionTypes.Lookup,
+				ActionType = (int)PosActionTypes.Return,
 				IsEnabled = true
 			});
 			items.Add(new RetailPosDrawerAdapter.DrawerMenuItem
 			{
 				Title = Resources.GetString(Resource.String.PosTenderLines),
 				Image = Resource.Drawable.giftcardballance2,
-				ActionType = (int)PosActionTypes.Return,
+				ActionType = (int)PosActionTypes.TenderLines,
 				IsEnabled = true
 			});
 			items.Add(new RetailPosDrawerAdapter.DrawerMenuItem
@@ -157,7 +157,7 @@ namespace Presentation.Activities.RetailPos
 			{
 				Title = Resources.GetString(Resource.String.OmniLookup),
 				Image = Resource.Drawable.omni_search_logo,
-				ActionType = (int)PosActionTypes.TenderLines,
+				ActionType = (int)PosActionTypes.Lookup,
 				IsEnabled = true
 			});
 			return items;

@@ -29,7 +29,7 @@ namespace LSRetail.Omni.Domain.Services.Pos.Items
         public Task<List<RetailItem>> RetailItemSearchAsync(ILocalItemRepository repository, string query) =>
             Task.Run(() => repository.Search(query?.Trim() ?? string.Empty, MaxSearchResults));
 
-        /// <summary>The item with its variants; ItemNotFoundException or ItemBlockedException.</summary>
+        /// <summary>The item with its variants and units of measure; ItemNotFoundException or ItemBlockedException.</summary>
         public RetailItem GetRetailItemById(ILocalItemRepository repository, string id)
         {
             RetailItem item = repository.GetItem(id);
@@ -38,6 +38,7 @@ namespace LSRetail.Omni.Domain.Services.Pos.Items
             if (item.Blocked)
                 throw new ItemBlockedException("Item blocked: " + id);
             item.Variants = repository.GetVariants(id);
+            item.ItemUnitOfMeasures = repository.GetItemUnitOfMeasures(id);
             return item;
         }
 
