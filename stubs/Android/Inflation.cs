@@ -190,6 +190,8 @@ namespace Android.Runtime
             {
                 string id = Attr(item, "id");
                 IMenuItem added = target.Add(0, id == null ? 0 : Id("Id", id.Substring(id.IndexOf('/') + 1)), order++, Resolve(context, Attr(item, "title")));
+                string icon = Attr(item, "icon");
+                if (icon != null) added.SetIcon(Id("Drawable", icon.Substring(icon.IndexOf('/') + 1)));
                 if (Attr(item, "visible") == "false") added.SetVisible(false);
                 if (Attr(item, "enabled") == "false") added.SetEnabled(false);
             }

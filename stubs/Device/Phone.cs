@@ -131,7 +131,8 @@ namespace Device
             switch (w[0])
             {
                 case "type":
-                    Find<TextView>(arg).Text = rest;
+                    if (Find<View>(arg) is SearchView search) search.SetQuery(rest, false);
+                    else Find<TextView>(arg).Text = rest;
                     return null;
                 case "click":
                     return Find<View>(arg).PerformClick() ? null : arg + " does nothing when clicked";
@@ -162,7 +163,8 @@ namespace Device
                     AllViews(DialogRoot(TopDialog)).OfType<EditText>().First().Text = string.Join(" ", w.Skip(1));
                     return null;
                 case "ime":
-                    Find<TextView>(arg).OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
+                    if (Find<View>(arg) is SearchView query) query.SetQuery(query.Query, true);
+                    else Find<TextView>(arg).OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
                     return null;
                 case "back":
                     if (TopDialog != null) TopDialog.OnBackPressed();
@@ -346,6 +348,8 @@ namespace Device
                 s.Append(" \"" + (password ? new string('*', (text.Text ?? "").Length) : text.Text) + "\"");
                 if (!string.IsNullOrEmpty(text.Hint)) s.Append(" hint \"" + text.Hint + "\"");
             }
+            else if (view is SearchView search)
+                s.Append(" \"" + search.Query + "\"");
             if (view is CompoundButton check) s.Append(check.Checked ? " on" : " off");
             if (!view.Enabled) s.Append(" disabled");
             return s.ToString();
