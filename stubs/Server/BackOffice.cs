@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using LSRetail.Omni.Domain.DataModel.Base;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions.Calculators;
 using LSRetail.Omni.Domain.Services.Pos.Calculation;
@@ -41,6 +42,7 @@ namespace Server
             };
             foreach (JProperty table in seed.Properties().Where(p => p.Name.StartsWith("Repl")))
                 operations[table.Name] = args => Replicate((JArray)table.Value, args);
+            Members.Register(operations, seed);
         }
 
         /// <summary>Every operation called, oldest first.</summary>
@@ -75,7 +77,9 @@ namespace Server
                 Calls.Add(operation);
                 if (!operations.TryGetValue(operation, out Func<JObject, JToken> handler))
                     return (404, Error("Error", "Unknown operation " + operation));
-                JToken result = handler(string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body));
+                JToken result;
+                try { result = handler(string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body)); }
+                catch (LSOmniException ex) { return (400, Error(ex.StatusCode.ToString(), ex.Message)); }
                 return (200, result == null ? string.Empty : result.ToString(Newtonsoft.Json.Formatting.None));
             }
         }
