@@ -63,13 +63,17 @@ namespace Presentation.Activities.LoyaltyContact
 
         private void SetAddToTransactionButton()
         {
-            if (AppData.Transaction == null || AppData.Transaction.LoyaltyContact == null)
+            if (AppData.Transaction == null)
             {
                 addToTransactionButton.SetText(Resource.String.LoyaltyContactButtonCreateTransaction);
             }
-            else
+            else if (AppData.Transaction.LoyaltyContact == null)
             {
                 addToTransactionButton.SetText(Resource.String.LoyaltyContactButtonAddToTransaction);
+            }
+            else
+            {
+                addToTransactionButton.SetText(Resource.String.LoyaltyContactRemoveFromTransaction);
             }
         }
 

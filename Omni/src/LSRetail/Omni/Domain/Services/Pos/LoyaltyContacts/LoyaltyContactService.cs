@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using LSRetail.Omni.Domain.DataModel.Base;
 using LSRetail.Omni.Domain.DataModel.Base.Retail;
 using LSRetail.Omni.Domain.DataModel.Loyalty.Members;
+using LSRetail.Omni.Domain.DataModel.Pos.DTO;
 
 namespace LSRetail.Omni.Domain.Services.Pos.LoyaltyContacts
 {
@@ -32,8 +34,18 @@ namespace LSRetail.Omni.Domain.Services.Pos.LoyaltyContacts
         public Task<MemberContact> ContactGetByIdAsync(ILoyaltyContactRepository repository, string contactId, int numberOfTransactions) =>
             repository.GetByIdAsync(contactId, numberOfTransactions);
 
-        public Task<MemberContact> CreateMemberContactAsync(ILoyaltyContactRepository repository, MemberContact contact) =>
-            repository.CreateAsync(contact);
+        /// <summary>The created member; a refusal of the server is a MobileUserCreationFailed.</summary>
+        public async Task<MemberContact> CreateMemberContactAsync(ILoyaltyContactRepository repository, MemberContact contact)
+        {
+            try
+            {
+                return await repository.CreateAsync(contact);
+            }
+            catch (LSOmniException ex) when (ex.StatusCode == StatusCode.Error)
+            {
+                throw new UIException(UIErrorMsgCode.MobileUserCreationFailed, ex.Message);
+            }
+        }
 
         /// <summary>The offers and coupons of a member card (for one item when itemId is given).</summary>
         public Task<List<PublishedOffer>> GetPublishedOffersAsync(ILoyaltyContactRepository repository, string cardId, string itemId) =>
