@@ -144,5 +144,18 @@ namespace Tests.App
             Assert.Contains(new[] { "ImagesGetByItemId", "ItemsInStockGet", "ItemPriceCheck", "CrossSellItemIdsGet" },
                 op => server.BackOffice.Calls.Contains(op));
         }
+
+        [Fact]
+        public void A_member_card_qr_code_opens_the_member_from_the_sale_scanner_and_the_member_search_camera()
+        {
+            (DeviceRun phone, _) = server.NewPhone();
+            const string card = "<QRCodeObject><CardId>10021</CardId></QRCodeObject>";
+
+            Transcript t = phone.Run(Sale("101", "manager1", "scan " + card + " qr", "back", "menu toolbarCustomer", "camera " + card + " qr",
+                "menu menu_barcode"));
+
+            Assert.Contains("loyaltyContactDetailName [TextView] \"Sara Jensen\"", t.After("scan " + card + " qr"));
+            Assert.Contains("loyaltyContactDetailName [TextView] \"Sara Jensen\"", t.After("menu menu_barcode"));
+        }
     }
 }
