@@ -35,13 +35,15 @@ namespace Server
             {
                 ["Ping"] = args => "Back-office server stand-in is up",
                 ["TerminalRegistration"] = args => null,
-                ["TerminalLastReceiptId"] = args => string.Empty,
                 ["LicenceStatus"] = args => Licence.Status((string)args["uniqueId"]),
                 ["TransactionCalculate"] = args => Calculate(Transaction(args))
             };
             foreach (JProperty table in seed.Properties().Where(p => p.Name.StartsWith("Repl")))
                 operations[table.Name] = args => Replicate((JArray)table.Value, args);
+            Sales = new Sales(seed, operations);
         }
+
+        public Sales Sales { get; }
 
         /// <summary>Every operation called, oldest first.</summary>
         public List<string> Calls { get; } = new List<string>();

@@ -394,7 +394,7 @@ namespace Presentation.Models
 
         public async Task<bool> PrintXZReport(List<string> xzreport)
         {
-            return await Print(xzreport);
+            return !IsMobilePrinter() || await Print(xzreport);
         }
 
         private async Task<bool> Print(List<string> textList)
