@@ -36,7 +36,6 @@ namespace Server
             {
                 ["Ping"] = args => "Back-office server stand-in is up",
                 ["TerminalRegistration"] = args => null,
-                ["TerminalLastReceiptId"] = args => string.Empty,
                 ["LicenceStatus"] = args => Licence.Status((string)args["uniqueId"]),
                 ["TransactionCalculate"] = args => Calculate(Transaction(args))
             };
@@ -44,7 +43,10 @@ namespace Server
             foreach (JProperty table in seed.Properties().Where(p => p.Name.StartsWith("Repl")))
                 operations[table.Name] = args => Replicate((JArray)table.Value, args);
             Members.Register(operations, seed);
+            Sales = new Sales(seed, operations);
         }
+
+        public Sales Sales { get; }
 
         /// <summary>Every operation called, oldest first.</summary>
         public List<string> Calls { get; } = new List<string>();
