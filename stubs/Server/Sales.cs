@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using LSRetail.Omni.Domain.DataModel.Pos.Payments;
 using LSRetail.Omni.Domain.DataModel.Pos.Transactions;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Base;
 using Newtonsoft.Json.Linq;
@@ -26,9 +27,10 @@ namespace Server
             operations["TerminalLastReceiptId"] = args => LastReceipt((string)args["terminalId"])?.ReceiptNumber ?? string.Empty;
             operations["TransactionPost"] = args => Post(Transaction(args));
             operations["ReceiptEmail"] = args => Mail((string)args["email"], Transaction(args));
-            operations["ReceiptPrint"] = args => Print(Receipt(Find(args)));
+            operations["ReceiptPrint"] = args => PrintReceipt(Find(args), (bool)args["printPaymentReceipts"]);
             operations["ReceiptPrintBuffer"] = args => new JArray(Receipt(Find(args)));
-            operations["TenderReceiptPrint"] = args => Print(TenderReceipt((JObject)args["tenderLine"], (bool)args["customerReceipt"], (bool)args["printAsCopy"]));
+            operations["TenderReceiptPrint"] = args =>
+                Print(TenderReceipt(OmniJson.Deserialize<PaymentLine>(args["tenderLine"].ToString()), (bool)args["customerReceipt"], (bool)args["printAsCopy"]));
             operations["XZReport"] = args => XZReport((string)args["terminalId"], (string)args["staffId"], (bool)args["isXReport"]);
             operations["ShiftChange"] = args => { shiftChanges.Add(args); return null; };
         }
@@ -97,13 +99,21 @@ namespace Server
             return lines;
         }
 
-        private static List<string> TenderReceipt(JObject tenderLine, bool customer, bool copy)
+        /// <summary>The sale's receipt, and with it the customer receipts of its tender lines that have one.</summary>
+        private JToken PrintReceipt(RetailTransaction transaction, bool paymentReceipts)
         {
-            JToken payment = tenderLine["Payment"];
+            if (paymentReceipts)
+                foreach (PaymentLine line in transaction.TenderLines.Where(l => l.Payment.ReceiptInfo.Count > 0))
+                    Print(TenderReceipt(line, true, false));
+            return Print(Receipt(transaction));
+        }
+
+        private static List<string> TenderReceipt(PaymentLine line, bool customer, bool copy)
+        {
             var lines = new List<string> { (customer ? "Customer" : "Merchant") + " receipt" + (copy ? " (copy)" : "") };
-            JToken info = payment["ReceiptInfo"]?.FirstOrDefault(r => (string)r["Key"] == (customer ? "CustomerReceiptInfo" : "MerchantReceiptInfo"));
-            lines.AddRange(info?["Value"]?.Select(l => (string)l["Text"]).Where(l => l != null) ?? Enumerable.Empty<string>());
-            lines.Add(payment["TenderType"]?["Name"] + "  " + Amount((decimal)payment["Amount"]["Value"]) + " " + payment["Amount"]["Currency"]?["Id"]);
+            ReceiptInfo info = line.Payment.ReceiptInfo.FirstOrDefault(r => r.Key == (customer ? "CustomerReceiptInfo" : "MerchantReceiptInfo"));
+            lines.AddRange(info?.Value?.Where(l => l.Text != null).Select(l => l.Text) ?? Enumerable.Empty<string>());
+            lines.Add(line.Payment.TenderType?.Name + "  " + Amount(line.Payment.Amount.Value) + " " + line.Payment.Amount.Currency?.Id);
             return lines;
         }
 
