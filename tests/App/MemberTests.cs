@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.App
 {
-    /// <summary>Loyalty members and customers: find, attach, their screens, create (jobs F1-F4).</summary>
+    /// <summary>Loyalty members and customers: find, attach, their screens, create, pay with points (jobs F1-F4, D2 points).</summary>
     public class MemberTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture server;
@@ -114,6 +114,28 @@ namespace Tests.App
             t = phone.Run(Then(SaleOpen.Take(3).ToArray(), "menu toolbarCustomer", "click removeButton"));
             Assert.DoesNotContain("Olafur", Shown(t.After("click removeButton")));
             Assert.DoesNotContain("CU0002", SavedSale(phone));
+        }
+
+        [Fact]
+        public void Points_pay_at_the_points_rate_up_to_the_member_balance_and_a_member_without_points_is_refused()
+        {
+            (DeviceRun phone, _) = server.NewPhone();
+
+            Transcript t = phone.Run("type login_username_field 101", "type login_password_field manager1", "click login_button",
+                "click retailhome_sales", "scan 5690000000201", "row retailPosRecycler 0", "click retailItemQty", "click button_delete",
+                "click button_two", "click button_zero", "click button_zero", "click button_done", "back",
+                "scan <QRCodeObject><CardId>10021</CardId></QRCodeObject> qr", "click ButtonAddLoyaltyContactToTransaction",
+                "click payButton", "click payPointsButton", "click button_done");
+
+            Assert.Contains("balance [TextView] \"500.00 EUR\"", t.After("click payButton"));
+            Assert.Contains("amountTextView [TextView] \" 2500.0  pts\"", t.After("click payPointsButton"));
+            Assert.Contains("payment [TextView] \"250.00 EUR\"", t.After("click button_done", 1));
+
+            (DeviceRun other, _) = server.NewPhone();
+            t = other.Run(Then(SaleOpen, "menu toolbarCustomer", "select loyaltyContactSearchType Phone", "type loyaltyContactSearchKey 9876",
+                "ime loyaltyContactSearchKey", "row loyaltyContactSearchList 0", "click ButtonAddLoyaltyContactToTransaction",
+                "click payButton", "click payPointsButton"));
+            Assert.Contains("dialog: The member has no points to spend.", t.After("click payPointsButton"));
         }
     }
 }
