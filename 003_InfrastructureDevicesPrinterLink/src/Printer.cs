@@ -323,7 +323,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                     fo = $"^FO{(this.printerPrintWidth - barWidth) / 2},10";
                     break;
                 case BarcodeSystem.UPCA:
-                    barcode += $"^BCN,{height},Y,N,N";
+                    barcode += $"^BUN,{height},Y,N,N";
                     barcode += FieldData + text + FieldSeperator;
                     barWidth = (text.Length * 11 + 22 + 11) * width;
                     ll = $"^LL{height + 40}";
@@ -415,7 +415,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                 }
                 else if (fontSize == FontSize.Large)
                 {
-                    fontAttr = "^^AF,N,8,8";
+                    fontAttr = "^AF,N,8,8";
                     ll = "^LL40";
                 }
             }
@@ -424,11 +424,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
             {
                 return Start + ll + fo + fontAttr + FieldData + text + FieldSeperator + backFo + fontAttr + FieldData + text + FieldSeperator + End;
             }
-            else if (fontType == FontType.Normal || fontType == FontType.Bold)
-            {
-                return Start + ci + ll + fo + fontAttr + FieldData + text + FieldSeperator + End;
-            }
-            return string.Empty;
+            return Start + ci + ll + fo + fontAttr + FieldData + text + FieldSeperator + End;
         }
 
         private string LineFeed()

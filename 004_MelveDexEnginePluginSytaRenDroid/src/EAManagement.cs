@@ -2,7 +2,7 @@
  * Manages the SytaRen plug-in for the engine. The card work is done by the payment app on the PAX
  * device, reached through Intents built by EFT, so there is no link to open or settings to keep:
  * initialising reports Connected, terminating reports Disconnected, and a status event is raised only
- * when the status really changes.
+ * when the status really changes. The PAX device also prints (PAX.PrinterService).
  */
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -11,7 +11,7 @@ using MelveDex.Engine.Domain.Services;
 
 namespace MelveDex.Engine.Plugin.SytaRen.Droid
 {
-    public class EAManagement : IEAManagement
+    public class EAManagement : IEAManagement, Domain.Printer.IPrinter
     {
         private readonly ISettingsService settingsService = new SettingsService("MelveDex.Engine.Plugin.SytaRen");
         private ConnectionStatus connectionStatus = ConnectionStatus.NotConnected;
@@ -50,6 +50,8 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
         public Task<Dictionary<EAMProperties, string>> GetPropertiesAsync() => Task.FromResult(new Dictionary<EAMProperties, string>());
 
         public ISettingsService GetSettingsService() => settingsService;
+
+        public Domain.Printer.IPrinterService GetPrinterService() => new PAX.PrinterService();
 
         public void SetLogService(ILogService logService) => Logger.SetLogService(logService);
 

@@ -40,6 +40,7 @@ namespace Device
             DeviceState.PackageName = (string)XDocument.Load(Path.Combine(appDir, "AndroidManifest.xml")).Root.Attribute("package");
             DeviceState.InstalledPackages[DeviceState.PackageName] = new PackageInfo(DeviceState.PackageName, "1.0", 1);
             DeviceState.AssetsDir = Path.Combine(appDir, "Assets");
+            Printers.Install(DataDir);
             AppResources.Load(typeof(Presentation.Resource), Path.Combine(appDir, "Resources"));
 
             // The app blocks pool threads (web calls waited on inside Task.Run, polls that sleep), which a
@@ -195,6 +196,15 @@ namespace Device
                         ZXing.Mobile.MobileBarcodeScanner.Camera.Enqueue(arg == "cancel" ? null
                             : new ZXing.Result(arg, null, null, rest == "qr" ? ZXing.BarcodeFormat.QR_CODE : ZXing.BarcodeFormat.CODE_128));
                     return null;
+                case "device":
+                    // The Inventory app installed or not; a printer switched on or off.
+                    if (arg == "inventory")
+                        InventoryApp.Install(rest == "on");
+                    else
+                        return Printers.Switch(arg, rest == "on");
+                    return null;
+                case "inventory":
+                    return InventoryApp.HandOver(arg, rest);
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
                     Top?.SendBroadcast(new Intent(Presentation.Utils.Utils.BroadcastUtils.ConnectivityChanged));

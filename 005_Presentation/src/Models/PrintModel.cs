@@ -66,7 +66,7 @@ namespace Presentation.Models
         {
             bool printConnect = false;
 
-            if (AppData.Printer.ConnectionType == PrinterConnectionTypes.External)
+            if (AppData.Printer.ConnectionType == PrinterConnectionTypes.External || AppData.Printer.ConnectionType == PrinterConnectionTypes.Folder)
             {
                 if (PreferenceUtils.GetInt(Context, "SelectedExternalAccessory", 0) == 3)
                 {

@@ -2,7 +2,8 @@ namespace Infrastructure.Devices.Printer.Base
 {
     /// <summary>
     /// The receipt printer chosen in the settings (stored as its number in "SelectedPrinter").
-    /// 0 prints through the back-office server; 3 shows the receipt on screen.
+    /// 0 prints through the back-office server; 3, the Epson fiscal printer, is offered only when the
+    /// payment plug-in prints and has no driver: PrintModel shows the receipt's text in a dialog.
     /// </summary>
     public enum PrinterTypes
     {
