@@ -55,7 +55,12 @@ namespace Android.Bluetooth
         public Stream OutputStream { get; }
         public Stream InputStream { get; }
 
-        public void Connect() => IsConnected = true;
+        /// <summary>A device out of reach (its remote throws IOException at the empty hello) fails the connect.</summary>
+        public void Connect()
+        {
+            remote(Array.Empty<byte>());
+            IsConnected = true;
+        }
         public void Close() => IsConnected = false;
 
         private void Send(byte[] data)

@@ -133,7 +133,7 @@ namespace Device
             {
                 case "type":
                     if (Find<View>(arg) is SearchView search) search.SetQuery(rest, false);
-                    else Find<TextView>(arg).Text = rest;
+                    else { TextView field = Find<TextView>(arg); field.RequestFocus(); field.Text = rest; } // a tap focuses the field first
                     return null;
                 case "click":
                     return Find<View>(arg).PerformClick() ? null : arg + " does nothing when clicked";
