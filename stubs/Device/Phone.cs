@@ -41,6 +41,7 @@ namespace Device
             DeviceState.InstalledPackages[DeviceState.PackageName] = new PackageInfo(DeviceState.PackageName, "1.0", 1);
             DeviceState.AssetsDir = Path.Combine(appDir, "Assets");
             Printers.Install(DataDir);
+            InventoryApp.Install();
             AppResources.Load(typeof(Presentation.Resource), Path.Combine(appDir, "Resources"));
 
             // The app blocks pool threads (web calls waited on inside Task.Run, polls that sleep), which a
@@ -335,6 +336,8 @@ namespace Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
+            if (view is Com.Github.Amlcurran.Showcaseview.ShowcaseView hint)
+                lines.Add(indent + "hint: " + hint.ContentTitle + " - " + hint.ContentText);
             string name = AppResources.IdName(view.Id);
             if (name != null)
             {
