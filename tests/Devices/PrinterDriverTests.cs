@@ -52,10 +52,10 @@ namespace Tests.Devices
         }
 
         [Fact]
-        public void EscPos_sets_size_font_emphasis_and_reverse_for_each_line_then_resets_them()
+        public async System.Threading.Tasks.Task EscPos_sets_size_font_emphasis_and_reverse_for_each_line_then_resets_them()
         {
             var printer = new Infrastructure.Devices.Printer.Bixolon.Printer();
-            Assert.True(printer.Connect(address).Result);
+            Assert.True(await printer.Connect(address));
             byte[] Line(FontType type, FontSize size)
             {
                 sent.Clear();
