@@ -40,6 +40,8 @@ namespace Device
             DeviceState.PackageName = (string)XDocument.Load(Path.Combine(appDir, "AndroidManifest.xml")).Root.Attribute("package");
             DeviceState.InstalledPackages[DeviceState.PackageName] = new PackageInfo(DeviceState.PackageName, "1.0", 1);
             DeviceState.AssetsDir = Path.Combine(appDir, "Assets");
+            Printers.Install(DataDir);
+            InventoryApp.Install();
             AppResources.Load(typeof(Presentation.Resource), Path.Combine(appDir, "Resources"));
 
             // The app blocks pool threads (web calls waited on inside Task.Run, polls that sleep), which a
@@ -132,7 +134,7 @@ namespace Device
             {
                 case "type":
                     if (Find<View>(arg) is SearchView search) search.SetQuery(rest, false);
-                    else Find<TextView>(arg).Text = rest;
+                    else { TextView field = Find<TextView>(arg); field.RequestFocus(); field.Text = rest; } // a tap focuses the field first
                     return null;
                 case "click":
                     return Find<View>(arg).PerformClick() ? null : arg + " does nothing when clicked";
@@ -195,6 +197,15 @@ namespace Device
                         ZXing.Mobile.MobileBarcodeScanner.Camera.Enqueue(arg == "cancel" ? null
                             : new ZXing.Result(arg, null, null, rest == "qr" ? ZXing.BarcodeFormat.QR_CODE : ZXing.BarcodeFormat.CODE_128));
                     return null;
+                case "device":
+                    // The Inventory app installed or not; a printer switched on or off.
+                    if (arg == "inventory")
+                        InventoryApp.Install(rest == "on");
+                    else
+                        return Printers.Switch(arg, rest == "on");
+                    return null;
+                case "inventory":
+                    return InventoryApp.HandOver(arg, rest);
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
                     Top?.SendBroadcast(new Intent(Presentation.Utils.Utils.BroadcastUtils.ConnectivityChanged));
@@ -325,6 +336,8 @@ namespace Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
+            if (view is Com.Github.Amlcurran.Showcaseview.ShowcaseView hint)
+                lines.Add(indent + "hint: " + hint.ContentTitle + " - " + hint.ContentText);
             string name = AppResources.IdName(view.Id);
             if (name != null)
             {
