@@ -124,7 +124,7 @@ namespace Device
         private string Command(string[] w)
         {
             // A user's command is a touch on the screen: the top activity sees it first, as on a phone.
-            if (w[0] != "network")
+            if (w[0] != "network" && w[0] != "server")
                 Top?.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
             string arg = w.Length > 1 ? w[1] : null;
             string rest = w.Length > 2 ? w[2] : string.Empty;
@@ -198,6 +198,10 @@ namespace Device
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
                     Top?.SendBroadcast(new Intent(Presentation.Utils.Utils.BroadcastUtils.ConnectivityChanged));
+                    return null;
+                case "server":
+                    // The back-office server of the app's Settings stops (off) or starts (on) answering.
+                    LSRetail.Omni.Infrastructure.Data.Omniservice.Base.WebService.Call<object>("Answering", new { on = arg == "on" });
                     return null;
                 default:
                     return "unknown command " + w[0];

@@ -44,7 +44,12 @@ namespace Server
                 operations[table.Name] = args => Replicate((JArray)table.Value, args);
             Members.Register(operations, seed);
             Sales = new Sales(seed, operations);
+            Returns.Register(operations, Sales);
+            operations["Answering"] = args => { Answering = (bool)args["on"]; return null; };
         }
+
+        /// <summary>Whether it answers; when not, each call but "Answering" has its connection dropped, as by a server that is down.</summary>
+        public bool Answering { get; private set; } = true;
 
         public Sales Sales { get; }
 
@@ -63,6 +68,11 @@ namespace Server
             app.MapPost(Path + "/{operation}", async (HttpContext context, string operation) =>
             {
                 string body = await new StreamReader(context.Request.Body).ReadToEndAsync();
+                if (!backOffice.Answering && operation != "Answering")
+                {
+                    context.Abort();
+                    return;
+                }
                 (int status, string answer) = backOffice.Handle(operation, body);
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json";
