@@ -110,9 +110,13 @@ namespace Presentation.Activities.OfflineTransactions
                 offlineStatusTextView.SetTextColor(new Color(ContextCompat.GetColor(Activity, Resource.Color.error_color_default)));
             }
 
-            if (!string.IsNullOrEmpty(transaction.Email))
+            if (string.IsNullOrEmpty(transaction.Email))
             {
                 emailTextView.Visibility = ViewStates.Gone;
+            }
+            else
+            {
+                emailTextView.Text = transaction.Email;
             }
 
             var dialog = new AsyncDialog(Activity);
