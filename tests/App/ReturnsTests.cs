@@ -53,5 +53,89 @@ namespace Tests.App
             Assert.Contains("dialog: The transaction was not found.", t.After("click searchButton", 1));
             Assert.Contains("dialog: This transaction cannot be returned.", t.After("dialog positive", 2));
         }
+
+        [Fact]
+        public void The_journal_reprints_a_sale_receipt_and_has_no_merchant_card_receipt_for_a_cash_sale()
+        {
+            var phone = new DeviceRun();
+
+            Transcript t = phone.Run(Then(Start("S0001", "P0032", "0", "click retailhome_sales", "scan 5690000000201"), Cash,
+                new[] { "dialog negative", "click retailhome_journal", "row recyclerView 0", "menu action_customer", "row recyclerView 0", "menu action_merchant" }));
+
+            string receipt = "Receipt " + Sales.Posted.Last().ReceiptNumber;
+            Assert.Contains("| 2.50 EUR", t.After("click retailhome_journal"));
+            Assert.Equal(2, Sales.Printed.Count(p => p.Contains(receipt)));
+            Assert.Contains("dialog: This transaction has no card payment.", t.After("menu action_merchant"));
+        }
+
+        [Fact]
+        public void Two_sales_kept_offline_are_listed_with_status_and_mail_and_posted_once_when_online()
+        {
+            var phone = new DeviceRun();
+            int before = Sales.Posted.Count;
+
+            Transcript t = phone.Run(Then(Start("S0001", "P0032", "0", "network off", "click retailhome_sales", "scan 5690000000201"), Cash,
+                new[] { "dialog negative", "dialogtype carl@example.com", "dialog positive", "click retailhome_sales", "scan 5690000500103" }, Cash,
+                new[] { "dialog negative", "dialog negative", "click retailhome_functions", "click home_function_offline_button",
+                    "row offlineTransactionRecyclerView 1", "dialog positive", "network on", "click offlineTransactionPostButton",
+                    "click offlineTransactionPostButton", "row offlineTransactionRecyclerView 1" }));
+
+            string list = t.After("click home_function_offline_button");
+            Assert.Contains("row 0: ", list);
+            Assert.Contains("| 15.00 EUR", list);
+            Assert.Contains("| 2.50 EUR", list);
+            Assert.Contains("dialog_offline_status [TextView] \"Not posted\"", t.After("row offlineTransactionRecyclerView 1"));
+            Assert.Contains("dialog_email [TextView] \"carl@example.com\"", t.After("row offlineTransactionRecyclerView 1"));
+            Assert.Contains("dialog_offline_status [TextView] \"Posted\"", t.After("row offlineTransactionRecyclerView 1", 1));
+            Assert.Equal(new[] { 15m, 2.5m }, Sales.Posted.Skip(before).Select(p => p.GrossAmount.Value));
+            Assert.Contains(Sales.Mails, m => (string)m["To"] == "carl@example.com" && (string)m["Subject"] == "Receipt " + Sales.Posted.Last().ReceiptNumber);
+            using (var db = phone.Database())
+                Assert.Equal(2, db.ExecuteScalar<int>("SELECT COUNT(*) FROM OfflineTransactions WHERE Posted = 1"));
+        }
+
+        [Fact]
+        public void An_empty_or_offline_sale_is_not_suspended_two_are_listed_and_one_recalled_into_the_sale()
+        {
+            var phone = new DeviceRun();
+
+            Transcript t = phone.Run(Start("S0001", "P0032", "0", "click retailhome_sales", "row drawerRecyclerView 4", "dialog positive",
+                "scan 5690000500103", "network off", "row drawerRecyclerView 4", "network on", "row drawerRecyclerView 4", "dialogtype table 7",
+                "dialog positive", "click retailhome_sales", "scan 5690000000201", "row drawerRecyclerView 4", "dialogtype anna", "dialog positive",
+                "click retailhome_functions", "click home_function_recall_button", "pull swipeRefreshSuspendedTransaction", "row suspendedTransactionList 0"));
+
+            Assert.Contains("dialog: An empty transaction cannot be suspended.", t.After("row drawerRecyclerView 4"));
+            Assert.DoesNotContain("dialog", t.After("row drawerRecyclerView 4", 1));
+            Assert.Equal(2, server.BackOffice.Calls.Count(c => c == "TransactionSuspend"));
+            string list = t.After("click home_function_recall_button");
+            Assert.Contains("row 0: table 7 [", list);
+            Assert.Contains("row 1: anna [", list);
+            Assert.Equal(2, server.BackOffice.Calls.Count(c => c == "SuspendedTransactionsGet"));
+            Assert.Contains("row 0: T-shirt | M", t.After("row suspendedTransactionList 0"));
+            string left = server.BackOffice.Handle("SuspendedTransactionsGet", "{\"storeId\":\"S0001\"}").Body;
+            Assert.Contains("anna", left);
+            Assert.DoesNotContain("table 7", left);
+        }
+
+        [Fact]
+        public void Without_the_server_the_app_goes_offline_comes_back_by_itself_posts_the_kept_sale_replicates_again_and_keeps_the_open_sale()
+        {
+            var phone = new DeviceRun();
+
+            Transcript t = phone.Run(Then(Start("S0001", "P0032", "1", "server off", "click retailhome_sales", "scan 5690000000201", "pull swipeCustomer",
+                "dialog positive"), Cash, new[] { "dialog negative", "dialog negative", "screen", "server on", "wait 10000", "screen", "wait 50000",
+                "click retailhome_sales", "scan 5690000500103" }));
+            Transcript next = phone.Run("type login_username_field 101", "type login_password_field manager1", "click login_button");
+
+            Assert.Contains("dialog: The server settings are not valid.", t.After("pull swipeCustomer"));
+            Assert.Contains("top_bar_network_disconnected", t.After("screen"));
+            Assert.DoesNotContain("top_bar_network_disconnected", t.After("screen", 1));
+            int on = server.BackOffice.Calls.LastIndexOf("Answering");
+            Assert.Contains("Ping", server.BackOffice.Calls.Skip(on));
+            Assert.Contains("ReplTerminals", server.BackOffice.Calls.Skip(on));
+            Assert.True(Sales.Posted.Last(p => p.Terminal.Id == "P0032").OfflinePosted);
+            using (var db = phone.Database())
+                Assert.Equal(1, db.ExecuteScalar<int>("SELECT COUNT(*) FROM OfflineTransactions WHERE Posted = 1"));
+            Assert.Contains("row 0: T-shirt | M", next.After("click login_button"));
+        }
     }
 }
