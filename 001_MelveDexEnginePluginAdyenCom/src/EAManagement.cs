@@ -87,6 +87,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom
 
 		public async Task<bool> PairDeviceAsync()
 		{
+            await InitAsync();
             return await Task.Run(() => { return ConnectionStatus.Connected.Equals(connectionStatus); });
 		}
 

@@ -132,7 +132,13 @@ namespace Device
             {
                 case "type":
                     if (Find<View>(arg) is SearchView search) search.SetQuery(rest, false);
-                    else Find<TextView>(arg).Text = rest;
+                    else
+                    {
+                        // A finger on the field gives it the focus, then the keys type.
+                        var field = Find<TextView>(arg);
+                        field.RequestFocus();
+                        field.Text = rest;
+                    }
                     return null;
                 case "click":
                     return Find<View>(arg).PerformClick() ? null : arg + " does nothing when clicked";
@@ -194,6 +200,14 @@ namespace Device
                     lock (ZXing.Mobile.MobileBarcodeScanner.Camera)
                         ZXing.Mobile.MobileBarcodeScanner.Camera.Enqueue(arg == "cancel" ? null
                             : new ZXing.Result(arg, null, null, rest == "qr" ? ZXing.BarcodeFormat.QR_CODE : ZXing.BarcodeFormat.CODE_128));
+                    return null;
+                case "sign":
+                    // Two strokes of a finger on a signature pad.
+                    Find<SignaturePad.SignaturePadView>(arg).LoadStrokes(new[]
+                    {
+                        new[] { new Android.Graphics.PointF(10, 40), new Android.Graphics.PointF(60, 10), new Android.Graphics.PointF(110, 40) },
+                        new[] { new Android.Graphics.PointF(20, 50), new Android.Graphics.PointF(100, 50) }
+                    });
                     return null;
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
@@ -374,6 +388,10 @@ namespace Device
                 s.Append(" \"" + search.Query + "\"");
             else if (view is ImageView image && image.Drawable is Android.Graphics.Drawables.BitmapDrawable picture)
                 s.Append(" picture " + picture.Bitmap.Width + "x" + picture.Bitmap.Height);
+            else if (view is Android.Support.Design.Widget.TextInputLayout layout && layout.ErrorEnabled)
+                s.Append(" error \"" + layout.Error + "\"");
+            else if (view is SignaturePad.SignaturePadView pad)
+                s.Append(pad.IsBlank ? " blank" : " " + pad.Strokes.Length + " strokes");
             if (view is CompoundButton check) s.Append(check.Checked ? " on" : " off");
             if (!view.Enabled) s.Append(" disabled");
             return s.ToString();

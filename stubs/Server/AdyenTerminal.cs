@@ -1,7 +1,10 @@
 // Stand-in for an Adyen card terminal in local mode: Nexo JSON (SaleToPOIRequest) posted over HTTPS
 // to 127.0.0.1:8443/nexo/, with a self-signed certificate made at start. It approves payments,
 // refunds and reversals and answers diagnosis and status requests, with receipts built from the
-// request. An amount whose cents are 13 is declined, one whose cents are 14 is cancelled.
+// request. An amount whose cents are 13 is declined, one whose cents are 14 is cancelled, one whose
+// cents are 15 asks for the cardholder's signature; one whose cents are 16 is approved, but the terminal
+// then stops answering for a few seconds (as does one told to be Silent), so the result is lost on the way.
+// A real terminal listens on port 8443 of its own address, so a second one gets another loopback address.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,18 +31,29 @@ namespace Server
         /// <summary>Every request body received, oldest first.</summary>
         public List<JObject> Received { get; } = new List<JObject>();
 
-        public static async Task<(WebApplication App, AdyenTerminal Terminal)> StartAsync(int port = 8443)
+        /// <summary>While true the terminal takes requests but answers none.</summary>
+        public bool Silent { get; set; }
+
+        private DateTime silentUntil;
+
+        public static async Task<(WebApplication App, AdyenTerminal Terminal)> StartAsync(int port = 8443, string address = "127.0.0.1")
         {
             var terminal = new AdyenTerminal();
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
             X509Certificate2 certificate = SelfSignedCertificate();
-            builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, l => l.UseHttps(certificate)));
+            builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Parse(address), port, l => l.UseHttps(certificate)));
             WebApplication app = builder.Build();
             app.MapPost("/nexo/", async (HttpContext context) =>
             {
                 string body = await new StreamReader(context.Request.Body).ReadToEndAsync();
                 string answer = terminal.Handle(body);
+                if (terminal.Silent || DateTime.Now < terminal.silentUntil)
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(3));
+                    context.Abort();
+                    return;
+                }
                 context.Response.ContentType = "application/json";
                 await context.Response.WriteAsync(answer);
             });
@@ -66,6 +80,7 @@ namespace Server
                 header["MessageType"] = "Response";
                 JProperty payload = request.Properties().First(p => p.Name != "MessageHeader");
                 JObject body = (JObject)payload.Value;
+                Console.WriteLine("Adyen terminal: " + payload.Name + " " + (body.SelectToken("PaymentTransaction.AmountsReq") ?? body.SelectToken("OriginalPOITransaction.POITransactionID"))?.ToString(Newtonsoft.Json.Formatting.None));
                 string name;
                 JObject result;
                 switch (payload.Name)
@@ -148,8 +163,10 @@ namespace Server
             }
 
             result["PaymentInstrumentData"] = new JObject { ["CardData"] = new JObject { ["MaskedPAN"] = "541333******4111", ["PaymentBrand"] = "mc" } };
-            result["AuthenticationMethod"] = new JArray("OfflinePIN");
+            result["AuthenticationMethod"] = new JArray(cents == 15 ? "SignatureCapture" : "OfflinePIN");
             bool approved = cents != 13;
+            if (cents == 16)
+                silentUntil = DateTime.Now.AddSeconds(5);
             if (approved)
             {
                 result["AmountsResp"]["AuthorizedAmount"] = amount;

@@ -17,6 +17,7 @@ using Presentation.Activities.Base;
 using Presentation.Activities.CashBack;
 using Presentation.Activities.Numpad;
 using Presentation.Activities.RetailHome;
+using Presentation.Activities.SignaturePad;
 using Presentation.Activities.TenderLine;
 using Presentation.Dialogs;
 using Presentation.Models;
@@ -765,9 +766,10 @@ namespace Presentation.Activities.Payment
             await RecoverLostTransactionData();
         }
 
-        public void Void(string eftTransactionId)
+        public async void Void(string eftTransactionId)
         {
-          
+            if (AppData.SettingsService.GetEaManagement()?.GetEFT() is IPED ped)
+                await ped.VoidAsync(new VoidRequest { EFTTransactionId = eftTransactionId, AmountBreakdown = new AmountBreakdown() });
         }
 
         public async Task HandleError(Exception exception)
@@ -775,9 +777,9 @@ namespace Presentation.Activities.Payment
             await transactionModel.HandleUIExceptionAsync(exception);
         }
 
-        public async void SignatureScreen()
+        public void SignatureScreen()
         {
-            await purchaseService.OnSignatureDone(true);
+            StartActivityForResult(new Intent(Activity, typeof(SignaturePadActivity)), SignatureResultCode);
         }
 
         public void CheckTransactionStatus()

@@ -370,7 +370,17 @@ namespace Presentation.Activities.Settings
                     unregister.Visibility = ViewStates.Visible;
                     testConnection.Visibility = ViewStates.Visible;
 
-                    var settings = AppData.SettingsService.GetPaymentProviderSettings();
+                    List<Setting> settings;
+                    try
+                    {
+                        settings = AppData.SettingsService.GetPaymentProviderSettings();
+                    }
+                    catch (EAException e)
+                    {
+                        register.Visibility = unregister.Visibility = testConnection.Visibility = ViewStates.Gone;
+                        Toast.MakeText(Activity, e.Message, ToastLength.Long).Show();
+                        break;
+                    }
                     foreach(var setting in settings)
                     {
                         if (setting.Key == SettingType.IpAddress)
