@@ -59,7 +59,10 @@ namespace LSRetail.Omni.Domain.DataModel.Pos.Transactions
         /// <summary>The sum of the active tender lines in the store currency.</summary>
         protected decimal TenderedAmount()
         {
-            return TenderLines.Where(l => !l.Voided).Sum(l => AmountInStoreCurrency(l.Payment));
+            // A declined, failed or cancelled card payment and the record of a card void stay on the sale but paid nothing.
+            return TenderLines.Where(l => !l.Voided && l.Payment.TransactionType != PaymentTransactionType.TransactionTypeVoid
+                                          && l.Payment.AuthorizationStatus != AuthorizationStatus.Declined && l.Payment.AuthorizationStatus != AuthorizationStatus.Failed
+                                          && l.Payment.AuthorizationStatus != AuthorizationStatus.Aborted).Sum(l => AmountInStoreCurrency(l.Payment));
         }
 
         /// <summary>The open amount before tenders are taken off, with the rounding already made.</summary>
