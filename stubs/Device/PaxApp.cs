@@ -2,7 +2,9 @@
 // and pax://service (LAST_PAYMENT_RESULT) intents the SytaRen plug-in sends, and answers as the real app
 // does: a VIEW intent to the caller's uri with callerTrxId, paymentType, result and message in the query,
 // and the transaction as JSON in a file it serves by a content URI (extra "extendedUri"). It follows the
-// Adyen terminal stand-in's rule: an amount whose cents are 13 is declined, one whose cents are 14 is cancelled.
+// Adyen terminal stand-in's rule: an amount whose cents are 13 is declined, one whose cents are 14 is cancelled;
+// one whose cents are 16 is approved but the file of its reply says NOT_DEFINED (lost on the way), so only
+// LAST_PAYMENT_RESULT gives it.
 using System.Collections.Generic;
 using System.IO;
 using Android.App;
@@ -58,15 +60,20 @@ namespace Device
             };
             string folder = DeviceState.DataDir + "-pax";
             Directory.CreateDirectory(folder);
-            string file = Path.GetFullPath(Path.Combine(folder, "result-" + stan + ".json"));
-            File.WriteAllText(file, json.ToString());
-
-            var query = new Android.Net.Uri.Builder().AppendQueryParameter("callerTrxId", callerTrxId).AppendQueryParameter("paymentType", type)
-                .AppendQueryParameter("result", result).AppendQueryParameter("message", message).ToString();
-            var reply = new Intent(Intent.ActionView, Android.Net.Uri.Parse(request.GetQueryParameter("uri") + query));
-            reply.PutExtra("extendedUri", Android.Support.V4.Content.FileProvider.GetUriForFile(this, "com.pax.payment.results", new Java.IO.File(file)));
-            last = reply;
-            StartActivity(reply);
+            Intent Reply(string name)
+            {
+                string file = Path.GetFullPath(Path.Combine(folder, name + "-" + stan + ".json"));
+                File.WriteAllText(file, json.ToString());
+                var query = new Android.Net.Uri.Builder().AppendQueryParameter("callerTrxId", callerTrxId).AppendQueryParameter("paymentType", type)
+                    .AppendQueryParameter("result", result).AppendQueryParameter("message", message).ToString();
+                var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(request.GetQueryParameter("uri") + query));
+                intent.PutExtra("extendedUri", Android.Support.V4.Content.FileProvider.GetUriForFile(this, "com.pax.payment.results", new Java.IO.File(file)));
+                return intent;
+            }
+            last = Reply("result");
+            if (amount % 100 == 16)
+                json["result"] = "NOT_DEFINED";
+            StartActivity(amount % 100 == 16 ? Reply("sent") : last);
             Finish();
         }
     }
