@@ -144,9 +144,11 @@ namespace Tests.App
             Assert.Equal(-2.1m, server.BackOffice.Sales.Posted.Last().TenderLines.Single().Payment.Amount.Value);
 
             (phone, sale) = Sale("Unintegrated", "S0001", "P0032", false);
-            t = phone.Run(sale.Concat(new[] { "click payCardButton", "click button_done", "dialog negative", "dialog negative" }).ToArray());
+            t = phone.Run(sale.Concat(Amount("1")).Concat(new[] { "dialog negative", "menu menu_tender", "row items 0", "menu action_void", "dialog positive", "dialog negative", "back",
+                "click payCardButton", "click button_done", "dialog negative", "dialog negative" }).ToArray());
 
-            Payment card = server.BackOffice.Sales.Posted.Last().TenderLines.Single().Payment;
+            Assert.Contains("| Voided", t.After("dialog negative", 1));
+            Payment card = server.BackOffice.Sales.Posted.Last().TenderLines.Last().Payment;
             Assert.Equal((2.1m, AuthorizationStatus.Success, null), (card.Amount.Value, card.AuthorizationStatus, card.CardNumber));
             Assert.Contains("== RetailHomeActivity", t.Text);
         }

@@ -40,7 +40,7 @@ namespace PaymentService
                 TransactionId = tenderLine.Payment.TransactionId,
                 EFTTransactionId = tenderLine.Payment.EFTTransactionId,
                 TenderType = (MelveDex.Engine.Domain.EFT.TenderType)Enum.Parse(typeof(MelveDex.Engine.Domain.EFT.TenderType), tenderLine.Payment.CardType),
-                CardNumberShort = tenderLine.Payment.CardNumber.Substring(tenderLine.Payment.CardNumber.Length - 4),
+                CardNumberShort = tenderLine.Payment.CardNumber?.Substring(tenderLine.Payment.CardNumber.Length - 4),
                 AmountBreakdown = new AmountBreakdown()
 
             };
