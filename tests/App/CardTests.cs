@@ -111,6 +111,27 @@ namespace Tests.App
         }
 
         [Fact]
+        public async Task A_terminal_that_stops_answering_is_shown_disconnected_and_is_reconnected()
+        {
+            (DeviceRun phone, string[] sale) = Sale("Adyen", "S0001", "P0032", false, "click payCardButton", "wait 15000", "screen");
+            int diagnoses = Received("DiagnosisRequest").Length;
+            terminal.Terminal.Silent = true;
+            Task answering = Task.Run(async () =>
+            {
+                while (Received("DiagnosisRequest").Length == diagnoses) await Task.Delay(100);
+                await Task.Delay(1500);
+                terminal.Terminal.Silent = false;
+            });
+
+            Transcript t = phone.Run(sale);
+            await answering;
+
+            Assert.Contains("top_bar_network_logo_frame [FrameLayout]", t.After("click payButton"));
+            Assert.DoesNotContain("top_bar_network_logo_frame", t.After("screen"));
+            Assert.True(Received("DiagnosisRequest").Length >= diagnoses + 3);
+        }
+
+        [Fact]
         public void The_PAX_app_declines_approves_voids_recovers_the_last_result_and_refunds()
         {
             (DeviceRun phone, string[] sale) = Sale("SytaRen", "S0001", "P0032", false);
