@@ -206,6 +206,14 @@ namespace Device
                     return null;
                 case "inventory":
                     return InventoryApp.HandOver(arg, rest);
+                case "sign":
+                    // Two strokes of a finger on a signature pad.
+                    Find<SignaturePad.SignaturePadView>(arg).LoadStrokes(new[]
+                    {
+                        new[] { new Android.Graphics.PointF(10, 40), new Android.Graphics.PointF(60, 10), new Android.Graphics.PointF(110, 40) },
+                        new[] { new Android.Graphics.PointF(20, 50), new Android.Graphics.PointF(100, 50) }
+                    });
+                    return null;
                 case "network":
                     DeviceState.NetworkConnected = arg == "on";
                     Top?.SendBroadcast(new Intent(Presentation.Utils.Utils.BroadcastUtils.ConnectivityChanged));
@@ -391,6 +399,10 @@ namespace Device
                 s.Append(" \"" + search.Query + "\"");
             else if (view is ImageView image && image.Drawable is Android.Graphics.Drawables.BitmapDrawable picture)
                 s.Append(" picture " + picture.Bitmap.Width + "x" + picture.Bitmap.Height);
+            else if (view is Android.Support.Design.Widget.TextInputLayout layout && layout.ErrorEnabled)
+                s.Append(" error \"" + layout.Error + "\"");
+            else if (view is SignaturePad.SignaturePadView pad)
+                s.Append(pad.IsBlank ? " blank" : " " + pad.Strokes.Length + " strokes");
             if (view is CompoundButton check) s.Append(check.Checked ? " on" : " off");
             if (!view.Enabled) s.Append(" disabled");
             return s.ToString();
