@@ -74,7 +74,16 @@ namespace PaymentService
             ExternalAccessoryType externalAccessoryType = (ExternalAccessoryType)SettingsService.GetPaymentServiceProvider((ExternalAccessoryType)(-1));
             if (externalAccessoryType != (ExternalAccessoryType)(-1))
             {
-                var eft = SettingsService.GetEaManagement().GetEFT();
+                IEFT eft;
+                try
+                {
+                    eft = SettingsService.GetEaManagement().GetEFT();
+                }
+                catch (EAException ex)
+                {
+                    await PrintModel.ShowDialogAsync(ex.Message);
+                    return;
+                }
                 if (eft is IPED ped)
                 {
                     transactionResponse = await HandlePedRequest(ped, transaction, request);

@@ -68,7 +68,16 @@ namespace PaymentService
             TransactionResponse transactionResponse = null;
             if (SettingsService.GetPaymentServiceProvider(MelveDex.Engine.Factory.ExternalAccessoryType.None) != MelveDex.Engine.Factory.ExternalAccessoryType.None)
             {
-                MelveDex.Engine.Domain.EFT.IEFT eft = SettingsService.GetEaManagement().GetEFT();
+                MelveDex.Engine.Domain.EFT.IEFT eft;
+                try
+                {
+                    eft = SettingsService.GetEaManagement().GetEFT();
+                }
+                catch (MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException ex)
+                {
+                    await PrintModel.ShowDialogAsync(ex.Message);
+                    return;
+                }
 
                 if (eft is MelveDex.Engine.Domain.EFT.IPED ped)
                 {

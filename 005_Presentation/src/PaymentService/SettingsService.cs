@@ -173,14 +173,14 @@ namespace PaymentService {
 
         public async Task InitConnection()
         {
-            var eam = GetEaManagement();
-            if (eam == null)
-            {
-                return;
-            }
-
             try
             {
+                var eam = GetEaManagement();
+                if (eam == null)
+                {
+                    return;
+                }
+
                 eam.ConnectionStatusChanged += EamOnConnectionStatusChanged;
                 await eam.InitAsync();
                 var connectionStatus = await eam.GetConnectionStatusAsync();
@@ -195,9 +195,9 @@ namespace PaymentService {
 
         public async Task TerminateConnection()
         {
-            var eam = GetEaManagement();
             try
             {
+                var eam = GetEaManagement();
                 await eam.TerminateAsync();
                 eam.ConnectionStatusChanged -= EamOnConnectionStatusChanged;
                 EamOnConnectionStatusChanged(ConnectionStatus.NotConnected);

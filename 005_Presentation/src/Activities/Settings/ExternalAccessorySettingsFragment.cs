@@ -293,9 +293,16 @@ namespace Presentation.Activities.Settings
         private void LoadPrinters()
         {
             bool fiscalEnabled = false;
-            var eaManager = AppData.SettingsService.GetEaManagement();
-            if (eaManager is MelveDex.Engine.Domain.Printer.IPrinter)
-                fiscalEnabled = true;
+            try
+            {
+                var eaManager = AppData.SettingsService.GetEaManagement();
+                if (eaManager is MelveDex.Engine.Domain.Printer.IPrinter)
+                    fiscalEnabled = true;
+            }
+            catch (EAException)
+            {
+                // no plug-in for the provider: LoadValues says so
+            }
 
             printerNames = new List<string>()
             {
