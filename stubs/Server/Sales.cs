@@ -94,7 +94,7 @@ namespace Server
             lines.Add("Discount " + Amount(t.TotalDiscount.Value) + "  VAT " + Amount(t.TaxAmount.Value));
             if (t.RoundingAmount != 0)
                 lines.Add("Rounding " + Amount(t.RoundingAmount));
-            lines.AddRange(t.TenderLines.Where(l => !l.Voided).Select(l => l.Payment.TenderType?.Name + "  " + Amount(l.Payment.Amount.Value) + " " + l.Payment.Amount.Currency?.Id));
+            lines.AddRange(t.TenderLines.Where(PayableTransaction.Paid).Select(l => l.Payment.TenderType?.Name + "  " + Amount(l.Payment.Amount.Value) + " " + l.Payment.Amount.Currency?.Id));
             lines.Add("Staff " + t.Terminal.Staff?.Id);
             return lines;
         }
@@ -130,7 +130,7 @@ namespace Server
                 "Total " + Amount(sales.Sum(t => t.GrossAmount.Value)),
                 "Discount " + Amount(sales.Sum(t => t.TotalDiscount.Value)) + "  VAT " + Amount(sales.Sum(t => t.TaxAmount.Value))
             };
-            lines.AddRange(sales.SelectMany(t => t.TenderLines.Where(l => !l.Voided).Select(l => (l.Payment.TenderType?.Name, Value: t.AmountInStoreCurrency(l.Payment))))
+            lines.AddRange(sales.SelectMany(t => t.TenderLines.Where(PayableTransaction.Paid).Select(l => (l.Payment.TenderType?.Name, Value: t.AmountInStoreCurrency(l.Payment))))
                 .GroupBy(p => p.Name).Select(g => g.Key + "  " + Amount(g.Sum(p => p.Value))));
             lines.Add("Float entries " + Amount(shifts.Where(s => (bool)s["isFloatEntry"]).Sum(s => (decimal)s["amount"])));
             lines.Add("Tender declarations " + Amount(shifts.Where(s => !(bool)s["isFloatEntry"]).Sum(s => (decimal)s["amount"])));

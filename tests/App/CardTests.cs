@@ -71,6 +71,13 @@ namespace Tests.App
             Assert.True(Received("DiagnosisRequest").Length >= diagnoses + 2);
             Assert.Contains("ipAddressVal [EditText] \"" + terminal.Address + "\"", t.After("select paySpinner Adyen", 1));
             Assert.Contains("connectionVal [EditText] \"LOCAL\"", t.After("select paySpinner Adyen", 1));
+            Assert.DoesNotContain("the app crashed", t.Text);
+
+            (phone, string[] sale) = Sale("Valitor", "S0001", "P0032", false);
+            t = phone.Run(sale.Concat(Amount("1")).ToArray());
+
+            Assert.Contains("dialog: There is no plug-in for Valitor in this program", t.After("click button_done"));
+            Assert.DoesNotContain("the app crashed", t.Text);
         }
 
         [Fact]
@@ -169,8 +176,10 @@ namespace Tests.App
                 "click payCardButton", "click button_done", "dialog negative", "dialog negative" }).ToArray());
 
             Assert.Contains("| Voided", t.After("dialog negative", 1));
-            Payment card = server.BackOffice.Sales.Posted.Last().TenderLines.Last().Payment;
+            RetailTransaction posted = server.BackOffice.Sales.Posted.Last();
+            Payment card = posted.TenderLines.Last().Payment;
             Assert.Equal((2.1m, AuthorizationStatus.Success, null), (card.Amount.Value, card.AuthorizationStatus, card.CardNumber));
+            Assert.Equal(new[] { "Card  2.10 EUR" }, server.BackOffice.Sales.Printed.Last(p => p.Contains("Receipt " + posted.ReceiptNumber)).Where(l => l.StartsWith("Card")));
             Assert.Contains("== RetailHomeActivity", t.Text);
         }
     }

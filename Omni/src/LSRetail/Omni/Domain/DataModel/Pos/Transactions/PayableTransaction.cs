@@ -56,13 +56,18 @@ namespace LSRetail.Omni.Domain.DataModel.Pos.Transactions
             return Round(value);
         }
 
-        /// <summary>The sum of the active tender lines in the store currency.</summary>
+        /// <summary>Whether a tender line paid: a voided line, a declined, failed or cancelled card payment and the record of a card void stay on the sale but paid nothing.</summary>
+        public static bool Paid(PaymentLine l)
+        {
+            return !l.Voided && l.Payment.TransactionType != PaymentTransactionType.TransactionTypeVoid
+                   && l.Payment.AuthorizationStatus != AuthorizationStatus.Declined && l.Payment.AuthorizationStatus != AuthorizationStatus.Failed
+                   && l.Payment.AuthorizationStatus != AuthorizationStatus.Aborted;
+        }
+
+        /// <summary>The sum of the tender lines that paid, in the store currency.</summary>
         protected decimal TenderedAmount()
         {
-            // A declined, failed or cancelled card payment and the record of a card void stay on the sale but paid nothing.
-            return TenderLines.Where(l => !l.Voided && l.Payment.TransactionType != PaymentTransactionType.TransactionTypeVoid
-                                          && l.Payment.AuthorizationStatus != AuthorizationStatus.Declined && l.Payment.AuthorizationStatus != AuthorizationStatus.Failed
-                                          && l.Payment.AuthorizationStatus != AuthorizationStatus.Aborted).Sum(l => AmountInStoreCurrency(l.Payment));
+            return TenderLines.Where(Paid).Sum(l => AmountInStoreCurrency(l.Payment));
         }
 
         /// <summary>The open amount before tenders are taken off, with the rounding already made.</summary>
