@@ -117,7 +117,7 @@ namespace Tests.App
         }
 
         [Fact]
-        public void Points_pay_at_the_points_rate_up_to_the_member_balance_and_a_member_without_points_is_refused()
+        public void Points_pay_at_the_points_rate_up_to_the_member_balance_or_the_whole_balance_and_a_member_without_points_is_refused()
         {
             (DeviceRun phone, _) = server.NewPhone();
 
@@ -132,10 +132,14 @@ namespace Tests.App
             Assert.Contains("payment [TextView] \"250.00 EUR\"", t.After("click button_done", 1));
 
             (DeviceRun other, _) = server.NewPhone();
-            t = other.Run(Then(SaleOpen, "menu toolbarCustomer", "select loyaltyContactSearchType Phone", "type loyaltyContactSearchKey 9876",
+            t = other.Run(Then(SaleOpen.Take(4).ToArray(), "scan 5690000800016", "scan <QRCodeObject><CardId>10023</CardId></QRCodeObject> qr",
+                "click ButtonAddLoyaltyContactToTransaction", "click payButton", "click payPointsButton", "click button_done", "dialog negative")
+                .Concat(Then(SaleOpen.Skip(3).ToArray(), "menu toolbarCustomer", "select loyaltyContactSearchType Phone", "type loyaltyContactSearchKey 9876",
                 "ime loyaltyContactSearchKey", "row loyaltyContactSearchList 0", "click ButtonAddLoyaltyContactToTransaction",
-                "click payButton", "click payPointsButton"));
-            Assert.Contains("dialog: The member has no points to spend.", t.After("click payPointsButton"));
+                "click payButton", "click payPointsButton")).ToArray());
+            Assert.Contains("amountTextView [TextView] \" 89.0  pts\"", t.After("click payPointsButton"));
+            Assert.Equal((8.9m, 89m), (server.BackOffice.Sales.Posted.Last().GrossAmount.Value, server.BackOffice.Sales.Posted.Last().TenderLines.Single().Payment.Amount.Value));
+            Assert.Contains("dialog: The member has no points to spend.", t.After("click payPointsButton", 1));
         }
     }
 }
