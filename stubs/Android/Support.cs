@@ -225,7 +225,7 @@ namespace Android.Support.V4.App
                 f.State = Fragment.FragmentState.Started;
                 f.ChildManagerIfAny?.Dispatch(Fragment.FragmentState.Started);
             }
-            if (f.State < Fragment.FragmentState.Resumed && target >= Fragment.FragmentState.Resumed)
+            if (f.State < Fragment.FragmentState.Resumed && target >= Fragment.FragmentState.Resumed && !host.IsFinishing)
             {
                 f.OnResume();
                 f.State = Fragment.FragmentState.Resumed;

@@ -122,10 +122,12 @@ namespace Tests.App
             (DeviceRun phone, _) = server.NewPhone();
 
             Transcript t = phone.Run("type login_username_field 101", "type login_password_field manager1", "click login_button",
-                "click retailhome_lookup", "scan 5690000000201", "click itemStock", "back", "click selectItemButton",
+                "click retailhome_lookup", "scan 5690000999990", "scan 5690000000201", "click itemStock", "back", "click selectItemButton",
                 "row retailPosRecycler 0", "click retailCrossSellButton", "row items 1", "back", "row drawerRecyclerView 9",
                 "type searchKey shirt", "ime searchKey", "row items 0", "row selectVariant 1");
 
+            Assert.Contains("toast: No item found for barcode 5690000999990", t.After("scan 5690000999990"));
+            Assert.DoesNotContain("the app crashed", t.Text);
             string detail = t.After("scan 5690000000201");
             Assert.Contains("itemImage [ImageView] picture 2x2", detail);
             Assert.Contains("pricePerUnit [TextView] \"2.50 EUR per Piece\"", detail);
