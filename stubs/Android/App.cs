@@ -222,6 +222,8 @@ namespace Android.App
             if (resumeNext && wasTop && top != null && !top.IsResumed) top.PerformRestart();
             activity.PerformStop();
             activity.PerformDestroy();
+            // A dialog the app left open goes with its activity's window (Android logs it as a leaked window).
+            lock (DeviceState.Dialogs) DeviceState.Dialogs.RemoveAll(d => d.Context == activity);
         }
 
         private static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
