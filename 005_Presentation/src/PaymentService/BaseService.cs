@@ -47,7 +47,10 @@ namespace PaymentService
                 await transactionService.DeleteUnfinishedTransactionAsync(transaction.Id);
                 await transactionService.SaveUnfinishedTransactionAsync(transaction);
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                await PrintModel.HandleUIExceptionAsync(ex, true);
+            }
         }
 
         protected void AddCardTender(Money amount,

@@ -55,7 +55,7 @@ namespace PaymentService
             TransactionResponse transactionResponse;
             if (transaction is RetailTransaction posTransaction)
             {
-                decimal taxPct = posTransaction.TaxAmount.Value / (posTransaction.GrossAmount.Value - posTransaction.IncomeExpenseAmount.Value);
+                decimal taxPct = posTransaction.GrossAmount.Value == posTransaction.IncomeExpenseAmount.Value ? 0 : posTransaction.TaxAmount.Value / (posTransaction.GrossAmount.Value - posTransaction.IncomeExpenseAmount.Value);
                 if (amount > Math.Abs(posTransaction.BalanceAmount.Value))
                 {
                     request.AmountBreakdown.CashbackAmount = amount - Math.Abs(posTransaction.BalanceAmount.Value);
@@ -133,6 +133,11 @@ namespace PaymentService
                 {
                     transaction.CouldHaveLostPaymentData = true;
                 }
+                try
+                {
+                    await ped.FinishSessionAsync();
+                }
+                catch (Exception) { }
                 await HandleError(ex);
                 return null;
             }

@@ -50,7 +50,7 @@ namespace PaymentService
             AmountBreakdown breakdown = new AmountBreakdown();
             if (transaction is RetailTransaction retailTransaction)
             {
-                decimal taxRate = (retailTransaction.TaxAmount.Value) / (retailTransaction.GrossAmount.Value - retailTransaction.IncomeExpenseAmount.Value);
+                decimal taxRate = retailTransaction.GrossAmount.Value == retailTransaction.IncomeExpenseAmount.Value ? 0 : (retailTransaction.TaxAmount.Value) / (retailTransaction.GrossAmount.Value - retailTransaction.IncomeExpenseAmount.Value);
                 if (amount > Math.Abs(retailTransaction.BalanceAmount.Value))
                 {
                     breakdown.CashbackAmount = amount - Math.Abs(retailTransaction.BalanceAmount.Value);
@@ -126,6 +126,13 @@ namespace PaymentService
                     && eaEx.ErrorCode == MelveDex.Engine.Domain.ExternalAccessoryManagement.EAException.EAErrorCode.RequestTimedOut)
                 {
                     transaction.CouldHaveLostPaymentData = true;
+                }
+                try
+                {
+                    await ped.FinishSessionAsync();
+                }
+                catch (Exception)
+                {
                 }
                 await RefundController.HandleError(ex);
                 return null;

@@ -118,7 +118,10 @@ namespace PaymentService {
             }
             finally
             {
-                eam.PairingCodeCreated -= OnPairingCodeCreated;
+                if (eam != null)
+                {
+                    eam.PairingCodeCreated -= OnPairingCodeCreated;
+                }
             }
 
             return result;
@@ -138,7 +141,10 @@ namespace PaymentService {
             }
             finally
             {
-                eam.PairingCodeCreated -= OnPairingCodeCreated;
+                if (eam != null)
+                {
+                    eam.PairingCodeCreated -= OnPairingCodeCreated;
+                }
             }
 
             return result;
@@ -198,8 +204,8 @@ namespace PaymentService {
             try
             {
                 var eam = GetEaManagement();
-                await eam.TerminateAsync();
                 eam.ConnectionStatusChanged -= EamOnConnectionStatusChanged;
+                await eam.TerminateAsync();
                 EamOnConnectionStatusChanged(ConnectionStatus.NotConnected);
             }
             catch (Exception)

@@ -100,6 +100,13 @@ namespace PaymentService
                 {
                     transaction.CouldHaveLostPaymentData = true;
                 }
+                try
+                {
+                    await ped.FinishSessionAsync();
+                }
+                catch (Exception)
+                {
+                }
 
                 await HandleError(ex);
                 return null;
@@ -152,7 +159,7 @@ namespace PaymentService
 
         public async Task HandleVoidResponseAsync(TransactionResponse transactionResponse, PayableTransaction payableTransaction, Terminal terminal, PaymentLine tenderLine, bool printReceipts)
         {
-            if (transactionResponse.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Success)
+            if (transactionResponse?.AuthorizationStatus == MelveDex.Engine.Domain.EFT.AuthorizationStatus.Success)
             {
                 CrossSettings.Current.AddOrUpdateValue("LastEftTransactionIdKey", transactionResponse.EFTTransactionId);
 
