@@ -206,6 +206,7 @@ namespace Presentation.Models
             PosProgressDialog progressDialog = new PosProgressDialog(Context);
             progressDialog.SetMessage(Context.GetString(Resource.String.receipt_printing));
             progressDialog.Show();
+            int printed = 0;
             try
             {
                 foreach (PaymentLine tenderLine in tenderLines)
@@ -250,6 +251,7 @@ namespace Presentation.Models
                                 printAsCopy, true, false);
                         }
                     }
+                    printed++;
                 }
             }
             catch (Exception ex)
@@ -261,7 +263,7 @@ namespace Presentation.Models
                 AsyncDialog.PosDialogResult errorDialogResult = await errorDialog.Show();
                 if (errorDialogResult == AsyncDialog.PosDialogResult.Ok)
                 {
-                    printerName = await PrintTenderLineReceipts(tenderLines, printAsCopy, receiptType);
+                    printerName = await PrintTenderLineReceipts(tenderLines.GetRange(printed, tenderLines.Count - printed), printAsCopy, receiptType);
                 }
                 else
                 {
@@ -332,7 +334,10 @@ namespace Presentation.Models
                     // Print transaction receipt
                     if (printOffline || !AppData.NetworkManagerGetCurrent(Context).IsConnected)
                     {
-                        await PrintOfflineReceipt(transaction);
+                        if (await PrintOfflineReceipt(transaction) == false)
+                        {
+                            throw new Exception();
+                        }
                     }
                     else
                     {
@@ -601,9 +606,7 @@ namespace Presentation.Models
                     values.Add(line.LineText);
                 }
 
-                await Print(values);
-
-                return true;
+                return await Print(values);
             }
             catch (Exception e)
             {

@@ -187,9 +187,15 @@ namespace Presentation.Models
                 var progressDialog = new PosProgressDialog(Context);
                 progressDialog.SetMessage(Context.GetString(2131427801));
                 progressDialog.Show();
-                AppData.Transaction = await CreateLocalRetailTransaction();
-                SendBroadcast("Com.Lsretail.Omni.Pos.TransactionUpdated");
-                progressDialog.Dismiss();
+                try
+                {
+                    AppData.Transaction = await CreateLocalRetailTransaction();
+                    SendBroadcast("Com.Lsretail.Omni.Pos.TransactionUpdated");
+                }
+                finally
+                {
+                    progressDialog.Dismiss();
+                }
             }
         }
 
@@ -299,8 +305,9 @@ namespace Presentation.Models
             {
                 return transactionService.GetUnfinishedTransaction(new ServiceContext());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                HandleUIException(ex);
             }
 
             return null;
@@ -463,8 +470,11 @@ namespace Presentation.Models
                 ShowDialog(2131427794);
                 return false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                progressDialog.Dismiss();
+                await HandleUIExceptionAsync(ex);
+                return false;
             }
 
             return true;
@@ -620,6 +630,7 @@ namespace Presentation.Models
             }
 
             var editTextDialog = new EditTextDialog(Context);
+            editTextDialog.EditText.Text = email;
             editTextDialog.SetTitle(2131427686);
             editTextDialog.SetMessage(2131427687);
             editTextDialog.SetPositiveButton(2131427398);
@@ -758,7 +769,10 @@ namespace Presentation.Models
             var printerName = string.Empty;
             var progressDialog = new PosProgressDialog(Context);
             progressDialog.SetMessage(Context.GetString(2131427699));
-            progressDialog.Show();
+            if (showProgressDialog)
+            {
+                progressDialog.Show();
+            }
 
             try
             {
@@ -790,14 +804,19 @@ namespace Presentation.Models
             var printerName = string.Empty;
             var progressDialog = new PosProgressDialog(Context);
             progressDialog.SetMessage(Context.GetString(2131427699));
-            progressDialog.Show();
+            if (showProgressDialog)
+            {
+                progressDialog.Show();
+            }
 
+            var printed = 0;
             try
             {
                 foreach (var tenderLine in tenderLines)
                 {
                     printerName = await transactionService.PrintTenderReceiptAsync(remoteTransactionRepository, tenderLine,
                     printAsCopy, printCustomerReceiptCopy, printMerchantReceiptCopy);
+                    printed++;
                 }
             }
             catch (Exception)
@@ -808,7 +827,7 @@ namespace Presentation.Models
                 confirmDialog.SetNegativeButton(2131427403);
                 if (await confirmDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
-                    printerName = await PrintTenderLineReceipts(tenderLines, printAsCopy, printCustomerReceiptCopy,
+                    printerName = await PrintTenderLineReceipts(tenderLines.GetRange(printed, tenderLines.Count - printed), printAsCopy, printCustomerReceiptCopy,
                         printMerchantReceiptCopy, false);
                 }
                 else
