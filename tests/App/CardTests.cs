@@ -181,6 +181,16 @@ namespace Tests.App
             Assert.Equal((2.1m, AuthorizationStatus.Success, null), (card.Amount.Value, card.AuthorizationStatus, card.CardNumber));
             Assert.Equal(new[] { "Card  2.10 EUR" }, server.BackOffice.Sales.Printed.Last(p => p.Contains("Receipt " + posted.ReceiptNumber)).Where(l => l.StartsWith("Card")));
             Assert.Contains("== RetailHomeActivity", t.Text);
+
+            // Sale lines that cancel out (gross 0) with a cash line before them: the card pays, and refunds, the rest.
+            string[] butter = { "menu toolbarItemSearch", "row items 1" }, cashOne = { "click payButton", "click payCashButton", "click button_one", "click button_done", "back" };
+            string[] byCard = { "click payButton", "click payCardButton", "click button_done", "dialog negative", "dialog negative", "click retailhome_sales" };
+            t = phone.Run(new[] { "type login_username_field 101", "type login_password_field manager1", "click login_button", "click retailhome_sales", "row drawerRecyclerView 6" }
+                .Concat(butter).Concat(cashOne).Concat(butter).Concat(byCard).Concat(butter).Concat(cashOne).Append("row drawerRecyclerView 6").Concat(butter).Concat(byCard).ToArray());
+
+            Assert.DoesNotContain("the app crashed", t.Text);
+            Assert.Equal(new[] { -1m, 1m }, server.BackOffice.Sales.Posted[^2].TenderLines.Select(l => l.Payment.Amount.Value));
+            Assert.Equal(new[] { 1m, -1m }, server.BackOffice.Sales.Posted[^1].TenderLines.Select(l => l.Payment.Amount.Value));
         }
     }
 }

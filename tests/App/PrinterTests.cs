@@ -25,7 +25,8 @@ namespace Tests.App
                     "type printWidthVal 80")
                 .Concat(new[] { "click retailhome_sales", "menu toolbarItemSearch", "row items 0", "click payButton", "click payCardButton", "click button_done",
                     "dialog positive", "dialog negative", "click retailhome_functions", "device ZQ520 off", "click home_function_x_report_button", "dialog positive",
-                    "device ZQ520 on", "dialog positive" }).ToArray());
+                    "device ZQ520 on", "dialog positive", "back", "click retailhome_sales", "menu toolbarItemSearch", "row items 0", "network off", "device ZQ520 off",
+                    "click payButton", "click payCashButton", "click button_done", "device ZQ520 on", "dialog positive", "dialog negative" }).ToArray());
 
             Assert.Contains("device: Zebra ZQ520: [^AAN,15,12] MERCHANT COPY", t.After("click button_done"));
             string receipt = server.BackOffice.Sales.Posted.Last().ReceiptNumber;
@@ -33,6 +34,8 @@ namespace Tests.App
             Assert.Contains("device: Zebra ZQ520: [^AAN,15,12] Receipt " + receipt, t.After("dialog positive", 1));
             Assert.Contains("dialog: The report could not be printed. Try again?", t.After("dialog positive", 2));
             Assert.Contains("device: Zebra ZQ520: [^AAN,15,12] X report P0032  staff 101", t.After("dialog positive", 3));
+            Assert.Contains("dialog: The transaction receipt could not be printed.", t.After("click button_done", 1));
+            Assert.Contains("Offline receipt P0032", t.After("dialog positive", 4));
         }
 
         [Fact]
