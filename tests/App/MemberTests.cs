@@ -136,10 +136,12 @@ namespace Tests.App
                 "click ButtonAddLoyaltyContactToTransaction", "click payButton", "click payPointsButton", "click button_done", "dialog negative")
                 .Concat(Then(SaleOpen.Skip(3).ToArray(), "menu toolbarCustomer", "select loyaltyContactSearchType Phone", "type loyaltyContactSearchKey 9876",
                 "ime loyaltyContactSearchKey", "row loyaltyContactSearchList 0", "click ButtonAddLoyaltyContactToTransaction",
-                "click payButton", "click payPointsButton")).ToArray());
+                "click payButton", "click payPointsButton", "dialog positive", "back", "row drawerRecyclerView 6", "scan 5690000500103",
+                "click payButton")).ToArray());
             Assert.Contains("amountTextView [TextView] \" 89.0  pts\"", t.After("click payPointsButton"));
             Assert.Equal((8.9m, 89m), (server.BackOffice.Sales.Posted.Last().GrossAmount.Value, server.BackOffice.Sales.Posted.Last().TenderLines.Single().Payment.Amount.Value));
             Assert.Contains("dialog: The member has no points to spend.", t.After("click payPointsButton", 1));
+            Assert.Contains("payPointsButton [ColoredButton] \"Points\" disabled", t.After("click payButton", 2));
         }
     }
 }

@@ -634,7 +634,7 @@ namespace Presentation.Activities.Payment
                     status = PaymentStatus.PrintedTransactionReceipt;
                 }
 
-                if (status <= PaymentStatus.SentReceiptEmail)
+                if (status < PaymentStatus.SentReceiptEmail)
                 {
                     if (MPOSFeatures.EmailReceipt)
                     {
@@ -709,7 +709,7 @@ namespace Presentation.Activities.Payment
             if (isConnected)
             {
                 this.sendToRegisterButton.Enabled = true;
-                this.payPointsButton.Enabled = true;
+                this.payPointsButton.Enabled = !refundMode && AppData.Transaction.BalanceAmount.Value != decimal.Zero;
                 if (isInitialized && AppData.Transaction.IsDirty)
                 {
                     await CalculateRetailTransaction();
