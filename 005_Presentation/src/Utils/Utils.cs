@@ -191,7 +191,7 @@ namespace Presentation.Utils
 
                 public override int Opacity
                 {
-                    get { return -1; }
+                    get { return (int)Format.Translucent; }
                 }
 
                 public override void SetColorFilter(ColorFilter cf) { }

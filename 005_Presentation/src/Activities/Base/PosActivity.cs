@@ -305,6 +305,7 @@ namespace Presentation.Activities.Base
                 int top = visibleFrame.Top;
                 TypedArray actionBarStyle = ObtainStyledAttributes(new[] { Resource.Attribute.actionBarSize });
                 int height = actionBarStyle.GetDimensionPixelSize(0, 0);
+                actionBarStyle.Recycle();
                 return new WindowManagerLayoutParams(WindowManagerLayoutParams.MatchParent, height,
                     WindowManagerTypes.ApplicationPanel, WindowManagerFlags.NotFocusable, Format.Translucent)
                 {
@@ -329,11 +330,13 @@ namespace Presentation.Activities.Base
                 };
                 actionBarMessage.SetTextColor(new global::Android.Graphics.Color(Android.Support.V4.Content.ContextCompat.GetColor(this, Resource.Color.omni_loading_app_bar_text_color)));
                 actionBarMessage.SetBackgroundResource(Resource.Color.omni_loading_app_bar_color);
-                actionBarMessage.Text = message;
+                WindowManager.AddView(actionBarMessage, ActionBarLayoutParams);
             }
-            WindowManager.AddView(actionBarMessage, ActionBarLayoutParams);
+            actionBarMessage.Text = message;
+            var shownMessage = actionBarMessage;
             await System.Threading.Tasks.Task.Delay(2000); // 2 seconds
-            RemoveLoadingMessage();
+            if (actionBarMessage == shownMessage)
+                RemoveLoadingMessage();
         }
 
         // Remove message on action bar if there is one active

@@ -121,8 +121,9 @@ namespace Presentation.Activities.Base
                 {
                     replicator.ReplicateAll(storeId, terminalId, false, batchSize, null);
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Logger.Log(LogLevel.Error, ex);
                 }
             });
         }

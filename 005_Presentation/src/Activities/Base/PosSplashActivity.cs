@@ -79,7 +79,10 @@ namespace Presentation.Activities.Base
                 // Run the create tables method
                 DB.CreateTables(string.Empty);
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                Presentation.Utils.Logger.Log(LSRetail.Omni.Domain.DataModel.Pos.Log.LogLevel.Error, ex);
+            }
 
             // Wait 2 seconds
             if (delay)

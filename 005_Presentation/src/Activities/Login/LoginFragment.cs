@@ -642,9 +642,10 @@ namespace Presentation.Activities.Login
 
             try
             {
-                if (Activity.Assets.Open(name) != null)
+                var asset = Activity.Assets.Open(name);
+                if (asset != null)
                 {
-                    using (var binaryReader = new System.IO.StreamReader(Activity.Assets.Open(name)))
+                    using (var binaryReader = new System.IO.StreamReader(asset))
                     {
                         using (var memstream = new System.IO.MemoryStream())
                         {

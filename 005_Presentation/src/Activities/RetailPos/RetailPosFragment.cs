@@ -108,7 +108,7 @@ namespace Presentation.Activities.RetailPos
             HasOptionsMenu = true;
             list.GetAdapter().NotifyDataSetChanged();
 
-            if (Activity is PosActivity)
+            if (Activity is PosActivity && IsResumed)
             {
                 (Activity as PosActivity).AddObserver(this);
             }

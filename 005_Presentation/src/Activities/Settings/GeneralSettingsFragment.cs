@@ -183,9 +183,10 @@ namespace Presentation.Activities.Settings
                     DB.DeleteDB();
                     DB.CreateTables("");
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     //DB was not deleted or created
+                    Logger.Log(LogLevel.Error, ex);
                 }
             });
             
