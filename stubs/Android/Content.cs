@@ -130,6 +130,7 @@ namespace Android.Content
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionCloseSystemDialogs = "android.intent.action.CLOSE_SYSTEM_DIALOGS";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
@@ -206,6 +207,7 @@ namespace Android.Content
         public Bundle GetBundleExtra(string key) => Extras?.Get(key) as Bundle;
         public IParcelable GetParcelableExtra(string key) => Extras?.GetParcelable(key);
         public IList<string> GetStringArrayListExtra(string key) => Extras?.GetStringArrayList(key);
+        public IList<IParcelable> GetParcelableArrayListExtra(string key) => Extras?.Get(key) as IList<IParcelable>;
 
         public static Intent CreateChooser(Intent target, string title)
         {

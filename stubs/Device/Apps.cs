@@ -19,23 +19,31 @@ namespace Device
         }
     }
 
-    /// <summary>The mail app: takes a shared file (ACTION_SEND), keeps a copy in the device's shared folder.</summary>
-    [IntentFilter(new[] { Intent.ActionSend })]
+    /// <summary>The mail app: takes shared files (ACTION_SEND, ACTION_SEND_MULTIPLE), keeps a copy of each in the device's shared folder.</summary>
+    [IntentFilter(new[] { Intent.ActionSend, Intent.ActionSendMultiple })]
     public class MailApp : Activity
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            var stream = (Android.Net.Uri)Intent.GetParcelableExtra(Intent.ExtraStream);
             string folder = DeviceState.DataDir + "-shared";
             Directory.CreateDirectory(folder);
+            if (Intent.Action == Intent.ActionSendMultiple)
+                foreach (IParcelable stream in Intent.GetParcelableArrayListExtra(Intent.ExtraStream))
+                    Keep(folder, (Android.Net.Uri)stream);
+            else
+                Keep(folder, (Android.Net.Uri)Intent.GetParcelableExtra(Intent.ExtraStream));
+            Finish();
+        }
+
+        private void Keep(string folder, Android.Net.Uri stream)
+        {
             string copy = Path.GetFullPath(Path.Combine(folder, Path.GetFileName(stream.Path)));
             using (Stream source = ContentResolver.OpenInputStream(stream))
             using (FileStream target = File.Create(copy))
                 source.CopyTo(target);
             DeviceEvents.Add("mail app: \"" + Intent.GetStringExtra(Intent.ExtraSubject) + "\" with " + Path.GetFileName(copy) +
                              " (" + new FileInfo(copy).Length + " bytes), saved as " + copy);
-            Finish();
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Tests.App
             var phone = new DeviceRun();
 
             Transcript t = phone.Run(ToLogin.Concat(new[] { "menu menu_login_logs", "select tabLayout Client", "row rvLog 0", "dialog positive",
-                "menu menu_log_display", "menu Show errors", "menu action_send_file" }).ToArray());
+                "menu menu_log_display", "menu Show errors", "menu action_send_file", "menu action_send_db" }).ToArray());
 
             string all = t.After("select tabLayout Client");
             Assert.Contains("LoginActivity:OnResume", all);
@@ -101,6 +101,8 @@ namespace Tests.App
             Assert.DoesNotContain("OnResume", errors.Split('\n').Where(l => !l.StartsWith("- ")).Aggregate("", (a, b) => a + b));
             Assert.Contains("device: mail app: \"Logger\" with android_logs.txt", t.After("menu action_send_file"));
             Assert.True(System.IO.File.Exists(phone.SharedFile("android_logs.txt")));
+            Assert.Contains("device: mail app: \"Logger\" with android_logs.txt", t.After("menu action_send_db"));
+            Assert.Contains("device: mail app: \"Logger\" with MelriVikMobilePos.db3", t.After("menu action_send_db"));
         }
     }
 }

@@ -90,7 +90,8 @@ namespace Presentation.Activities.Log
 
 			public void OnClick(View v)
 			{
-				itemClicked(AdapterPosition);
+				if (AdapterPosition >= 0)
+					itemClicked(AdapterPosition);
 			}
 		}
 	}

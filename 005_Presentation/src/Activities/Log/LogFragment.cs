@@ -104,12 +104,14 @@ namespace Presentation.Activities.Log
 		private void SendEmailAndDatabase()
 		{
 			string dbFile = Path.Combine(Activity.GetExternalFilesDir(null).Path, "MelriVikMobilePos.db3");
+			string logsFile = Path.Combine(Activity.GetExternalFilesDir(null).Path, "android_logs.txt");
 
-			var emailIntent = new Intent(Intent.ActionSend);
+			var emailIntent = new Intent(Intent.ActionSendMultiple);
 			Java.IO.File fileOut = new Java.IO.File(dbFile);
 			var contentUri = Android.Support.V4.Content.FileProvider.GetUriForFile(Activity, "com.melrivik", fileOut);
+			var logsUri = Android.Support.V4.Content.FileProvider.GetUriForFile(Activity, "com.melrivik", new Java.IO.File(logsFile));
 			emailIntent.PutExtra(Intent.ExtraSubject, "Logger");
-			emailIntent.PutExtra(Intent.ExtraStream, contentUri);
+			emailIntent.PutParcelableArrayListExtra(Intent.ExtraStream, new List<IParcelable> { logsUri, contentUri });
 			emailIntent.SetType("message/rfc822");
 			var chooserIntent = Intent.CreateChooser(emailIntent, "Send mail...");
 			chooserIntent.SetFlags(ActivityFlags.GrantReadUriPermission);
@@ -122,7 +124,7 @@ namespace Presentation.Activities.Log
 
 			var emailIntent = new Intent(Intent.ActionSend);
 			Java.IO.File fileOut = new Java.IO.File(logsFile);
-			fileOut.SetReadable(false, false);
+			fileOut.SetReadable(true, false);
 			var contentUri = Android.Support.V4.Content.FileProvider.GetUriForFile(Activity, "com.melrivik", fileOut);
 
 			emailIntent.PutExtra(Intent.ExtraSubject, "Logger");
@@ -151,9 +153,15 @@ namespace Presentation.Activities.Log
 				{
 					var src = new Java.IO.FileInputStream(dbInUse).Channel;
 					var dst = new Java.IO.FileOutputStream(dbBackup).Channel;
-					dst.TransferFrom(src, 0, src.Size());
-					src.Close();
-					dst.Close();
+					try
+					{
+						dst.TransferFrom(src, 0, src.Size());
+					}
+					finally
+					{
+						src.Close();
+						dst.Close();
+					}
 				}
 			}
 		}
