@@ -45,11 +45,13 @@ namespace Tests.App
         [Fact]
         public void A_foreign_currency_pays_at_the_seed_rate()
         {
-            (DeviceRun phone, string[] commands) = Sale("S0001", "P0032", "101", "manager1", 0, "click payCashButton", "menu selectCurrency", "menu USD", "click button_done", "dialog negative");
+            (DeviceRun phone, string[] commands) = Sale("S0001", "P0032", "101", "manager1", 0, "click payCashButton", "menu selectCurrency", "menu USD",
+                "menu selectCurrency", "menu EUR", "menu selectCurrency", "menu USD", "click button_done", "dialog negative");
 
             Transcript t = phone.Run(commands);
 
             Assert.Contains("amountTextView [TextView] \"$ 2.78 \"", t.After("menu USD"));
+            Assert.Contains("amountTextView [TextView] \" 2.50  EUR\"", t.After("menu EUR"));
             Payment usd = Sales.Posted.Last().TenderLines.Single().Payment;
             Assert.Equal(("USD", 2.78m, 0.9m), (usd.Amount.Currency.Id, usd.Amount.Value, usd.CurrencyExchRate.CurrencyFactor));
             Assert.Contains("balance [TextView] \"0.00 EUR\"", t.After("click button_done"));

@@ -75,7 +75,8 @@ namespace Tests.App
                     "click retailVoidButton", "type managerStaffId 102", "type managerPassword cashier1", "dialog positive", "dialog positive",
                     "click retailVoidButton", "type managerStaffId 101", "type managerPassword manager1", "dialog positive",
                     "click retailVoidButton", "type managerStaffId 101", "type managerPassword manager1", "dialog positive",
-                    "click retailItemUOM", "row selectUOMList 0" }).ToArray());
+                    "click retailItemUOM", "row selectUOMList 0", "click retailItemQty", "click button_two", "click button_comma", "click button_five",
+                    "click button_done" }).ToArray());
 
             Assert.Contains("retailItemQty [TextView] \"Qty: 3\"", t.After("click retailItemIncreaseButton", 1));
             Assert.Contains("retailItemQty [TextView] \"Qty: 2\"", t.After("click retailItemDecreaseButton"));
@@ -90,6 +91,7 @@ namespace Tests.App
             Assert.Contains("retailVoidButton [ColoredButton] \"Unvoid\"", t.After("dialog positive", 4));
             Assert.Contains("retailVoidButton [ColoredButton] \"Void\"", t.After("dialog positive", 5));
             Assert.Contains("retailItemPricePerUnit [TextView] \"8.00 EUR per Box of 6\"", t.After("row selectUOMList 0"));
+            Assert.Contains("retailItemQty [TextView] \"Qty: 2.5\"", t.After("click button_done", 4));
         }
 
         [Fact]

@@ -218,7 +218,7 @@ namespace Presentation.Activities.Numpad
                             currency = AppData.TerminalGetCurrent(Activity).Store.Currency;
                             basecurrency = currency;
                         }
-                        else currency = new Currency();
+                        else basecurrency = currency = new Currency();
                     }
 
                     amountSuffix = currency.Postfix;
@@ -246,6 +246,9 @@ namespace Presentation.Activities.Numpad
                 case NumpadMode.QtyNoDecimalPlacesInput:
                     decimalFactor = 1;
                     comma.Enabled = false;
+                    break;
+                case NumpadMode.QtyDecimalPlacesInput:
+                    decimalFactor = (decimal)0.001;
                     break;
             }
 
@@ -443,7 +446,7 @@ namespace Presentation.Activities.Numpad
             amountText = string.Empty;
 
             var exchrate = currencyModel.GetCurrencyExchRate(curID);
-            var money = new Money((currency.Id == basecurrency.Id ? defaultAmount : originalAmount / exchrate.CurrencyFactor), currency);
+            var money = new Money((currency.Id == basecurrency.Id ? baseAmount : originalAmount / exchrate.CurrencyFactor), currency);
             defaultAmount = money.RoundToUnit(money.Value, currency.RoundOffSales, currency.SaleRoundingMethod);
 
             UpdateAmount();
