@@ -47,12 +47,16 @@ namespace Tests.App
             (DeviceRun phone, _) = server.NewPhone();
 
             Transcript t = phone.Run(Sale("101", "manager1", "menu toolbarItemSearch", "type searchKey shirt", "ime searchKey", "row items 0",
-                "row selectVariant 1", "menu toolbarMenu", "click c_1_3", "select viewpager 1", "click c_1_1", "back"));
+                "row selectVariant 1", "menu toolbarMenu", "click c_1_3", "select viewpager 1", "click c_1_1", "select viewpager 2", "click c_1_1", "dialog positive",
+                "back"));
 
             Assert.Contains("== SelectVariantActivity", t.After("row items 0"));
             Assert.Contains("row 0: T-shirt | M | Qty: 1 | 15.00 EUR", t.After("row selectVariant 1"));
             Assert.Contains("in_1_3_text [TextView] \"Milk 1 l\"", t.After("menu toolbarMenu"));
             Assert.Contains("in_1_1_text [TextView] \"Coffee beans 500 g\"", t.After("select viewpager 1"));
+            Assert.Contains("in_1_1_text [TextView] \"Garden chair\"", t.After("select viewpager 2"));
+            Assert.Contains("in_1_2_text [TextView] \"Butter 250 g\"", t.After("select viewpager 2"));
+            Assert.Contains("dialog: This item is blocked for sale.", t.After("click c_1_1", 1));
             string sale = t.After("back");
             Assert.Contains("row 0: Coffee beans 500 g", sale);
             Assert.Contains("row 1: Milk 1 l", sale);

@@ -136,7 +136,7 @@ namespace Presentation.Activities.PluMenu
             pages = new List<PluMenuPage>();
             foreach (PLUMenuRetailItem item in items.OrderBy(x => x.PageId).ToList())
             {
-                if (pages.Count == 0 || pages.Count < item.PageId)
+                if (pages.Count == 0 || pages[pages.Count - 1].Items[0].PageId != item.PageId)
                 {
                     pages.Add(new PluMenuPage());
                 }

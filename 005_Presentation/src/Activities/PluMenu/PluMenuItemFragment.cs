@@ -23,14 +23,17 @@ namespace Presentation.Activities.PluMenu
 
         public static PluMenuItemFragment NewInstance(PluMenuPage page)
         {
-            var fragment = new PluMenuItemFragment();
+            var fragment = new PluMenuItemFragment { Arguments = new Bundle() };
             fragment.pluMenuPage = page;
+            fragment.Arguments.PutString("PluMenuPage", new GenericJsonConverter<PluMenuPage>().SerializeItem(page));
             return fragment;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             transactionModel = new TransactionModel(Activity, null);
+            if (pluMenuPage == null)
+                pluMenuPage = new GenericJsonConverter<PluMenuPage>().DeserializeItem(Arguments.GetString("PluMenuPage"));
 
             View rootView = ViewUtils.Inflate(inflater, Resource.Layout.click_items_layout, null, true);
 
@@ -98,6 +101,9 @@ namespace Presentation.Activities.PluMenu
                 if (imageView != null && plu.Item != null && plu.Item.Images != null && plu.Item.Images.Count > 0)
                 {
                     imageView.SetImageBitmap(ImageUtils.DecodeImage(plu.Item.Images[0].Image, true));
+                }
+                if (viewClick != null && plu.Item != null)
+                {
                     viewClick.SetOnClickListener(this);
                     if (textView != null)
                         textView.Text = ((Item)plu.Item).Description;
