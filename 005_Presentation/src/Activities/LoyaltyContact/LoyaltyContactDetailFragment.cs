@@ -20,8 +20,9 @@ namespace Presentation.Activities.LoyaltyContact
 
         public static LoyaltyContactDetailFragment NewInstance(MemberContact contact)
         {
-            var fragment = new LoyaltyContactDetailFragment();
+            var fragment = new LoyaltyContactDetailFragment { Arguments = new Android.OS.Bundle() };
             fragment.loyaltyContact = contact;
+            fragment.Arguments.PutString("LoyaltyContact", new GenericJsonConverter<MemberContact>().SerializeItem(contact));
             return fragment;
         }
 
@@ -29,6 +30,8 @@ namespace Presentation.Activities.LoyaltyContact
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
             transactionModel = new TransactionModel(Activity, null);
+            if (loyaltyContact == null)
+                loyaltyContact = new GenericJsonConverter<MemberContact>().DeserializeItem(Arguments.GetString("LoyaltyContact"));
             var view = ViewUtils.Inflate(inflater, Resource.Layout.LoyaltyContactDetailFragment, null);
 
             if (loyaltyContact != null)

@@ -86,7 +86,7 @@ namespace Presentation.Activities.LoyaltyContact
                 LoadLoyaltyContact(AppData.ActivityData as MemberContact);
                 AppData.ActivityData = null;
             }
-            else if (Arguments.ContainsKey("LoyaltyContactPhoneNumber"))
+            else if (Arguments != null && Arguments.ContainsKey("LoyaltyContactPhoneNumber"))
             {
                 var contact = await loyaltyContactModel.GetLoyaltyContactByPhoneNumber(Arguments.GetString("LoyaltyContactPhoneNumber"));
                 if (contact == null || contact is UnknownMemberContact)
@@ -98,7 +98,7 @@ namespace Presentation.Activities.LoyaltyContact
                     LoadLoyaltyContact(contact);
                 }
             }
-            else if (Arguments.ContainsKey("LoyaltyContactCardId"))
+            else if (Arguments != null && Arguments.ContainsKey("LoyaltyContactCardId"))
             {
                 var contact = await loyaltyContactModel.GetLoyaltyContactByCardId(Arguments.GetString("LoyaltyContactCardId"));
                 if (contact == null || contact is UnknownMemberContact)

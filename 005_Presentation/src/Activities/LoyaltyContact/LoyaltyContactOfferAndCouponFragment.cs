@@ -25,13 +25,16 @@ namespace Presentation.Activities.LoyaltyContact
 
 		public static LoyaltyContactOfferAndCouponFragment NewInstance(MemberContact contact)
 		{
-			var fragment = new LoyaltyContactOfferAndCouponFragment { loyaltyContact = contact };
+			var fragment = new LoyaltyContactOfferAndCouponFragment { loyaltyContact = contact, Arguments = new Bundle() };
+			fragment.Arguments.PutString("LoyaltyContact", new GenericJsonConverter<MemberContact>().SerializeItem(contact));
 			return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			offerAndCouponModel = new OfferAndCouponModel(Activity);
+			if (loyaltyContact == null)
+				loyaltyContact = new GenericJsonConverter<MemberContact>().DeserializeItem(Arguments.GetString("LoyaltyContact"));
 
 			var view = ViewUtils.Inflate(inflater, Resource.Layout.fragment_loyalty_contact_taboffers, null, true);
 

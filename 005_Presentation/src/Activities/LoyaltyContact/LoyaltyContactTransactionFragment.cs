@@ -21,12 +21,15 @@ namespace Presentation.Activities.LoyaltyContact
 
 		public static LoyaltyContactTransactionFragment NewInstance(MemberContact contact)
 		{
-			var fragment = new LoyaltyContactTransactionFragment { loyaltyContact = contact };
+			var fragment = new LoyaltyContactTransactionFragment { loyaltyContact = contact, Arguments = new Bundle() };
+			fragment.Arguments.PutString("LoyaltyContact", new GenericJsonConverter<MemberContact>().SerializeItem(contact));
 			return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (loyaltyContact == null)
+				loyaltyContact = new GenericJsonConverter<MemberContact>().DeserializeItem(Arguments.GetString("LoyaltyContact"));
 			var view = ViewUtils.Inflate(inflater, Resource.Layout.fragment_loyalty_contact_transactions, null, true);
 
 			var loyaltyContactTransactionAdapter = new LoyaltyContactTransactionAdapter(
