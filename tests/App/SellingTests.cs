@@ -47,12 +47,16 @@ namespace Tests.App
             (DeviceRun phone, _) = server.NewPhone();
 
             Transcript t = phone.Run(Sale("101", "manager1", "menu toolbarItemSearch", "type searchKey shirt", "ime searchKey", "row items 0",
-                "row selectVariant 1", "menu toolbarMenu", "click c_1_3", "select viewpager 1", "click c_1_1", "back"));
+                "row selectVariant 1", "menu toolbarMenu", "click c_1_3", "select viewpager 1", "click c_1_1", "select viewpager 2", "click c_1_1", "dialog positive",
+                "back"));
 
             Assert.Contains("== SelectVariantActivity", t.After("row items 0"));
             Assert.Contains("row 0: T-shirt | M | Qty: 1 | 15.00 EUR", t.After("row selectVariant 1"));
             Assert.Contains("in_1_3_text [TextView] \"Milk 1 l\"", t.After("menu toolbarMenu"));
             Assert.Contains("in_1_1_text [TextView] \"Coffee beans 500 g\"", t.After("select viewpager 1"));
+            Assert.Contains("in_1_1_text [TextView] \"Garden chair\"", t.After("select viewpager 2"));
+            Assert.Contains("in_1_2_text [TextView] \"Butter 250 g\"", t.After("select viewpager 2"));
+            Assert.Contains("dialog: This item is blocked for sale.", t.After("click c_1_1", 1));
             string sale = t.After("back");
             Assert.Contains("row 0: Coffee beans 500 g", sale);
             Assert.Contains("row 1: Milk 1 l", sale);
@@ -75,7 +79,8 @@ namespace Tests.App
                     "click retailVoidButton", "type managerStaffId 102", "type managerPassword cashier1", "dialog positive", "dialog positive",
                     "click retailVoidButton", "type managerStaffId 101", "type managerPassword manager1", "dialog positive",
                     "click retailVoidButton", "type managerStaffId 101", "type managerPassword manager1", "dialog positive",
-                    "click retailItemUOM", "row selectUOMList 0" }).ToArray());
+                    "click retailItemUOM", "row selectUOMList 0", "click retailItemQty", "click button_two", "click button_comma", "click button_five",
+                    "click button_done" }).ToArray());
 
             Assert.Contains("retailItemQty [TextView] \"Qty: 3\"", t.After("click retailItemIncreaseButton", 1));
             Assert.Contains("retailItemQty [TextView] \"Qty: 2\"", t.After("click retailItemDecreaseButton"));
@@ -90,6 +95,7 @@ namespace Tests.App
             Assert.Contains("retailVoidButton [ColoredButton] \"Unvoid\"", t.After("dialog positive", 4));
             Assert.Contains("retailVoidButton [ColoredButton] \"Void\"", t.After("dialog positive", 5));
             Assert.Contains("retailItemPricePerUnit [TextView] \"8.00 EUR per Box of 6\"", t.After("row selectUOMList 0"));
+            Assert.Contains("retailItemQty [TextView] \"Qty: 2.5\"", t.After("click button_done", 4));
         }
 
         [Fact]
