@@ -3,7 +3,8 @@
 // refunds and reversals and answers diagnosis and status requests, with receipts built from the
 // request. An amount whose cents are 13 is declined, one whose cents are 14 is cancelled, one whose
 // cents are 15 asks for the cardholder's signature; one whose cents are 16 is approved, but the terminal
-// then stops answering for a few seconds (as does one told to be Silent), so the result is lost on the way.
+// then stops answering for a few seconds (as does one told to be Silent), so the result is lost on the way:
+// a request it does not answer stays open until the caller gives up waiting.
 // A real terminal listens on port 8443 of its own address, so a second one gets another loopback address.
 using System;
 using System.Collections.Generic;
@@ -36,6 +37,9 @@ namespace Server
 
         private DateTime silentUntil;
 
+        /// <summary>How long the terminal takes to answer, as when a cardholder is slow to present the card.</summary>
+        public TimeSpan AnswerDelay { get; set; }
+
         public static async Task<(WebApplication App, AdyenTerminal Terminal)> StartAsync(int port = 8443, string address = "127.0.0.1")
         {
             var terminal = new AdyenTerminal();
@@ -50,10 +54,11 @@ namespace Server
                 string answer = terminal.Handle(body);
                 if (terminal.Silent || DateTime.Now < terminal.silentUntil)
                 {
-                    await Task.Delay(TimeSpan.FromSeconds(3));
-                    context.Abort();
+                    // An answer lost on the way: nothing comes back until the caller gives up waiting.
+                    await Task.Delay(System.Threading.Timeout.Infinite, context.RequestAborted).ContinueWith(t => { });
                     return;
                 }
+                await Task.Delay(terminal.AnswerDelay);
                 context.Response.ContentType = "application/json";
                 await context.Response.WriteAsync(answer);
             });

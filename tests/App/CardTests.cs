@@ -104,7 +104,7 @@ namespace Tests.App
         {
             (DeviceRun phone, string[] sale) = Sale("Adyen", "S0001", "P0032", false);
             string[] commands = sale.Concat(Amount("1")).Concat(new[] { "dialog negative", "menu menu_tender", "row items 0", "menu action_reprint", "dialog positive",
-                "row items 0", "menu action_void", "dialog positive", "dialog negative", "back" }).Concat(Amount("1.16")).Concat(new[] { "dialog positive", "wait 6000", "click payCardButton", "dialog positive", "dialog negative" }).ToArray();
+                "row items 0", "menu action_void", "dialog positive", "dialog negative", "back" }).Concat(Amount("1.16")).Concat(new[] { "wait 45000", "dialog positive", "click payCardButton", "dialog positive", "dialog negative" }).ToArray();
 
             Transcript t = phone.Run(commands);
 

@@ -85,6 +85,17 @@ namespace Tests.Devices
             string total = response.CustomerReceipt.Lines.Single(l => l.Line.StartsWith("TOTAL")).Line;
             Assert.Equal(40, total.Length);
             Assert.EndsWith("12.50 EUR", total);
+
+            // The one-second ping before does not cut short a payment the cardholder takes longer over.
+            terminal.AnswerDelay = TimeSpan.FromSeconds(1.5);
+            try
+            {
+                Assert.Equal(AuthorizationStatus.Success, (await ped.PurchaseAsync(Purchase(3m, "SALE-8"))).AuthorizationStatus);
+            }
+            finally
+            {
+                terminal.AnswerDelay = TimeSpan.Zero;
+            }
         }
 
         [Fact]

@@ -154,6 +154,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                     }
                 };
                 
+                int paymentTimeout = client.Config.Timeout;
                 try
                 {
                     var client_tmp = client;
@@ -187,6 +188,11 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                 catch (Exception e)
                 {
                     Logger.Log(LoggingLevel.Error, "Exception thrown when sending Diagnostics request, message=" + e.Message);
+                }
+                finally
+                {
+                    // client_tmp is the shared client: the payments that follow keep their own timeout.
+                    client.Config.Timeout = paymentTimeout;
                 }
 
                 return success;
