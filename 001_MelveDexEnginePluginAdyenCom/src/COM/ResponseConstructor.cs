@@ -82,6 +82,10 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
 
                           response.TransactionType = String.IsNullOrEmpty(payment_type) ? TransactionType.Purchase : this.GetTransactionType(payment_type);
                         }
+                        // A transaction the terminal approved is not reported as declined: its reading error is raised.
+                        var repeatedResult = repeatedMessageResponse.ReversalResponse?.Response ?? repeatedMessageResponse.PaymentResponse?.Response;
+                        if (repeatedResult?.Result != null && this.GetResultCode(repeatedResult.Result) == ResultCode.Success)
+                            throw;
                         return response;
                     }
                     catch (Exception e)
