@@ -143,7 +143,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                         MessageClass = "Service",
                         MessageType = "Request",
                         MessageCategory = "Diagnosis",
-                        ServiceID = DateTime.Now.ToString("ddHHmmss"),
+                        ServiceID = DateTime.Now.ToString("ddHHmmssff"),
                         SaleID = client.Config.MerchantAccount,
                         POIID = terminalId
                     },

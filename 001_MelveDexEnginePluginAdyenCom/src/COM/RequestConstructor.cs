@@ -183,7 +183,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         #region Local methods
         private SaleToPOIRequest DefaultRequest(string terminalId, string saleId)
         {
-            LastServiceId = DateTime.Now.ToString("ddHHmmss");
+            LastServiceId = DateTime.Now.ToString("ddHHmmssff");
             var request = new SaleToPOIRequest
             {
                 MessageHeader = new MessageHeader
