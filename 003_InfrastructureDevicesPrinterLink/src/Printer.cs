@@ -132,6 +132,9 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         public override Task<bool> PrintBitmap(Bitmap bitmap)
         {
+            if (device == null || connection == null)
+                OpenPrinterConnection();
+
             CheckPrinterLanguage(connection);
             PreCheckPrinterStatus(connection);
             connection.Write(GetBytes(Start + $"^LL{bitmap.Height}" + "^FO0,0" + End));
@@ -237,7 +240,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
             if (string.IsNullOrEmpty(bluetoothAddress))
             {
-                device = b.BondedDevices.FirstOrDefault(x => x.Name.Contains("XXRAJ"));
+                device = b.BondedDevices.FirstOrDefault(x => x.Name != null && x.Name.Contains("XXRAJ"));
                 if (device == null)
                     throw new BluetoothException("Named device not found.");
             }

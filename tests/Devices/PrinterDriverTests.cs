@@ -52,6 +52,16 @@ namespace Tests.Devices
         }
 
         [Fact]
+        public void LinkOS_prints_a_bitmap_without_an_earlier_connect_centred_on_the_paper()
+        {
+            var printer = new Infrastructure.Devices.Printer.LinkOS.Printer(48) { BluetoothNameSelected = address };
+
+            Assert.True(printer.PrintBitmap(Android.Graphics.Bitmap.CreateBitmap(16, 2, Android.Graphics.Bitmap.Config.Argb8888)).Result);
+
+            Assert.Contains(sent, d => Encoding.ASCII.GetString(d).StartsWith("^XA^FO184,0^GFA,4,4,2,"));
+        }
+
+        [Fact]
         public async System.Threading.Tasks.Task EscPos_sets_size_font_emphasis_and_reverse_for_each_line_then_resets_them()
         {
             var printer = new Infrastructure.Devices.Printer.Bixolon.Printer();
