@@ -224,7 +224,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 var str = intent.Data.ToString();
                 str = str.Substring(str.IndexOf('?') + 1);
                 Logger.Log(LoggingLevel.Debug, "Data: " + str);
-                var allParts = str.Split(new[] { '&', '=' });
+                var allParts = Array.ConvertAll(str.Split(new[] { '&', '=' }), Uri.Decode);
                 var response = new TransactionResponse()
                 {
                     AmountBreakdown = new AmountBreakdown(),
@@ -354,7 +354,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             else if (string.IsNullOrEmpty(schema))
             {
                 Logger.Log(LoggingLevel.Error, "Invalid data: Schema can't be null or empty");
-                throw new EFTArgumentException(EFTException.EFTErrorCode.BadParameterValue, ParamName.ApplicationId, "Schema can't be null or empty");
+                throw new EFTArgumentException(EFTException.EFTErrorCode.BadParameterValue, ParamName.Schema, "Schema can't be null or empty");
 
             }
         }
@@ -664,9 +664,12 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 {
                     var fd = new Java.IO.FileInputStream(pfd.FileDescriptor);
                     var size = fd.Available();
-                    var result = new byte[(int)size];
-                    fd.Read(result);
-                    json = System.Text.Encoding.Default.GetString(result);
+                    var result = new byte[Math.Max((int)size, 4096)];
+                    var content = new System.IO.MemoryStream();
+                    int read;
+                    while ((read = fd.Read(result)) > 0)
+                        content.Write(result, 0, read);
+                    json = System.Text.Encoding.Default.GetString(content.ToArray());
                 }
 
                 if (!string.IsNullOrEmpty(json))

@@ -31,6 +31,7 @@ namespace Com.Pax.Dal
     {
         bool IsEnabled { get; }
         void Enable();
+        void Disable();
     }
 }
 

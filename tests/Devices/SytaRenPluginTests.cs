@@ -84,8 +84,10 @@ namespace Tests.Devices
         [Fact]
         public void Cancelled_and_declined_replies()
         {
-            Assert.Equal(AuthorizationStatus.Cancelled,
-                pis.ProcessResponse(Reply("result=CANCELLED&callerTrxId=T-9", null), Android.App.Application.Context).AuthorizationStatus);
+            TransactionResponse cancelled = pis.ProcessResponse(Reply("callerTrxId=T-9&result=CANCELLED&message=Cancelled%20by%20the%20cardholder", null), Android.App.Application.Context);
+            Assert.Equal(AuthorizationStatus.Cancelled, cancelled.AuthorizationStatus);
+            Assert.Equal("T-9", cancelled.TransactionId);
+            Assert.Equal("Cancelled by the cardholder", cancelled.EftMessage);
 
             TransactionResponse declined = pis.ProcessResponse(
                 Reply("result=DECLINED&callerTrxId=T-9", "{\"amount\":1213,\"callerTrxId\":\"T-9\",\"result\":\"DECLINED\",\"operation\":\"PAYMENT\",\"receipt\":\"TRANSACTION DECLINED\"}"),

@@ -83,6 +83,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
             {
                 if ((channel != null) && (channel.IsEnabled == true))
                 {
+                    channel.Disable();
                     channel = null;
                     Logger.Log(LoggingLevel.Debug, "Comm Channel disabled");
                 }

@@ -74,7 +74,8 @@ namespace MelveDex.Engine.Domain.EFT
         EFTTransactionId,
         AmountBreakdown,
         ApplicationId,
-        RequestType
+        RequestType,
+        Schema
     }
 
     /// <summary>Lists the public properties, for the plug-ins' debug log.</summary>
