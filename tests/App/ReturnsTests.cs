@@ -37,7 +37,11 @@ namespace Tests.App
                 new[] { "dialog negative", "click retailhome_functions", "click function_return_receipt_button", "type searchEditText P004000000001",
                     "click searchButton", "click btnIncreaseQty", "scan 5690000000201", "scan 5690000000201", "pull swipe_refresh_layout" }, Cash,
                 new[] { "dialog negative", "click retailhome_functions", "click function_return_receipt_button", "scan P004000000001", "back", "dialog positive",
-                    "click retailhome_functions", "click function_return_receipt_button", "type searchEditText P004099999999", "click searchButton", "dialog positive" }));
+                    "click retailhome_functions", "click function_return_receipt_button", "type searchEditText P004099999999", "click searchButton", "dialog positive",
+                    "dialog positive", "back", "back", "click retailhome_sales", "menu toolbarItemSearch", "type searchKey shirt", "ime searchKey",
+                    "row items 0", "row selectVariant 2", "scan 5690000500103" }, Cash,
+                new[] { "dialog negative", "click retailhome_functions", "click function_return_receipt_button", "type searchEditText P004000000003",
+                    "click searchButton", "click btnIncreaseQty", "scan 5690000500103", "screen" }));
 
             string lines = t.After("click searchButton");
             Assert.Contains("row 0: T-shirt | M | Qty: 0 | 0.00 EUR | - | Can Return: 3", lines);
@@ -52,6 +56,10 @@ namespace Tests.App
             Assert.Contains("row 1: Sourdough bread | Qty: 0 | 0.00 EUR | - | Can Return: 0", left);
             Assert.Contains("dialog: The transaction was not found.", t.After("click searchButton", 1));
             Assert.Contains("dialog: This transaction cannot be returned.", t.After("dialog positive", 2));
+            string variants = t.After("screen");
+            Assert.Contains("row 0: T-shirt | S | Qty: -1 | -15.00 EUR", variants);
+            Assert.Contains("row 1: T-shirt | M | Qty: -1 | -15.00 EUR", variants);
+            Assert.Contains("total [TextView] \"-30.00 EUR\"", variants);
         }
 
         [Fact]

@@ -84,7 +84,7 @@ namespace Presentation.Activities.RetailPosReturn
 
             menuItems.Add(new RetailPosDrawerAdapter.DrawerMenuItem() { Title = this.Resources.GetString(Resource.String.ControlsTitle), IsHeader = true });
             menuItems.Add(new RetailPosDrawerAdapter.DrawerMenuItem() { Title = this.Resources.GetString(Resource.String.Void), Image = Resource.Drawable.ic_remove, ActionType = (int)PosReturnActionTypes.Void, IsEnabled = true });
-            menuItems.Add(new RetailPosDrawerAdapter.DrawerMenuItem() { Title = this.Resources.GetString(Resource.String.Television), IsHeader = true });
+            menuItems.Add(new RetailPosDrawerAdapter.DrawerMenuItem() { Title = this.Resources.GetString(Resource.String.Transaction), IsHeader = true });
             menuItems.Add(new RetailPosDrawerAdapter.DrawerMenuItem() { Title = this.Resources.GetString(Resource.String.TenderLines), Image = Resource.Drawable.ic_tender_line, ActionType = (int)PosReturnActionTypes.TenderLines, IsEnabled = true });
 
             return menuItems;
@@ -200,7 +200,7 @@ namespace Presentation.Activities.RetailPosReturn
             Money itemPrice = null;
             Money discountPrice = null;
 
-            SaleLine line = Presentation.Utils.AppData.Transaction.SaleLines.FirstOrDefault(x => x.Item?.Id == saleLine?.Item?.Id);
+            SaleLine line = Presentation.Utils.AppData.Transaction.SaleLines.FirstOrDefault(x => x.OriginalTransactionLineNo == saleLine.LineNo);
             if (line != null)
             {
                 quantity        = line.Quantity;
@@ -263,7 +263,7 @@ namespace Presentation.Activities.RetailPosReturn
                 LSRetail.Omni.Domain.DataModel.Base.Retail.ImageView imageView = await itemModel.ImageGetByRetailItemId(saleLine.Item.Id, saleLine.VariantReg?.FrameworkCode, new ImageSize(sizeIndex, sizeIndex));
                 if (imageView != null)
                 {
-                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag.ToString() == saleLine.Item.Id)
+                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag?.ToString() == saleLine.Item.Id)
                     {
                         saleLineViewHolder.Image.Tag = null;                        
                         var image = ImageUtils.DecodeImage(imageView.Image, true);
@@ -273,7 +273,7 @@ namespace Presentation.Activities.RetailPosReturn
                 }
                 else
                 {
-                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag.ToString() == saleLine.Item.Id)
+                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag?.ToString() == saleLine.Item.Id)
                     {
                         saleLineViewHolder.Image.Tag = null;
                     }

@@ -68,7 +68,7 @@ namespace Presentation.Activities.RetailPosReturn
 
         private async void ReturnItemClicked(LoySaleLine item, ItemClickType clickType)
         {
-            SaleLine existingReturnSaleLine = AppData.Transaction.SaleLines.FirstOrDefault(x => x.Item?.Id == item?.Item?.Id);
+            SaleLine existingReturnSaleLine = AppData.Transaction?.SaleLines.FirstOrDefault(x => x.OriginalTransactionLineNo == item.LineNo);
 
             if(clickType == ItemClickType.IncreaseQuantity && item.ReturnQuantity > 0)
             {
@@ -185,8 +185,8 @@ namespace Presentation.Activities.RetailPosReturn
                     return;
                 }
 
-                var returnSaleLine = receiptTransaction.SaleLines.FirstOrDefault(x => x.Item.Id == barcodeItem.RetailItem.Id
-                    && (barcodeItem.RetailItem.SelectedVariant == null || barcodeItem.RetailItem.SelectedVariant.FrameworkCode == x.VariantReg.FrameworkCode)
+                var returnSaleLine = receiptTransaction?.SaleLines.FirstOrDefault(x => x.Item.Id == barcodeItem.RetailItem.Id
+                    && (barcodeItem.RetailItem.SelectedVariant == null || barcodeItem.RetailItem.SelectedVariant.Id == x.VariantReg?.Id)
                     && (barcodeItem.RetailItem.UnitOfMeasure == null || barcodeItem.RetailItem.UnitOfMeasure.Id == x.Uom.Id));
 
                 if (returnSaleLine == null)
