@@ -33,7 +33,7 @@ namespace Presentation.Adapters
             RetailItemStockViewHolder typeHolder = holder as RetailItemStockViewHolder;
             if (item != null && typeHolder != null)
             {
-                string qty = item.QtyActualInventory.ToString("0" + CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator + "#############################");
+                string qty = item.QtyActualInventory.ToString("0.#############################");
                 typeHolder.ItemStock.Text = qty;
 
                 if (item.QtyActualInventory > 0)

@@ -197,11 +197,11 @@ namespace Presentation.Activities.RetailItemSearch
             {
                 var lookup = await retailItemModel.GetRetailItemByBarcode(code);
                 var variantId = string.Empty;
-                if (lookup?.RetailItem.SelectedVariant != null)
+                if (lookup?.RetailItem?.SelectedVariant != null)
                 {
                     variantId = lookup.RetailItem.SelectedVariant.Id;
                 }
-                LookupVariantItemSelected(lookup?.RetailItem.Id, variantId);
+                LookupVariantItemSelected(lookup?.RetailItem?.Id, variantId);
             }
         }
 

@@ -27,7 +27,7 @@ namespace Presentation.Activities.RetailScanLookup
 
 			pager = view.FindViewById<ViewPager>(Resource.Id.pager);
 			tabLayout = view.FindViewById<TabLayout>(Resource.Id.tabLayout);
-			tabLayout.SetBackgroundResource(2131361884);
+			tabLayout.SetBackgroundResource(Resource.Color.accent);
 			tabLayout.SetTabTextColors(new Color(ContextCompat.GetColor(Activity, Resource.Color.ColorTertiaryText)), new Color(ContextCompat.GetColor(Activity, Resource.Color.ColorSecondaryText)));
 			tabLayout.TabMode = TabLayout.ModeScrollable;
 			tabLayout.TabGravity = TabLayout.GravityCenter;
