@@ -52,11 +52,11 @@ namespace Tests.Devices
         }
 
         [Fact]
-        public void LinkOS_prints_a_bitmap_without_an_earlier_connect_centred_on_the_paper()
+        public async System.Threading.Tasks.Task LinkOS_prints_a_bitmap_without_an_earlier_connect_centred_on_the_paper()
         {
             var printer = new Infrastructure.Devices.Printer.LinkOS.Printer(48) { BluetoothNameSelected = address };
 
-            Assert.True(printer.PrintBitmap(Android.Graphics.Bitmap.CreateBitmap(16, 2, Android.Graphics.Bitmap.Config.Argb8888)).Result);
+            Assert.True(await printer.PrintBitmap(Android.Graphics.Bitmap.CreateBitmap(16, 2, Android.Graphics.Bitmap.Config.Argb8888)));
 
             Assert.Contains(sent, d => Encoding.ASCII.GetString(d).StartsWith("^XA^FO184,0^GFA,4,4,2,"));
         }
