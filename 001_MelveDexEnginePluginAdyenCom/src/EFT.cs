@@ -32,7 +32,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom
 
         /// <summary>
         /// Accepts only this plugin's EAManagement; any other implementation throws
-        /// UnknownEAManagement. The TenderType setting is read once here, so a later change to it
+        /// UnknownEAManagement. The ReceiptLineWidth setting is read once here, so a later change to it
         /// needs a new EFT.
         /// </summary>
         public EFT(IEAManagement eaManagement)

@@ -157,9 +157,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                 int paymentTimeout = client.Config.Timeout;
                 try
                 {
-                    var client_tmp = client;
-                    client_tmp.Config.Timeout = timeout;
-                    var tempService = new PosPaymentCloudApi(client_tmp);
+                    client.Config.Timeout = timeout;
 
                     var response = await ProcessTransactionAsync(request);
 
@@ -191,7 +189,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                 }
                 finally
                 {
-                    // client_tmp is the shared client: the payments that follow keep their own timeout.
+                    // The client is shared: the payments that follow keep their own timeout.
                     client.Config.Timeout = paymentTimeout;
                 }
 

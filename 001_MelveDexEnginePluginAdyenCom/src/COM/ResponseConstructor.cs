@@ -76,11 +76,11 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
                         }
                         else if (repeatedMessageResponse.PaymentResponse != null)
                         {
-                          string payment_type = repeatedMessageResponse.PaymentResponse.PaymentResult.PaymentType;
+                          string paymentType = repeatedMessageResponse.PaymentResponse.PaymentResult.PaymentType;
                             
                           response.EftMessage = repeatedMessageResponse.PaymentResponse.Response.AdditionalResponse;
 
-                          response.TransactionType = String.IsNullOrEmpty(payment_type) ? TransactionType.Purchase : this.GetTransactionType(payment_type);
+                          response.TransactionType = String.IsNullOrEmpty(paymentType) ? TransactionType.Purchase : this.GetTransactionType(paymentType);
                         }
                         // A transaction the terminal approved is not reported as declined: its reading error is raised.
                         var repeatedResult = repeatedMessageResponse.ReversalResponse?.Response ?? repeatedMessageResponse.PaymentResponse?.Response;
@@ -167,7 +167,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         {
             var paymentResult = paymentResponse.PaymentResult;
             var saleData = paymentResponse.SaleData;
-            var posData = paymentResponse.POIData;
+            var poiData = paymentResponse.POIData;
             var adyenResponse = paymentResponse.Response;
 
             if (adyenResponse.ErrorCondition == "Aborted" || adyenResponse.ErrorCondition == "Cancel")
@@ -178,7 +178,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
             TransactionResponse response = new TransactionResponse
             {
                 TransactionId = saleData.SaleTransactionID.TransactionID,
-                EFTTransactionId = posData.POITransactionID.TransactionID,
+                EFTTransactionId = poiData.POITransactionID.TransactionID,
                 TransactionType = String.IsNullOrEmpty(paymentResult.PaymentType) ? type : this.GetTransactionType(paymentResult.PaymentType),
                 AuthorizationStatus = this.GetAuthStatus(adyenResponse.ErrorCondition),
                 MaskedCardNumber = paymentResult.PaymentInstrumentData.CardData.MaskedPAN,
@@ -224,14 +224,14 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         {
             var paymentResult = paymentResponse.PaymentResult;
             var saleData = paymentResponse.SaleData;
-            var posData = paymentResponse.POIData;
+            var poiData = paymentResponse.POIData;
             var adyenResponse = paymentResponse.Response;
 
             TransactionResponse response = new TransactionResponse
             {
                 AmountBreakdown = new AmountBreakdown() { },
                 TransactionId = saleData.SaleTransactionID.TransactionID,
-                EFTTransactionId = posData.POITransactionID.TransactionID,
+                EFTTransactionId = poiData.POITransactionID.TransactionID,
                 TransactionType = String.IsNullOrEmpty(paymentResult.PaymentType) ? type : this.GetTransactionType(paymentResult.PaymentType),
                 AuthorizationStatus = AuthorizationStatus.Cancelled,
                 ResultCode = this.GetResultCode(adyenResponse.Result)
@@ -246,14 +246,14 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
 
         private TransactionResponse ProcessVoidResponse(ReversalResponse reversalResponse, TransactionType type)
         {
-            var posData = reversalResponse.POIData;
+            var poiData = reversalResponse.POIData;
             var response = reversalResponse.Response;
 
             TransactionResponse eftResponse = new TransactionResponse
             {
                 AmountBreakdown = new AmountBreakdown() { }
             };
-            eftResponse.EFTTransactionId = posData.POITransactionID.TransactionID;
+            eftResponse.EFTTransactionId = poiData.POITransactionID.TransactionID;
             eftResponse.TransactionType = type;
             eftResponse.ResultCode = this.GetResultCode(response.Result);
             eftResponse.AuthorizationStatus = eftResponse.ResultCode == ResultCode.Success ? AuthorizationStatus.Success : AuthorizationStatus.Failed;
@@ -311,16 +311,16 @@ namespace MelveDex.Engine.Plugin.AdyenCom.COM
         private Receipt CreateCustomerReceipt(PaymentReceipt[] adyenReceipt)
         {
             Logger.Log(LoggingLevel.Information, "CustomerReceipt:\n");
-            return new Receipt(Receipt.ReceiptType.Customer) { Lines = this.CreateDefultReceipt(adyenReceipt[1]) };
+            return new Receipt(Receipt.ReceiptType.Customer) { Lines = this.CreateDefaultReceipt(adyenReceipt[1]) };
         }
 
         private Receipt CreateMerchantReceipt(PaymentReceipt[] adyenReceipt)
         {
-            Logger.Log(LoggingLevel.Information, "MerchantReceipt:\n"); ;
-            return new Receipt(Receipt.ReceiptType.Merchant) { Lines = this.CreateDefultReceipt(adyenReceipt[0]) };
+            Logger.Log(LoggingLevel.Information, "MerchantReceipt:\n");
+            return new Receipt(Receipt.ReceiptType.Merchant) { Lines = this.CreateDefaultReceipt(adyenReceipt[0]) };
         }
 
-        private List<ReceiptLine> CreateDefultReceipt(PaymentReceipt adyenReceipt)
+        private List<ReceiptLine> CreateDefaultReceipt(PaymentReceipt adyenReceipt)
         {
             var lines = new List<ReceiptLine>();
 
