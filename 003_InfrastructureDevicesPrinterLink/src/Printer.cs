@@ -19,7 +19,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
     {
         private const string Start = "^XA^POI";
         private const string End = "^XZ";
-        private const string FieldSeperator = "^FS";
+        private const string FieldSeparator = "^FS";
         private const string FieldData = "^FD"; 
         private readonly int paperSizeInMillimeters;
         private int printerPrintWidth;
@@ -30,17 +30,17 @@ namespace Infrastructure.Devices.Printer.LinkOS
         public override PrinterConnectionTypes ConnectionType => PrinterConnectionTypes.Bluetooth;
         public override bool UsesPrinterWidth => true;
 
-        public string BluetoothNameSelected { get; set; }
+        public string BluetoothAddressSelected { get; set; }
 
         public Printer(int paperSizeInMillimeters)
         {
             this.paperSizeInMillimeters = paperSizeInMillimeters;                 
-            BluetoothNameSelected = string.Empty;
+            BluetoothAddressSelected = string.Empty;
         }
 
         public override Task<bool> Connect(string connectionString)
         {
-            BluetoothNameSelected = connectionString;
+            BluetoothAddressSelected = connectionString;
             try
             {
                 OpenPrinterConnection();
@@ -158,9 +158,9 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
             byte[] response = connection.SendAndWaitForResponse(GetBytes("~HI"), 500, 100, null);
 
-            string tstStr = Encoding.UTF8.GetString(response, 0, response.Length);
-            string[] voltage = tstStr.Split(',');
-            var dpm = Convert.ToInt32(voltage[2]);
+            string responseText = Encoding.UTF8.GetString(response, 0, response.Length);
+            string[] identification = responseText.Split(',');
+            var dpm = Convert.ToInt32(identification[2]);
             this.printerPrintWidth = dpm * this.paperSizeInMillimeters;
         }
 
@@ -170,13 +170,13 @@ namespace Infrastructure.Devices.Printer.LinkOS
                 connection.Open();
 
             byte[] response = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
-            string tstStr = Encoding.UTF8.GetString(response, 0, response.Length);
+            string responseText = Encoding.UTF8.GetString(response, 0, response.Length);
 
-            if (tstStr.Contains("line_print"))
+            if (responseText.Contains("line_print"))
             {
-                var message = "Printer to ZPL Control Language";
+                // Printer to ZPL Control Language
             }
-            else if (tstStr.Contains("zpl"))
+            else if (responseText.Contains("zpl"))
             {
                 return;
             }
@@ -184,9 +184,9 @@ namespace Infrastructure.Devices.Printer.LinkOS
             connection.Write(GetBytes("! U1 setvar \"device.languages\" \"zpl\"\r\n"));
             // Wait to make sure the setvar worked
             byte[] response2 = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
-            tstStr = Encoding.UTF8.GetString(response2, 0, response2.Length);
+            responseText = Encoding.UTF8.GetString(response2, 0, response2.Length);
 
-            if (!tstStr.Contains("zpl"))
+            if (!responseText.Contains("zpl"))
             {
                 string message = "Printer language not set. Not a ZPL printer.";
                 throw new ApplicationException(message);
@@ -224,9 +224,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         private byte[] GetBytes(string str)
         {
-            var bytes = new byte[str.Length];
-            bytes = Encoding.UTF8.GetBytes(str);
-            return bytes;
+            return Encoding.UTF8.GetBytes(str);
         }
 
         private void ConnectToBluetooth(string bluetoothAddress)
@@ -258,7 +256,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
             {
                 if (device == null)
                 {
-                    ConnectToBluetooth(BluetoothNameSelected);
+                    ConnectToBluetooth(BluetoothAddressSelected);
                 }
                 if (connection == null)
                 {
@@ -315,7 +313,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
             {
                 case BarcodeSystem.Code39:
                     barcode += $"^B3N,N,{height},Y,N";
-                    barcode += FieldData + text + FieldSeperator;
+                    barcode += FieldData + text + FieldSeparator;
                     barWidth = (text.Length * 13 + 13 + 13) * width;
                     ll = $"^LL{height + 40}";
                     if (barWidth > printerPrintWidth)
@@ -327,7 +325,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                     break;
                 case BarcodeSystem.UPCA:
                     barcode += $"^BUN,{height},Y,N,N";
-                    barcode += FieldData + text + FieldSeperator;
+                    barcode += FieldData + text + FieldSeparator;
                     barWidth = (text.Length * 11 + 22 + 11) * width;
                     ll = $"^LL{height + 40}";
                     if (barWidth > printerPrintWidth)
@@ -425,19 +423,19 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
             if (fontType == FontType.Reverse)
             {
-                return Start + ll + fo + fontAttr + FieldData + text + FieldSeperator + backFo + fontAttr + FieldData + text + FieldSeperator + End;
+                return Start + ll + fo + fontAttr + FieldData + text + FieldSeparator + backFo + fontAttr + FieldData + text + FieldSeparator + End;
             }
-            return Start + ci + ll + fo + fontAttr + FieldData + text + FieldSeperator + End;
+            return Start + ci + ll + fo + fontAttr + FieldData + text + FieldSeparator + End;
         }
 
         private string LineFeed()
         {
-            return Start + "^LL60^FO1,10" + "^AD,N" + FieldData + "   " + FieldSeperator + End;
+            return Start + "^LL60^FO1,10" + "^AD,N" + FieldData + "   " + FieldSeparator + End;
         }
 
         private string SolidLine()
         {
-            return Start + "^LL60" + "^FO1,10" + "^AP,N" + FieldData + string.Empty.PadRight(49, '_') + FieldSeperator + End;
+            return Start + "^LL60" + "^FO1,10" + "^AP,N" + FieldData + string.Empty.PadRight(49, '_') + FieldSeparator + End;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Tests.Devices
         [Fact]
         public async System.Threading.Tasks.Task LinkOS_prints_a_bitmap_without_an_earlier_connect_centred_on_the_paper()
         {
-            var printer = new Infrastructure.Devices.Printer.LinkOS.Printer(48) { BluetoothNameSelected = address };
+            var printer = new Infrastructure.Devices.Printer.LinkOS.Printer(48) { BluetoothAddressSelected = address };
 
             Assert.True(await printer.PrintBitmap(Android.Graphics.Bitmap.CreateBitmap(16, 2, Android.Graphics.Bitmap.Config.Argb8888)));
 
