@@ -166,8 +166,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanPrintXYZReports())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -189,8 +189,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanPrintXYZReports())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -212,8 +212,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanTenderDecleration())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.TenderDeclaration).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.TenderDeclaration).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -251,8 +251,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanFloatingDecleration())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.FloatingDeclaration).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.FloatingDeclaration).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
