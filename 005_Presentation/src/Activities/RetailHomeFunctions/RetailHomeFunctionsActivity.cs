@@ -72,7 +72,7 @@ namespace Presentation.Activities.RetailHomeFunctions
         private ColoredButton offlineTransactionButton;
         private ColoredButton zReportButton;
         private ColoredButton floatEntryButton;
-        private ColoredButton tenderDeclerationButton;
+        private ColoredButton tenderDeclarationButton;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -82,7 +82,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             xReportButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_x_report_button);
             offlineTransactionButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_offline_button);
             zReportButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_z_report_button);
-            tenderDeclerationButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_tender_button);
+            tenderDeclarationButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_tender_button);
             floatEntryButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_float_button);
 
             recallButton.SetOnClickListener(this);
@@ -90,7 +90,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             xReportButton.SetOnClickListener(this);
             offlineTransactionButton.SetOnClickListener(this);
             zReportButton.SetOnClickListener(this);
-            tenderDeclerationButton.SetOnClickListener(this);
+            tenderDeclarationButton.SetOnClickListener(this);
             floatEntryButton.SetOnClickListener(this);
 
             return view;
@@ -123,7 +123,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                     TenderDeclaration();
                     break;
                 case Resource.Id.home_function_float_button:
-                    FlotEntry();
+                    FloatEntry();
                     break;
             }
         }
@@ -141,7 +141,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                 offlineTransactionButton.Enabled = true;
                 zReportButton.Enabled = true;
                 floatEntryButton.Enabled = true;
-                tenderDeclerationButton.Enabled = true;
+                tenderDeclarationButton.Enabled = true;
             }
             else
             {
@@ -151,7 +151,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                 offlineTransactionButton.Enabled = true;
                 zReportButton.Enabled = false;
                 floatEntryButton.Enabled = false;
-                tenderDeclerationButton.Enabled = false;
+                tenderDeclarationButton.Enabled = false;
             }
         }
 
@@ -247,7 +247,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             }
         }
 
-        private async void FlotEntry()
+        private async void FloatEntry()
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanFloatingDecleration())
             {
