@@ -104,9 +104,9 @@ namespace Presentation.Activities.RetailHomeFunctions
                     ReturnByReceipt();
                     break;
                 case Resource.Id.home_function_offline_button:
-                    Intent newIntent2 = new Intent();
-                    newIntent2.SetClass(Activity, typeof(OfflineTransactionActivity));
-                    StartActivity(newIntent2);
+                    Intent offlineTransactionIntent = new Intent();
+                    offlineTransactionIntent.SetClass(Activity, typeof(OfflineTransactionActivity));
+                    StartActivity(offlineTransactionIntent);
                     break;
                 case Resource.Id.home_function_recall_button:
                     Intent newIntent = new Intent();
@@ -221,7 +221,7 @@ namespace Presentation.Activities.RetailHomeFunctions
 
             transactionModel = new TransactionModel(Activity, null);
 
-            TenderTypeName tenderline = TenderTypeName.Cash;
+            TenderTypeName tenderTypeName = TenderTypeName.Cash;
 
             EditTextDialog edit = new EditTextDialog(Activity);
             edit.SetTitle(Resource.String.tender_declaration_edit_title);
@@ -233,7 +233,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             {
                 if (edit.EditText.Text.IsNumeric())
                 {
-                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), false, tenderline);
+                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), false, tenderTypeName);
                 }
                 else
                 {
@@ -260,7 +260,7 @@ namespace Presentation.Activities.RetailHomeFunctions
 
             transactionModel = new TransactionModel(Activity, null);
 
-            TenderTypeName tenderline = TenderTypeName.Cash;
+            TenderTypeName tenderTypeName = TenderTypeName.Cash;
 
             EditTextDialog edit = new EditTextDialog(Activity);
             edit.SetTitle(Resource.String.tender_declaration_edit_title);
@@ -272,7 +272,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             {
                 if (edit.EditText.Text.IsNumeric())
                 {
-                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), true, tenderline);
+                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), true, tenderTypeName);
                 }
                 else
                 {
