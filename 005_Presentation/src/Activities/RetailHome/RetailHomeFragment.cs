@@ -39,10 +39,10 @@ namespace Presentation.Activities.RetailHome
 
             View view = Utils.Utils.ViewUtils.Inflate(inflater, Resource.Layout.fragment_home, null, true);
             ColoredButton journal = view.FindViewById<ColoredButton>(Resource.Id.retailhome_journal);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_sales)).SetOnClickListener(this);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_lookup)).SetOnClickListener(this);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_functions)).SetOnClickListener(this);
-            ((View) journal).SetOnClickListener((View.IOnClickListener) this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_sales).SetOnClickListener(this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_lookup).SetOnClickListener(this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_functions).SetOnClickListener(this);
+            journal.SetOnClickListener(this);
 
             return view;
         }
