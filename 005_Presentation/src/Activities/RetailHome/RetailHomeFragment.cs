@@ -125,14 +125,14 @@ namespace Presentation.Activities.RetailHome
                     StartActivity(newIntent);
                     break;
                 case Resource.Id.retailhome_functions:
-                    Intent newIntent2 = new Intent();
-                    newIntent2.SetClass(Activity, typeof(RetailHomeFunctionsActivity));
-                    StartActivity(newIntent2);
+                    Intent functionsIntent = new Intent();
+                    functionsIntent.SetClass(Activity, typeof(RetailHomeFunctionsActivity));
+                    StartActivity(functionsIntent);
                     break;
                 case Resource.Id.retailhome_journal:
-                    Intent newIntent3 = new Intent();
-                    newIntent3.SetClass(Activity, typeof(JournalActivity));
-                    StartActivity(newIntent3);
+                    Intent journalIntent = new Intent();
+                    journalIntent.SetClass(Activity, typeof(JournalActivity));
+                    StartActivity(journalIntent);
                     break;
             }
         }
