@@ -104,11 +104,11 @@ namespace Presentation.Activities.RetailHome
             StartActivity(newIntent);
         }
 
-        public void Logoff(bool returnUser = false, bool showConfimation = true)
+        public void Logoff(bool returnUser = false, bool showConfirmation = true)
         {
             if ((Activity as RetailHomeActivity) != null)
             {
-                (Activity as RetailHomeActivity).Logoff(returnUser, showConfimation);
+                (Activity as RetailHomeActivity).Logoff(returnUser, showConfirmation);
             }
         }
 
