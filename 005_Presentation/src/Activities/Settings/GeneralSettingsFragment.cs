@@ -42,8 +42,7 @@ namespace Presentation.Activities.Settings
 
         public static GeneralSettingsFragment NewInstance()
         {
-            var frag = new GeneralSettingsFragment();
-            return frag;
+            return new GeneralSettingsFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -61,8 +61,7 @@ namespace Presentation.Activities.SuspnededTransactions
 
         public static SuspendedTransactionsFragment NewInstance()
         {
-            var fragment = new SuspendedTransactionsFragment();
-            return fragment;
+            return new SuspendedTransactionsFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
