@@ -133,13 +133,13 @@ namespace Presentation.Activities.Settings
             url.RemoveTextChangedListener(this);
 
             int updateFreq = 0;
-            bool fOk = int.TryParse(updateFrequency.Text, out updateFreq);
+            bool updateFrequencyValid = int.TryParse(updateFrequency.Text, out updateFreq);
             int rBatchSize = 0;
-            bool fOk2 = int.TryParse(batchSize.Text, out rBatchSize);
+            bool batchSizeValid = int.TryParse(batchSize.Text, out rBatchSize);
             int reqTimeout = 0;
-            bool fOk3 = int.TryParse(timeout.Text, out reqTimeout);
+            bool timeoutValid = int.TryParse(timeout.Text, out reqTimeout);
 
-            if (fOk && fOk2 && fOk3)
+            if (updateFrequencyValid && batchSizeValid && timeoutValid)
             {
                 PreferenceUtils.SetString(Activity, "StoreId", storeId.Text);
                 PreferenceUtils.SetString(Activity, "TerminalId", terminalId.Text);
