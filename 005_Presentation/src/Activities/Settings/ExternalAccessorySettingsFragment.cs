@@ -356,7 +356,7 @@ namespace Presentation.Activities.Settings
 
             HideAllSettings();
 
-            var selectedAccessory = externalAccessoryTypes[(int)pedSpinner.SelectedItemPosition];
+            var selectedAccessory = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
             
             switch (selectedAccessory)
             {
@@ -918,14 +918,14 @@ namespace Presentation.Activities.Settings
             switch (parentId)
             {
                 case Resource.Id.paySpinner:
-                    var selectedExternalAccessory = externalAccessoryTypes[(int)pedSpinner.SelectedItemPosition];
+                    var selectedExternalAccessory = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
                     AppData.SettingsService.SetPaymentServiceProvider(selectedExternalAccessory);
                     Utils.Utils.PreferenceUtils.SetInt(Activity, "SelectedExternalAccessory", (int)selectedExternalAccessory);
 
                     LoadValues();
                     break;
                 case Resource.Id.printerSpinner:
-                    var selectedPrinter = printerTypes[(int)printerSpinner.SelectedItemPosition];
+                    var selectedPrinter = printerTypes[printerSpinner.SelectedItemPosition];
                     Utils.Utils.PreferenceUtils.SetInt(Activity, "SelectedPrinter", (int)selectedPrinter);
 
                     printModel.ClearPrinter();
@@ -983,7 +983,7 @@ namespace Presentation.Activities.Settings
 
                     break;
                 case Resource.Id.printerBluetoothSpinner:
-                    var selectedDevice = pairedDevices[(int)printerBluetoothSpinner.SelectedItemPosition];
+                    var selectedDevice = pairedDevices[printerBluetoothSpinner.SelectedItemPosition];
                     Utils.Utils.PreferenceUtils.SetString(Activity, "PrinterBluetoothAddress", selectedDevice.Address);
                     break;
                 default:
