@@ -176,10 +176,10 @@ namespace Presentation.Activities.Settings
                 ExternalAccessoryType.SytaRen,
                 ExternalAccessoryType.Adyen
             };
-            var dataList = new List<string>() { "Demo", "Unintegrated", "Verifone Point", "PayEx", "Valitor", "SytaRen", "Adyen" };
+            var externalAccessoryNames = new List<string>() { "Demo", "Unintegrated", "Verifone Point", "PayEx", "Valitor", "SytaRen", "Adyen" };
 
             pedSpinner = view.FindViewById<Spinner>(Resource.Id.paySpinner);
-            var adapter = new ArrayAdapter(Activity, Android.Resource.Layout.SimpleSpinnerItem, dataList);
+            var adapter = new ArrayAdapter(Activity, Android.Resource.Layout.SimpleSpinnerItem, externalAccessoryNames);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             pedSpinner.Adapter = adapter;
             var selectedExternalAccessory = (ExternalAccessoryType)Utils.Utils.PreferenceUtils.GetInt(Activity, "SelectedExternalAccessory");
