@@ -237,14 +237,14 @@ namespace Presentation.Activities.Log
 		public bool OnMenuItemClick(IMenuItem item)
 		{
 			string logLevelSelected = item.ToString();
-			LogLevel logLavel = LogLevel.Debug;
+			LogLevel logLevel = LogLevel.Debug;
 
 			if (logLevelSelected == GetString(Resource.String.LogLevelWarningOption))
-				logLavel = LogLevel.Warning;
+				logLevel = LogLevel.Warning;
 			else if (logLevelSelected == GetString(Resource.String.LogLevelErrorOption))
-				logLavel = LogLevel.Error;
+				logLevel = LogLevel.Error;
 			
-			PreferenceUtils.SetInt(Activity, "LogLevelDisplay", (int)logLavel);
+			PreferenceUtils.SetInt(Activity, "LogLevelDisplay", (int)logLevel);
 			
 			((PosActivity)Activity).InvalidateOptionsMenu();
 			LoadLogs();
