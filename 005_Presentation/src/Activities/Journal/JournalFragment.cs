@@ -67,7 +67,7 @@ namespace Presentation.Activities.Journal
         async private void PrintCustomerReceipts(string transactionId)
         {
             var transaction = await transactionModel.LoadTransactionFromJournal(transactionId);
-            var cardPayments = ((PayableTransaction)transaction).TenderLines.Where(x => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit).ToList();
+            var cardPayments = transaction.TenderLines.Where(x => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit).ToList();
             await printModel.PrintTenderLineReceipts(cardPayments, false, PrintModel.ReceiptType.Customer);
             await printModel.PrintTransactionReceipt(transaction, transaction.OfflinePosted);
 
@@ -75,7 +75,7 @@ namespace Presentation.Activities.Journal
 
         async private void PrintMerchantReceipts(string transactionId)
         {
-            var cardPayments = ((PayableTransaction)await transactionModel.LoadTransactionFromJournal(transactionId)).TenderLines.Where(x => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit).ToList();
+            var cardPayments = (await transactionModel.LoadTransactionFromJournal(transactionId)).TenderLines.Where(x => x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit).ToList();
 
             if (cardPayments.Count == 0)
             {
