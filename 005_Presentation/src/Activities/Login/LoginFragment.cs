@@ -12,6 +12,7 @@ using static LSRetail.Omni.GUIExtensions.Android.Dialog.AsyncDialog;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Terminals;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Utils;
 using LSRetail.Omni.Licence;
+using MelveDex.Engine.Factory;
 using Plugin.Settings;
 using Presentation.Activities.Base;
 using Presentation.Activities.Journal;
@@ -376,7 +377,7 @@ namespace Presentation.Activities.Login
             {
 
                 if (Presentation.Utils.Utils.PreferenceUtils.GetInt(Activity, "SelectedExternalAccessory")
-                  == 3)
+                  == (int)ExternalAccessoryType.SytaRen)
                 {
                     
                     string sytaRenFontTempPath = ExtractFont("Font/RobotoMono-Regular.ttf");
