@@ -545,7 +545,6 @@ namespace Presentation.Activities.Login
         private string ExtractFont(string name)
         {
             string destinationPath = string.Empty;
-            int result;
 
             var fontData = ReadAsset(name);
             if (fontData != null)
@@ -561,7 +560,7 @@ namespace Presentation.Activities.Login
                     strFolder = name.Substring(0, idx);
                 }
 
-                result = WriteInInternalMemory(strName, strFolder, fontData, out destinationPath);
+                WriteInInternalMemory(strName, strFolder, fontData, out destinationPath);
             }
             return destinationPath;
         }
