@@ -12,6 +12,7 @@ using static LSRetail.Omni.GUIExtensions.Android.Dialog.AsyncDialog;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Terminals;
 using LSRetail.Omni.Infrastructure.Data.Omniservice.Utils;
 using LSRetail.Omni.Licence;
+using MelveDex.Engine.Factory;
 using Plugin.Settings;
 using Presentation.Activities.Base;
 using Presentation.Activities.Journal;
@@ -376,7 +377,7 @@ namespace Presentation.Activities.Login
             {
 
                 if (Presentation.Utils.Utils.PreferenceUtils.GetInt(Activity, "SelectedExternalAccessory")
-                  == 3)
+                  == (int)ExternalAccessoryType.SytaRen)
                 {
                     
                     string sytaRenFontTempPath = ExtractFont("Font/RobotoMono-Regular.ttf");
@@ -544,7 +545,6 @@ namespace Presentation.Activities.Login
         private string ExtractFont(string name)
         {
             string destinationPath = string.Empty;
-            int result;
 
             var fontData = ReadAsset(name);
             if (fontData != null)
@@ -560,7 +560,7 @@ namespace Presentation.Activities.Login
                     strFolder = name.Substring(0, idx);
                 }
 
-                result = WriteInInternalMemory(strName, strFolder, fontData, out destinationPath);
+                WriteInInternalMemory(strName, strFolder, fontData, out destinationPath);
             }
             return destinationPath;
         }

@@ -39,10 +39,10 @@ namespace Presentation.Activities.RetailHome
 
             View view = Utils.Utils.ViewUtils.Inflate(inflater, Resource.Layout.fragment_home, null, true);
             ColoredButton journal = view.FindViewById<ColoredButton>(Resource.Id.retailhome_journal);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_sales)).SetOnClickListener(this);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_lookup)).SetOnClickListener(this);
-            ((View) view.FindViewById<ColoredButton>(Resource.Id.retailhome_functions)).SetOnClickListener(this);
-            ((View) journal).SetOnClickListener((View.IOnClickListener) this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_sales).SetOnClickListener(this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_lookup).SetOnClickListener(this);
+            view.FindViewById<ColoredButton>(Resource.Id.retailhome_functions).SetOnClickListener(this);
+            journal.SetOnClickListener(this);
 
             return view;
         }
@@ -104,11 +104,11 @@ namespace Presentation.Activities.RetailHome
             StartActivity(newIntent);
         }
 
-        public void Logoff(bool returnUser = false, bool showConfimation = true)
+        public void Logoff(bool returnUser = false, bool showConfirmation = true)
         {
             if ((Activity as RetailHomeActivity) != null)
             {
-                (Activity as RetailHomeActivity).Logoff(returnUser, showConfimation);
+                (Activity as RetailHomeActivity).Logoff(returnUser, showConfirmation);
             }
         }
 
@@ -125,14 +125,14 @@ namespace Presentation.Activities.RetailHome
                     StartActivity(newIntent);
                     break;
                 case Resource.Id.retailhome_functions:
-                    Intent newIntent2 = new Intent();
-                    newIntent2.SetClass(Activity, typeof(RetailHomeFunctionsActivity));
-                    StartActivity(newIntent2);
+                    Intent functionsIntent = new Intent();
+                    functionsIntent.SetClass(Activity, typeof(RetailHomeFunctionsActivity));
+                    StartActivity(functionsIntent);
                     break;
                 case Resource.Id.retailhome_journal:
-                    Intent newIntent3 = new Intent();
-                    newIntent3.SetClass(Activity, typeof(JournalActivity));
-                    StartActivity(newIntent3);
+                    Intent journalIntent = new Intent();
+                    journalIntent.SetClass(Activity, typeof(JournalActivity));
+                    StartActivity(journalIntent);
                     break;
             }
         }

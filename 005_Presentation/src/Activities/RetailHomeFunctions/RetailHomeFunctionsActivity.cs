@@ -72,7 +72,7 @@ namespace Presentation.Activities.RetailHomeFunctions
         private ColoredButton offlineTransactionButton;
         private ColoredButton zReportButton;
         private ColoredButton floatEntryButton;
-        private ColoredButton tenderDeclerationButton;
+        private ColoredButton tenderDeclarationButton;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -82,7 +82,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             xReportButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_x_report_button);
             offlineTransactionButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_offline_button);
             zReportButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_z_report_button);
-            tenderDeclerationButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_tender_button);
+            tenderDeclarationButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_tender_button);
             floatEntryButton = view.FindViewById<ColoredButton>(Resource.Id.home_function_float_button);
 
             recallButton.SetOnClickListener(this);
@@ -90,7 +90,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             xReportButton.SetOnClickListener(this);
             offlineTransactionButton.SetOnClickListener(this);
             zReportButton.SetOnClickListener(this);
-            tenderDeclerationButton.SetOnClickListener(this);
+            tenderDeclarationButton.SetOnClickListener(this);
             floatEntryButton.SetOnClickListener(this);
 
             return view;
@@ -104,9 +104,9 @@ namespace Presentation.Activities.RetailHomeFunctions
                     ReturnByReceipt();
                     break;
                 case Resource.Id.home_function_offline_button:
-                    Intent newIntent2 = new Intent();
-                    newIntent2.SetClass(Activity, typeof(OfflineTransactionActivity));
-                    StartActivity(newIntent2);
+                    Intent offlineTransactionIntent = new Intent();
+                    offlineTransactionIntent.SetClass(Activity, typeof(OfflineTransactionActivity));
+                    StartActivity(offlineTransactionIntent);
                     break;
                 case Resource.Id.home_function_recall_button:
                     Intent newIntent = new Intent();
@@ -123,7 +123,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                     TenderDeclaration();
                     break;
                 case Resource.Id.home_function_float_button:
-                    FlotEntry();
+                    FloatEntry();
                     break;
             }
         }
@@ -141,7 +141,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                 offlineTransactionButton.Enabled = true;
                 zReportButton.Enabled = true;
                 floatEntryButton.Enabled = true;
-                tenderDeclerationButton.Enabled = true;
+                tenderDeclarationButton.Enabled = true;
             }
             else
             {
@@ -151,7 +151,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                 offlineTransactionButton.Enabled = true;
                 zReportButton.Enabled = false;
                 floatEntryButton.Enabled = false;
-                tenderDeclerationButton.Enabled = false;
+                tenderDeclarationButton.Enabled = false;
             }
         }
 
@@ -166,8 +166,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanPrintXYZReports())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -189,8 +189,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanPrintXYZReports())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.RuntypePOSFunctions).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -212,8 +212,8 @@ namespace Presentation.Activities.RetailHomeFunctions
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanTenderDecleration())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.TenderDeclaration).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.TenderDeclaration).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -221,7 +221,7 @@ namespace Presentation.Activities.RetailHomeFunctions
 
             transactionModel = new TransactionModel(Activity, null);
 
-            TenderTypeName tenderline = TenderTypeName.Cash;
+            TenderTypeName tenderTypeName = TenderTypeName.Cash;
 
             EditTextDialog edit = new EditTextDialog(Activity);
             edit.SetTitle(Resource.String.tender_declaration_edit_title);
@@ -233,7 +233,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             {
                 if (edit.EditText.Text.IsNumeric())
                 {
-                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), false, tenderline);
+                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), false, tenderTypeName);
                 }
                 else
                 {
@@ -247,12 +247,12 @@ namespace Presentation.Activities.RetailHomeFunctions
             }
         }
 
-        private async void FlotEntry()
+        private async void FloatEntry()
         {
             if (!AppData.TerminalGetCurrent(Context).Staff.CanFloatingDecleration())
             {
-                AsyncDialog.PosDialogResult dialog3 = await new ManagerPermissionDialog(Context, PermissionEntry.FloatingDeclaration).Show();
-                if (dialog3 != AsyncDialog.PosDialogResult.Ok)
+                AsyncDialog.PosDialogResult permissionResult = await new ManagerPermissionDialog(Context, PermissionEntry.FloatingDeclaration).Show();
+                if (permissionResult != AsyncDialog.PosDialogResult.Ok)
                 {
                     return;
                 }
@@ -260,7 +260,7 @@ namespace Presentation.Activities.RetailHomeFunctions
 
             transactionModel = new TransactionModel(Activity, null);
 
-            TenderTypeName tenderline = TenderTypeName.Cash;
+            TenderTypeName tenderTypeName = TenderTypeName.Cash;
 
             EditTextDialog edit = new EditTextDialog(Activity);
             edit.SetTitle(Resource.String.tender_declaration_edit_title);
@@ -272,7 +272,7 @@ namespace Presentation.Activities.RetailHomeFunctions
             {
                 if (edit.EditText.Text.IsNumeric())
                 {
-                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), true, tenderline);
+                    transactionModel.ShiftChange(AppData.TerminalGetCurrent(Activity).Store.Id, AppData.TerminalGetCurrent(Activity).Id, AppData.TerminalGetCurrent(Activity).Staff.Id, edit.EditText.Text.ParseDecimal(), true, tenderTypeName);
                 }
                 else
                 {
