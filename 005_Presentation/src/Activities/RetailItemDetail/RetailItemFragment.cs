@@ -44,7 +44,7 @@ namespace Presentation.Activities.RetailItemDetail
         const int OverrideQtyRequestCode = 0;
         const int OverridePriceRequestCode = 1;
         const int LineDiscountAmountRequestCode = 2;
-        const int LineDiscountPercentigeRequestCode = 3;
+        const int LineDiscountPercentageRequestCode = 3;
         const int SelectVariantRequestCode = 4;
         const int SelectUomRequestCode = 10;
 
@@ -201,10 +201,10 @@ namespace Presentation.Activities.RetailItemDetail
         async void LoadImage()
         {
             int maxImageWidth = Resources.GetDimensionPixelSize(Resource.Dimension.RetailItemImageSize);
-            var imageGetByRetailItemIdAsync =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,(saleLine.Item as RetailItem).SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
-            if (imageGetByRetailItemIdAsync != null)
+            var retailItemImage =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,(saleLine.Item as RetailItem).SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
+            if (retailItemImage != null)
             {
-                    itemImage.SetImageBitmap(ImageUtils.DecodeImage(imageGetByRetailItemIdAsync.Image,true));
+                    itemImage.SetImageBitmap(ImageUtils.DecodeImage(retailItemImage.Image,true));
             }
         }
 
@@ -357,11 +357,11 @@ namespace Presentation.Activities.RetailItemDetail
             {
                 case Resource.Id.retailCrossSellButton:
 
-                    Intent i = new Intent();
-                    i.SetClass(Activity, typeof(RetailItemCrossSellActivity));
-                    i.PutExtra("RetailItemId", saleLine.Item.Id);
-                    i.PutExtra("RetailItemDescription", saleLine.Item.Description);
-                    StartActivity(i);
+                    Intent crossSellIntent = new Intent();
+                    crossSellIntent.SetClass(Activity, typeof(RetailItemCrossSellActivity));
+                    crossSellIntent.PutExtra("RetailItemId", saleLine.Item.Id);
+                    crossSellIntent.PutExtra("RetailItemDescription", saleLine.Item.Description);
+                    StartActivity(crossSellIntent);
                     break;
                 case Resource.Id.retailVoidButton:
                     m_TransactionModel.VoidSaleLine(saleLine);
@@ -404,11 +404,11 @@ namespace Presentation.Activities.RetailItemDetail
                     if (inventories != null && inventories.Count > 0)
                     {
                         var converter = new GenericJsonConverter<List<InventoryResponse>>();
-                        Intent i2 = new Intent();
-                        i2.SetClass(Activity, typeof(RetailItemStockActivity));
-                        i2.PutExtra("RetailItemDescription", saleLine.Item.Description);
-                        i2.PutExtra("RetailItemInventory", converter.SerializeItem(inventories));
-                        StartActivity(i2);
+                        Intent stockIntent = new Intent();
+                        stockIntent.SetClass(Activity, typeof(RetailItemStockActivity));
+                        stockIntent.PutExtra("RetailItemDescription", saleLine.Item.Description);
+                        stockIntent.PutExtra("RetailItemInventory", converter.SerializeItem(inventories));
+                        StartActivity(stockIntent);
                     }
                     break;
                 case Resource.Id.variant:
@@ -465,7 +465,7 @@ namespace Presentation.Activities.RetailItemDetail
                     percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentigeInput);
                     percentageIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_linepercentagediscount));
                     percentageIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_linediscountpercentagehint));
-                    StartActivityForResult(percentageIntent, LineDiscountPercentigeRequestCode);
+                    StartActivityForResult(percentageIntent, LineDiscountPercentageRequestCode);
                     break;
 
                 case Resource.Id.LineDiscountAmount:
@@ -511,7 +511,7 @@ namespace Presentation.Activities.RetailItemDetail
                     decimal.TryParse(data.Extras.GetString("NumpadResult"), out amount);
                     LineDiscountAmount(amount);
                 }
-                else if (requestCode == LineDiscountPercentigeRequestCode)
+                else if (requestCode == LineDiscountPercentageRequestCode)
                 {
                     decimal percent;
                     decimal.TryParse(data.Extras.GetString("NumpadResult"), out percent);
