@@ -165,17 +165,17 @@ namespace Presentation.Activities.RetailItemDetail
             retailItemName.Text = saleLine.Item.Description;
             retailItemDetail.Text = saleLine.Item.Detail.Trim();
 
-            if ((saleLine.Item as RetailItem).SelectedVariant == null)
+            if (saleLine.Item.SelectedVariant == null)
             {
                 variant.Visibility = ViewStates.Gone;
             }
             else
             {
                 variant.Visibility = ViewStates.Visible;
-                variant.Text = (saleLine.Item as RetailItem).SelectedVariant.ToString();
+                variant.Text = saleLine.Item.SelectedVariant.ToString();
             } 
 
-            if(!(saleLine.Item as RetailItem).CrossSellingExists)
+            if(!saleLine.Item.CrossSellingExists)
             {  
                 crossSell.Visibility = ViewStates.Gone; 
             }
@@ -201,7 +201,7 @@ namespace Presentation.Activities.RetailItemDetail
         async void LoadImage()
         {
             int maxImageWidth = Resources.GetDimensionPixelSize(Resource.Dimension.RetailItemImageSize);
-            var retailItemImage =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,(saleLine.Item as RetailItem).SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
+            var retailItemImage =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,saleLine.Item.SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
             if (retailItemImage != null)
             {
                     itemImage.SetImageBitmap(ImageUtils.DecodeImage(retailItemImage.Image,true));
@@ -216,9 +216,9 @@ namespace Presentation.Activities.RetailItemDetail
             }
 
             string varId = string.Empty;
-            if ((saleLine.Item as RetailItem).SelectedVariant != null)
+            if (saleLine.Item.SelectedVariant != null)
             {
-                varId = (saleLine.Item as RetailItem).SelectedVariant.Id;
+                varId = saleLine.Item.SelectedVariant.Id;
             }
 
             inventories = await retailItemModel.RetailItemsInStockGet(saleLine.Item.Id, varId);
@@ -531,7 +531,7 @@ namespace Presentation.Activities.RetailItemDetail
                 {
                     string variantId = data.Extras.GetString("RetailItemVariantId");
 
-                    var localRetailItem = saleLine.Item as RetailItem;
+                    var localRetailItem = saleLine.Item;
                     if (localRetailItem != null)
                     {
                         localRetailItem.SelectedVariant =
