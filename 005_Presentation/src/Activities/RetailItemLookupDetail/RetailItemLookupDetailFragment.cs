@@ -97,10 +97,10 @@ namespace Presentation.Activities.RetailItemLookupDetail
         private async void LoadImage()
         {
             var maxSize = Resources.GetDimensionPixelSize(Resource.Dimension.pos_item_max_image_size);
-            var itemImages = await retailItemModel.ImageGetByRetailItemId(retailItem.Id, retailItem.SelectedVariant?.Id, new ImageSize(maxSize, maxSize));
-            if (itemImages != null)
+            var retailItemImage = await retailItemModel.ImageGetByRetailItemId(retailItem.Id, retailItem.SelectedVariant?.Id, new ImageSize(maxSize, maxSize));
+            if (retailItemImage != null)
             {
-                itemImage.SetImageBitmap(Utils.Utils.ImageUtils.DecodeImage(itemImages.Image, true));
+                itemImage.SetImageBitmap(Utils.Utils.ImageUtils.DecodeImage(retailItemImage.Image, true));
             }
         }
 
@@ -135,12 +135,12 @@ namespace Presentation.Activities.RetailItemLookupDetail
             if (items != null)
             {
                 inventories = items;
-                var actualQty = items.FirstOrDefault(inv => inv.StoreId == AppData.TerminalGetCurrent(Activity).Store.Id);
-                if (actualQty != null)
+                var currentStoreInventory = items.FirstOrDefault(inv => inv.StoreId == AppData.TerminalGetCurrent(Activity).Store.Id);
+                if (currentStoreInventory != null)
                 {
-                    if (actualQty.QtyActualInventory > 0)
+                    if (currentStoreInventory.QtyActualInventory > 0)
                     {
-	                    itemStock.Text = string.Format(GetString(Resource.String.pos_instocknow), actualQty.QtyActualInventory);
+	                    itemStock.Text = string.Format(GetString(Resource.String.pos_instocknow), currentStoreInventory.QtyActualInventory);
                     }
                     else
                     {
@@ -208,10 +208,10 @@ namespace Presentation.Activities.RetailItemLookupDetail
 						StartActivity(retailHomeIntent);
 					}
 					await transactionModel.AddItemToRetailTransaction(retailItem, retailItem.SelectedVariant, 1, 0);
-					var intent2 = new Intent();
-					intent2.SetClass(Activity, typeof(RetailPos.RetailPosActivity));
-					intent2.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
-					StartActivity(intent2);
+					var retailPosIntent = new Intent();
+					retailPosIntent.SetClass(Activity, typeof(RetailPos.RetailPosActivity));
+					retailPosIntent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
+					StartActivity(retailPosIntent);
 					break;
 			}
 		}
