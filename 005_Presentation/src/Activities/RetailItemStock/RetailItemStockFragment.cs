@@ -56,7 +56,7 @@ namespace Presentation.Activities.RetailItemStock
 
             list.SetAdapter(adapter);
 
-            GenericJsonConverter<List<InventoryResponse>> gjc = new GenericJsonConverter<List<InventoryResponse>>();
+            GenericJsonConverter<List<InventoryResponse>> converter = new GenericJsonConverter<List<InventoryResponse>>();
             if (Arguments.ContainsKey("RetailItemDescription"))
             {
                 string title = Arguments.GetString("RetailItemDescription");
@@ -68,7 +68,7 @@ namespace Presentation.Activities.RetailItemStock
             var stores = terminalModel.GetStores();
 
             // get all stock
-            var itemInventory = gjc.DeserializeItem(Arguments.GetString("RetailItemInventory"));
+            var itemInventory = converter.DeserializeItem(Arguments.GetString("RetailItemInventory"));
 
             // remove stock if in non user stores
             itemInventory.RemoveAll(x => !stores.Exists(store => store.Id == x.StoreId));
