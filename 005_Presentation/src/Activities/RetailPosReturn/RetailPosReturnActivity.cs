@@ -176,22 +176,22 @@ namespace Presentation.Activities.RetailPosReturn
             itemModel = new RetailItemModel(context);
         }
 
-        private LoyTransaction transation = null;
+        private LoyTransaction transaction = null;
         public void SetTransaction(LoyTransaction transaction)
         {
-            transation = transaction;
+            this.transaction = transaction;
             NotifyDataSetChanged();
         }
 
         public override int ItemCount
         {
-            get { return transation?.SaleLines == null ? 0 : transation.SaleLines.Count; }
+            get { return transaction?.SaleLines == null ? 0 : transaction.SaleLines.Count; }
         }
 
         public async override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             RetailPosReturnViewHolder saleLineViewHolder = holder as RetailPosReturnViewHolder;
-            var saleLine = transation.SaleLines[position];
+            var saleLine = transaction.SaleLines[position];
             
             if (saleLine == null || saleLineViewHolder == null)
                 return;
@@ -258,9 +258,9 @@ namespace Presentation.Activities.RetailPosReturn
                 saleLineViewHolder.Image.Tag = string.Empty;
                 Presentation.Utils.Utils.ImageUtils.ClearImageView(saleLineViewHolder.Image);
                 saleLineViewHolder.Image.Tag = saleLine.Item.Id;
-                int sizeIndex = 100;
+                int size = 100;
 
-                LSRetail.Omni.Domain.DataModel.Base.Retail.ImageView imageView = await itemModel.ImageGetByRetailItemId(saleLine.Item.Id, saleLine.VariantReg?.FrameworkCode, new ImageSize(sizeIndex, sizeIndex));
+                LSRetail.Omni.Domain.DataModel.Base.Retail.ImageView imageView = await itemModel.ImageGetByRetailItemId(saleLine.Item.Id, saleLine.VariantReg?.FrameworkCode, new ImageSize(size, size));
                 if (imageView != null)
                 {
                     if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag?.ToString() == saleLine.Item.Id)
@@ -284,7 +284,7 @@ namespace Presentation.Activities.RetailPosReturn
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
            return new RetailPosReturnViewHolder(Presentation.Utils.Utils.ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.RetailPosReturnDetailLine, parent, true), 
-                           (position, clickType) => { itemClickedListener(transation.SaleLines[position], clickType); }); 
+                           (position, clickType) => { itemClickedListener(transaction.SaleLines[position], clickType); }); 
         }
     }
 
