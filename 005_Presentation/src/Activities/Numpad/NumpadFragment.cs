@@ -114,7 +114,7 @@ namespace Presentation.Activities.Numpad
         private bool negative;
 
         private Currency currency;
-        private Currency basecurrency;
+        private Currency baseCurrency;
         private CurrencyModel currencyModel;
         private List<StoreTenderTypeCurrency> foreignCurrencies;
 
@@ -216,9 +216,9 @@ namespace Presentation.Activities.Numpad
                         if (AppData.TerminalGetCurrent(Activity) != null && AppData.TerminalGetCurrent(Activity).Store != null)
                         {
                             currency = AppData.TerminalGetCurrent(Activity).Store.Currency;
-                            basecurrency = currency;
+                            baseCurrency = currency;
                         }
-                        else basecurrency = currency = new Currency();
+                        else baseCurrency = currency = new Currency();
                     }
 
                     amountSuffix = currency.Postfix;
@@ -262,7 +262,7 @@ namespace Presentation.Activities.Numpad
             UpdateAmount();
         }
 
-        private void AddCommaSeperator()
+        private void AddCommaSeparator()
         {
             if (!amountText.Contains(DecimalUtils.GetDecimalSeperator(Presentation.Utils.Utils.DecimalUtils.GetDecimalFormat(Activity))))
             {
@@ -394,7 +394,7 @@ namespace Presentation.Activities.Numpad
                                                     else
                                                         if (vId == Resource.Id.button_comma) //decimal separator
                                                         {
-                                                            AddCommaSeperator();
+                                                            AddCommaSeparator();
                                                         }
                                                         else
                                                             if (vId == Resource.Id.button_done) //done, send num back to the calling activity
@@ -423,10 +423,10 @@ namespace Presentation.Activities.Numpad
                 var popup = new PopupMenu(Activity, Activity.FindViewById(Resource.Id.selectCurrency), GravityFlags.Right);
                 popup.SetOnMenuItemClickListener(this);
 
-                popup.Menu.Add(basecurrency.Id);
+                popup.Menu.Add(baseCurrency.Id);
                 foreach (var cur in foreignCurrencies)
                 {
-                    if (cur.Id != basecurrency.Id)
+                    if (cur.Id != baseCurrency.Id)
                     {
                         popup.Menu.Add(cur.Id);
                     }
@@ -446,7 +446,7 @@ namespace Presentation.Activities.Numpad
             amountText = string.Empty;
 
             var exchrate = currencyModel.GetCurrencyExchRate(curID);
-            var money = new Money((currency.Id == basecurrency.Id ? baseAmount : originalAmount / exchrate.CurrencyFactor), currency);
+            var money = new Money((currency.Id == baseCurrency.Id ? baseAmount : originalAmount / exchrate.CurrencyFactor), currency);
             defaultAmount = money.RoundToUnit(money.Value, currency.RoundOffSales, currency.SaleRoundingMethod);
 
             UpdateAmount();
