@@ -28,7 +28,7 @@ namespace Presentation.Activities.Numpad
             CurrencyInput,
             QtyNoDecimalPlacesInput,
             QtyDecimalPlacesInput,
-            PercentigeInput,
+            PercentageInput,
             ForeignCurrencyInput,
             SpecificCurrencyInput
         }
@@ -238,7 +238,7 @@ namespace Presentation.Activities.Numpad
                     amountPrefix = currency.Prefix;
                     decimalFactor = currency.RoundOffAmount;
                     break;
-                case NumpadMode.PercentigeInput:
+                case NumpadMode.PercentageInput:
                     decimalFactor = (decimal)0.01;
                     amountSuffix = "%";
                     maxValue = 100;

@@ -462,7 +462,7 @@ namespace Presentation.Activities.RetailItemDetail
                     {
                         percentageIntent.PutExtra("NumpadDefaultAmount", saleLine.LineDiscount.Percentage.ToString());
                     }
-                    percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentigeInput);
+                    percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentageInput);
                     percentageIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_linepercentagediscount));
                     percentageIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_linediscountpercentagehint));
                     StartActivityForResult(percentageIntent, LineDiscountPercentageRequestCode);
