@@ -83,14 +83,14 @@ namespace Presentation.Activities.RetailPos
 		protected override List<RetailPosDrawerAdapter.DrawerMenuItem> CreateItems()
 		{
 			string discountDetails = string.Empty;
-			string discountDetails2 = string.Empty;
+			string discountDetailsPercent = string.Empty;
 			if (AppData.Transaction != null && AppData.Transaction.ManualDiscount != null)
 			{
 				Discount d = AppData.Transaction.ManualDiscount;
 				if (d.EntryType == DiscountEntryType.Amount && d.Amount.Value > 0)
 					discountDetails = string.Format(GetString(Resource.String.RetailPosTotalDiscountDetailsAmount), new LSRetail.Omni.Domain.DataModel.Base.Retail.Money(d.Amount.Value, AppData.Transaction.Terminal.Store.Currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(this)));
 				if (d.EntryType == DiscountEntryType.Percentage)
-					discountDetails2 = string.Format(GetString(Resource.String.RetailPosTotalDiscountDetailsPercent), d.Percentage);
+					discountDetailsPercent = string.Format(GetString(Resource.String.RetailPosTotalDiscountDetailsPercent), d.Percentage);
 			}
 
 			var items = new List<RetailPosDrawerAdapter.DrawerMenuItem>();
@@ -109,7 +109,7 @@ namespace Presentation.Activities.RetailPos
 			items.Add(new RetailPosDrawerAdapter.DrawerMenuItem
 			{
 				Title = Resources.GetString(Resource.String.RetailPosTotalDiscount),
-				Subtitle = discountDetails2,
+				Subtitle = discountDetailsPercent,
 				Image = Resource.Drawable.discount,
 				ActionType = (int)PosActionTypes.DiscountPercentage,
 				IsEnabled = true
