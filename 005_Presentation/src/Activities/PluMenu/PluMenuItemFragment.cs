@@ -106,7 +106,7 @@ namespace Presentation.Activities.PluMenu
                 {
                     viewClick.SetOnClickListener(this);
                     if (textView != null)
-                        textView.Text = ((Item)plu.Item).Description;
+                        textView.Text = plu.Item.Description;
                 }
             }
 
