@@ -31,7 +31,7 @@ namespace Presentation.Activities.RetailScanLookup
 			tabLayout.SetTabTextColors(new Color(ContextCompat.GetColor(Activity, Resource.Color.ColorTertiaryText)), new Color(ContextCompat.GetColor(Activity, Resource.Color.ColorSecondaryText)));
 			tabLayout.TabMode = TabLayout.ModeScrollable;
 			tabLayout.TabGravity = TabLayout.GravityCenter;
-			if ((int)Build.VERSION.SdkInt >= 21)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
 			{
 				tabLayout.Elevation = (Activity as PosActivity).SupportActionBar.Elevation;
 				(Activity as PosActivity).SupportActionBar.Elevation = 0;
