@@ -29,8 +29,7 @@ namespace Presentation.Activities.RetailItemCrossSell
 
         public static RetailItemCrossSellFragment NewInstance()
         {
-            var fragment = new RetailItemCrossSellFragment();
-            return fragment;
+            return new RetailItemCrossSellFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

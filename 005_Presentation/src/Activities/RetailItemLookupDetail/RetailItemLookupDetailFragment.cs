@@ -41,8 +41,7 @@ namespace Presentation.Activities.RetailItemLookupDetail
 
         public static RetailItemLookupDetailFragment NewInstance()
         {
-            var fragment = new RetailItemLookupDetailFragment();
-			return fragment;
+            return new RetailItemLookupDetailFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

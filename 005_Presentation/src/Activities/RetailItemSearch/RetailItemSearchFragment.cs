@@ -44,8 +44,7 @@ namespace Presentation.Activities.RetailItemSearch
 
         public static RetailItemSearchFragment NewInstance(bool hasBarcodeScanner, RetailItemSearchMode mode = RetailItemSearchMode.ItemSearch)
         {
-            var fragment = new RetailItemSearchFragment {HasBarcodeScanner = hasBarcodeScanner, mode = mode};
-            return fragment;
+            return new RetailItemSearchFragment {HasBarcodeScanner = hasBarcodeScanner, mode = mode};
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

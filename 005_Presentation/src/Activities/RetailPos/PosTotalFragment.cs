@@ -29,8 +29,7 @@ namespace Presentation.Activities.RetailPos
 
 		public static PosTotalFragment NewInstance()
 		{
-			var fragment = new PosTotalFragment();
-			return fragment;
+			return new PosTotalFragment();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -51,8 +51,7 @@ namespace Presentation.Activities.RetailPos
 
         public static RetailPosFragment NewInstance()
         {
-            RetailPosFragment f = new RetailPosFragment();            
-            return f;
+            return new RetailPosFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -17,8 +17,7 @@ namespace Presentation.Activities.RetailScanLookup
 		
 		public static RetailScanLookupFragment NewInstance()
 		{
-			var fragment = new RetailScanLookupFragment();
-			return fragment;
+			return new RetailScanLookupFragment();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -35,13 +35,11 @@ namespace Presentation.Activities.RetailScanLookup
 		{
 			if (position == 0)
 			{
-				var fragment = RetailItemSearchFragment.NewInstance(true, RetailItemSearchFragment.RetailItemSearchMode.ItemLookup);
-				return fragment;
+				return RetailItemSearchFragment.NewInstance(true, RetailItemSearchFragment.RetailItemSearchMode.ItemLookup);
 			}
 			else if (position == 1)
 			{
-				var fragment = LoyaltyContactSearchFragment.NewInstance();
-				return fragment;
+				return LoyaltyContactSearchFragment.NewInstance();
 			}
 
 			return null;

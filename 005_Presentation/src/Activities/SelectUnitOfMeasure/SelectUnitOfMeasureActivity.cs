@@ -46,8 +46,7 @@ namespace Presentation.Activities.SelectUnitOfMeasure
 
         public static SelectUnitOfMeasureFragment NewInstance()
         {
-            var frag = new SelectUnitOfMeasureFragment();
-            return frag;
+            return new SelectUnitOfMeasureFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

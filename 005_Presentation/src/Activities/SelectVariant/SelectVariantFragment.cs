@@ -34,8 +34,7 @@ namespace Presentation.Activities.SelectVariant
 
         public static SelectVariantFragment NewInstance()
         {
-            var frag = new SelectVariantFragment();
-            return frag;
+            return new SelectVariantFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
