@@ -44,7 +44,7 @@ namespace Presentation.Activities.RetailItemDetail
         const int OverrideQtyRequestCode = 0;
         const int OverridePriceRequestCode = 1;
         const int LineDiscountAmountRequestCode = 2;
-        const int LineDiscountPercentigeRequestCode = 3;
+        const int LineDiscountPercentageRequestCode = 3;
         const int SelectVariantRequestCode = 4;
         const int SelectUomRequestCode = 10;
 
@@ -165,17 +165,17 @@ namespace Presentation.Activities.RetailItemDetail
             retailItemName.Text = saleLine.Item.Description;
             retailItemDetail.Text = saleLine.Item.Detail.Trim();
 
-            if ((saleLine.Item as RetailItem).SelectedVariant == null)
+            if (saleLine.Item.SelectedVariant == null)
             {
                 variant.Visibility = ViewStates.Gone;
             }
             else
             {
                 variant.Visibility = ViewStates.Visible;
-                variant.Text = (saleLine.Item as RetailItem).SelectedVariant.ToString();
+                variant.Text = saleLine.Item.SelectedVariant.ToString();
             } 
 
-            if(!(saleLine.Item as RetailItem).CrossSellingExists)
+            if(!saleLine.Item.CrossSellingExists)
             {  
                 crossSell.Visibility = ViewStates.Gone; 
             }
@@ -201,10 +201,10 @@ namespace Presentation.Activities.RetailItemDetail
         async void LoadImage()
         {
             int maxImageWidth = Resources.GetDimensionPixelSize(Resource.Dimension.RetailItemImageSize);
-            var imageGetByRetailItemIdAsync =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,(saleLine.Item as RetailItem).SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
-            if (imageGetByRetailItemIdAsync != null)
+            var retailItemImage =await retailItemModel.ImageGetByRetailItemId(saleLine.Item.Id,saleLine.Item.SelectedVariant?.Id, new ImageSize(maxImageWidth, maxImageWidth));
+            if (retailItemImage != null)
             {
-                    itemImage.SetImageBitmap(ImageUtils.DecodeImage(imageGetByRetailItemIdAsync.Image,true));
+                    itemImage.SetImageBitmap(ImageUtils.DecodeImage(retailItemImage.Image,true));
             }
         }
 
@@ -216,9 +216,9 @@ namespace Presentation.Activities.RetailItemDetail
             }
 
             string varId = string.Empty;
-            if ((saleLine.Item as RetailItem).SelectedVariant != null)
+            if (saleLine.Item.SelectedVariant != null)
             {
-                varId = (saleLine.Item as RetailItem).SelectedVariant.Id;
+                varId = saleLine.Item.SelectedVariant.Id;
             }
 
             inventories = await retailItemModel.RetailItemsInStockGet(saleLine.Item.Id, varId);
@@ -357,11 +357,11 @@ namespace Presentation.Activities.RetailItemDetail
             {
                 case Resource.Id.retailCrossSellButton:
 
-                    Intent i = new Intent();
-                    i.SetClass(Activity, typeof(RetailItemCrossSellActivity));
-                    i.PutExtra("RetailItemId", saleLine.Item.Id);
-                    i.PutExtra("RetailItemDescription", saleLine.Item.Description);
-                    StartActivity(i);
+                    Intent crossSellIntent = new Intent();
+                    crossSellIntent.SetClass(Activity, typeof(RetailItemCrossSellActivity));
+                    crossSellIntent.PutExtra("RetailItemId", saleLine.Item.Id);
+                    crossSellIntent.PutExtra("RetailItemDescription", saleLine.Item.Description);
+                    StartActivity(crossSellIntent);
                     break;
                 case Resource.Id.retailVoidButton:
                     m_TransactionModel.VoidSaleLine(saleLine);
@@ -404,11 +404,11 @@ namespace Presentation.Activities.RetailItemDetail
                     if (inventories != null && inventories.Count > 0)
                     {
                         var converter = new GenericJsonConverter<List<InventoryResponse>>();
-                        Intent i2 = new Intent();
-                        i2.SetClass(Activity, typeof(RetailItemStockActivity));
-                        i2.PutExtra("RetailItemDescription", saleLine.Item.Description);
-                        i2.PutExtra("RetailItemInventory", converter.SerializeItem(inventories));
-                        StartActivity(i2);
+                        Intent stockIntent = new Intent();
+                        stockIntent.SetClass(Activity, typeof(RetailItemStockActivity));
+                        stockIntent.PutExtra("RetailItemDescription", saleLine.Item.Description);
+                        stockIntent.PutExtra("RetailItemInventory", converter.SerializeItem(inventories));
+                        StartActivity(stockIntent);
                     }
                     break;
                 case Resource.Id.variant:
@@ -462,10 +462,10 @@ namespace Presentation.Activities.RetailItemDetail
                     {
                         percentageIntent.PutExtra("NumpadDefaultAmount", saleLine.LineDiscount.Percentage.ToString());
                     }
-                    percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentigeInput);
+                    percentageIntent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.PercentageInput);
                     percentageIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.numpad_title_linepercentagediscount));
                     percentageIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.numpad_prompt_linediscountpercentagehint));
-                    StartActivityForResult(percentageIntent, LineDiscountPercentigeRequestCode);
+                    StartActivityForResult(percentageIntent, LineDiscountPercentageRequestCode);
                     break;
 
                 case Resource.Id.LineDiscountAmount:
@@ -511,7 +511,7 @@ namespace Presentation.Activities.RetailItemDetail
                     decimal.TryParse(data.Extras.GetString("NumpadResult"), out amount);
                     LineDiscountAmount(amount);
                 }
-                else if (requestCode == LineDiscountPercentigeRequestCode)
+                else if (requestCode == LineDiscountPercentageRequestCode)
                 {
                     decimal percent;
                     decimal.TryParse(data.Extras.GetString("NumpadResult"), out percent);
@@ -531,7 +531,7 @@ namespace Presentation.Activities.RetailItemDetail
                 {
                     string variantId = data.Extras.GetString("RetailItemVariantId");
 
-                    var localRetailItem = saleLine.Item as RetailItem;
+                    var localRetailItem = saleLine.Item;
                     if (localRetailItem != null)
                     {
                         localRetailItem.SelectedVariant =
