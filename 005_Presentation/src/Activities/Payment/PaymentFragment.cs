@@ -357,7 +357,7 @@ namespace Presentation.Activities.Payment
                 var intent = new Intent();
                 intent.SetClass(Activity, typeof(NumpadActivity));
                 intent.PutExtra("NumpadDefaultAmount", amt.RoundForDisplay(false, Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
-                intent.PutExtra("NumpadMode", 5);
+                intent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.SpecificCurrencyInput);
                 intent.PutExtra("NumpadCurrency", "LOY");
                 intent.PutExtra("NumpadMax", amt.RoundForDisplay(false, Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
                 intent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.spend_points));
@@ -377,7 +377,7 @@ namespace Presentation.Activities.Payment
                 intent.SetClass(Activity, typeof(NumpadActivity));
                 intent.PutExtra("NumpadOriginalAmount", amt);
                 intent.PutExtra("NumpadDefaultAmount", amt2);
-                intent.PutExtra("NumpadMode", 4);
+                intent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.ForeignCurrencyInput);
                 intent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.cash));
                 intent.PutExtra("NumpadPrompt", GetString(Resource.String.amount_to_pay));
 
@@ -398,7 +398,7 @@ namespace Presentation.Activities.Payment
                 }
                 var intent = new Intent();
                 intent.SetClass(Activity, typeof(NumpadActivity));
-                intent.PutExtra("NumpadMode", 0);
+                intent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.CurrencyInput);
                 intent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.card));
                 intent.PutExtra("NumpadPrompt", GetString(Resource.String.amount_to_pay));
 
