@@ -94,9 +94,9 @@ namespace Presentation.Activities.Payment
             }
             else
             {
-                var adialog = new AsyncDialog(this);
-                adialog.SetMessage("Fragment not here yet");
-                adialog.Show();
+                var dialog = new AsyncDialog(this);
+                dialog.SetMessage("Fragment not here yet");
+                dialog.Show();
             }
         }
     }

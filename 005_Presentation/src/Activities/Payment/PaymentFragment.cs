@@ -371,19 +371,19 @@ namespace Presentation.Activities.Payment
                     if (await new ManagerPermissionDialog(Context, PermissionEntry.AddPayment).Show() != AsyncDialog.PosDialogResult.Ok)
                         return;
                 }
-                var amt = Math.Abs(AppData.Transaction.BalanceAmount.Value).ToString(DecimalUtils.GetCultureInfo(Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
-                var amt2 = Math.Abs(AppData.Transaction.BalanceAmount.RoundToUnit(cashTender.RoundOff, cashTender.RoundOffType)).ToString(DecimalUtils.GetCultureInfo(Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
+                var originalAmount = Math.Abs(AppData.Transaction.BalanceAmount.Value).ToString(DecimalUtils.GetCultureInfo(Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
+                var roundedAmount = Math.Abs(AppData.Transaction.BalanceAmount.RoundToUnit(cashTender.RoundOff, cashTender.RoundOffType)).ToString(DecimalUtils.GetCultureInfo(Utils.Utils.DecimalUtils.GetDecimalFormat(Activity)));
                 var intent = new Intent();
                 intent.SetClass(Activity, typeof(NumpadActivity));
-                intent.PutExtra("NumpadOriginalAmount", amt);
-                intent.PutExtra("NumpadDefaultAmount", amt2);
+                intent.PutExtra("NumpadOriginalAmount", originalAmount);
+                intent.PutExtra("NumpadDefaultAmount", roundedAmount);
                 intent.PutExtra("NumpadMode", (int)NumpadFragment.NumpadMode.ForeignCurrencyInput);
                 intent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.cash));
                 intent.PutExtra("NumpadPrompt", GetString(Resource.String.amount_to_pay));
 
                 if (refundMode)
                 {
-                    intent.PutExtra("NumpadMax", amt2);
+                    intent.PutExtra("NumpadMax", roundedAmount);
                     intent.PutExtra("NumpadNegative", true);
                 }
 
@@ -566,8 +566,8 @@ namespace Presentation.Activities.Payment
 
         private void ValidateTransactionStatus(bool postIfPossible = true)
         {
-            var status = AppData.Transaction.GetStatus(refundMode);
-            switch (status)
+            var transactionStatus = AppData.Transaction.GetStatus(refundMode);
+            switch (transactionStatus)
             {
                 case TransactionStatus.Posted:
                     if (postIfPossible)
