@@ -41,11 +41,10 @@ namespace Presentation.Activities.Payment
     {
         public static PaymentFragment NewInstance(Intent intent)
         {
-            var frag = new PaymentFragment
+            return new PaymentFragment
             {
                 paymentResponseIntent = intent
             };
-            return frag;
         }
 
         #region Activity Codes

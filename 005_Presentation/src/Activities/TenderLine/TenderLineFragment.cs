@@ -33,8 +33,7 @@ namespace Presentation.Activities.TenderLine
 
         public static TenderLineFragment NewInstance()
         {
-            var fragment = new TenderLineFragment();
-            return fragment;
+            return new TenderLineFragment();
         }
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
