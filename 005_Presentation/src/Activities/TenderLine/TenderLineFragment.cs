@@ -51,10 +51,10 @@ namespace Presentation.Activities.TenderLine
             items.HasFixedSize = true;
             items.SetAdapter(adapter);
 
-            var transLines = ((PayableTransaction)AppData.Transaction).TenderLines.Where(x => x.Payment.TenderType.Function != TenderTypeFunction.Deposit ||
-                                                                                               x.Payment.TenderType.Function == TenderTypeFunction.Deposit &&
-                                                                                               x.Payment.TransactionType == PaymentTransactionType.Payment &&
-                                                                                               x.Payment.AuthorizationStatus == AuthorizationStatus.Success).ToList();
+            var transLines = AppData.Transaction.TenderLines.Where(x => x.Payment.TenderType.Function != TenderTypeFunction.Deposit ||
+                                                                         x.Payment.TenderType.Function == TenderTypeFunction.Deposit &&
+                                                                         x.Payment.TransactionType == PaymentTransactionType.Payment &&
+                                                                         x.Payment.AuthorizationStatus == AuthorizationStatus.Success).ToList();
             adapter.SetItems(transLines);
 
             return view;
@@ -113,7 +113,7 @@ namespace Presentation.Activities.TenderLine
             {
                 if (tenderLine.Voided)
                 {
-                    var transLines = ((PayableTransaction)(AppData.Transaction)).TenderLines.Where(line =>
+                    var transLines = AppData.Transaction.TenderLines.Where(line =>
                                      line.Payment.TenderType.Function == TenderTypeFunction.Deposit &&
                                      line.Payment.EFTTransactionId == tenderLine.Payment.EFTTransactionId).ToList();
 
@@ -142,7 +142,7 @@ namespace Presentation.Activities.TenderLine
                 }
                 else
                 {
-                    ((PayableTransaction)AppData.Transaction).VoidTenderLine(((BaseLine)tenderLine).LineNumber);
+                    AppData.Transaction.VoidTenderLine(tenderLine.LineNumber);
                 }
 
                 progressDialog.Dismiss();
@@ -153,7 +153,7 @@ namespace Presentation.Activities.TenderLine
         public async override void OnResume()
         {
             base.OnResume();
-            if (((PayableTransaction)AppData.Transaction).TenderLines.Count == 0)
+            if (AppData.Transaction.TenderLines.Count == 0)
             {
                 AsyncDialog dialog = new AsyncDialog(Activity);
                 dialog.SetMessage(Resource.String.voided_deposit_transaction_question);
