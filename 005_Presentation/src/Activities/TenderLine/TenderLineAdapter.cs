@@ -75,11 +75,11 @@ namespace Presentation.Activities.TenderLine
 
         public TextView ItemVoided { get; }
 
-        System.Action<int> onVoidClicked;
+        System.Action<int> onItemClicked;
 
-        public TenderLineViewHolder(View itemView, System.Action<int> onVoidClicked) : base(itemView)
+        public TenderLineViewHolder(View itemView, System.Action<int> onItemClicked) : base(itemView)
         {
-            this.onVoidClicked = onVoidClicked;
+            this.onItemClicked = onItemClicked;
             ItemTitle = itemView.FindViewById<TextView>(Resource.Id.line);
             ItemVoided = itemView.FindViewById<TextView>(Resource.Id.voided);
             itemView.SetOnClickListener(this);
@@ -87,7 +87,7 @@ namespace Presentation.Activities.TenderLine
 
         public void OnClick(View v)
         {
-            onVoidClicked.Invoke(AdapterPosition);
+            onItemClicked.Invoke(AdapterPosition);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Presentation.Activities.TenderLine
             switch (item.ItemId)
             {
                 case Resource.Id.action_reprint:
-                    ReprintCustomerRepceipt(selectedTenderLine);
+                    ReprintCustomerReceipt(selectedTenderLine);
                     break;
                 case Resource.Id.action_void:
                     VoidTenderLine(selectedTenderLine);
@@ -100,7 +100,7 @@ namespace Presentation.Activities.TenderLine
             return true;
         }
 
-        private async void ReprintCustomerRepceipt(PaymentLine tenderLine)
+        private async void ReprintCustomerReceipt(PaymentLine tenderLine)
         {
             if (tenderLine.Payment.TenderType.Function != TenderTypeFunction.Deposit)
             {
