@@ -71,7 +71,7 @@ namespace PaymentService
             request.TransactionId = Guid.NewGuid().ToString();
 
             transactionResponse = null;
-            ExternalAccessoryType externalAccessoryType = (ExternalAccessoryType)SettingsService.GetPaymentServiceProvider((ExternalAccessoryType)(-1));
+            ExternalAccessoryType externalAccessoryType = SettingsService.GetPaymentServiceProvider((ExternalAccessoryType)(-1));
             if (externalAccessoryType != (ExternalAccessoryType)(-1))
             {
                 IEFT eft;
