@@ -159,7 +159,7 @@ namespace PaymentService {
 
             connectionTaskCompletionSource = new TaskCompletionSource<bool>();
 
-            var eam = GetEaManagement();
+            GetEaManagement();
             await InitConnection();
 
             try
