@@ -50,20 +50,20 @@ namespace PaymentService {
         public ExternalAccessoryType GetPaymentServiceProvider(ExternalAccessoryType defaultPaymentServiceProvider = ExternalAccessoryType.None)
         {
 
-            string defaultTypeString = CrossSettings.Current.GetValueOrDefault("SelectedPaymentServiceProviderKey", string.Empty);
-            if (string.IsNullOrEmpty(defaultTypeString))
+            string selectedProviderName = CrossSettings.Current.GetValueOrDefault("SelectedPaymentServiceProviderKey", string.Empty);
+            if (string.IsNullOrEmpty(selectedProviderName))
             {
                 SetPaymentServiceProvider(defaultPaymentServiceProvider);
                 return defaultPaymentServiceProvider;
             }
 
-            if (!Enum.TryParse(defaultTypeString, out ExternalAccessoryType defaultType))
+            if (!Enum.TryParse(selectedProviderName, out ExternalAccessoryType selectedProvider))
             {
                 SetPaymentServiceProvider(defaultPaymentServiceProvider);
-                defaultType = defaultPaymentServiceProvider;
+                selectedProvider = defaultPaymentServiceProvider;
             }
 
-            return defaultType;
+            return selectedProvider;
         }
 
         public IEAManagement GetEaManagement()
