@@ -157,10 +157,10 @@ namespace PaymentService
             }
             else if (transactionResponse.TransactionType == TransactionType.Void)
             {
-                var lastTransaction = transaction.TenderLines.FirstOrDefault((x) => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit && (x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Payment || x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Refund));
-                if (lastTransaction != null && !lastTransaction.Voided)
+                var tenderLine = transaction.TenderLines.FirstOrDefault((x) => x.Payment.EFTTransactionId == transactionResponse.EFTTransactionId && x.Payment.TenderType.Function == LSRetail.Omni.Domain.DataModel.Pos.TenderTypes.TenderTypeFunction.Deposit && (x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Payment || x.Payment.TransactionType == LSRetail.Omni.Domain.DataModel.Pos.Payments.PaymentTransactionType.Refund));
+                if (tenderLine != null && !tenderLine.Voided)
                 {
-                    await voidService.HandleVoidResponseAsync(transactionResponse, transaction, terminal, lastTransaction, true);
+                    await voidService.HandleVoidResponseAsync(transactionResponse, transaction, terminal, tenderLine, true);
                     success = true;
                 }
                 else
