@@ -33,7 +33,7 @@ namespace Presentation.Activities.LoyaltyOrCustomer
             tabLayout.TabMode = TabLayout.ModeScrollable;
             tabLayout.TabGravity = TabLayout.GravityCenter;
 
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 tabLayout.Elevation = ((PosActivity)Activity).SupportActionBar.Elevation;
                 ((PosActivity)Activity).SupportActionBar.Elevation = 0f;
