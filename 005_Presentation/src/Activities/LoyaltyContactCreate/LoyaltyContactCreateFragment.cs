@@ -137,11 +137,11 @@ namespace Presentation.Activities.LoyaltyContactCreate
 					FirstName = firstName.Text
 				};
 
-				var responsecontact = await loyaltyContactModel.ContactCreate(loyaltyContact);
-				if (responsecontact == null)
+				var responseContact = await loyaltyContactModel.ContactCreate(loyaltyContact);
+				if (responseContact == null)
 					return;
 
-				AppData.ActivityData = responsecontact;
+				AppData.ActivityData = responseContact;
 
 				var intent = new Intent();
 				intent.SetClass(Activity, typeof(LoyaltyContactActivity));

@@ -147,12 +147,12 @@ namespace Presentation.Activities.LoyaltyContactSearch
 
         private async void ScanBarcode()
         {
-            var scanner = new MobileBarcodeScanningOptions
+            var scanningOptions = new MobileBarcodeScanningOptions
             {
                 PossibleFormats = CameraBarcodeScannerUtils.GetSupportedBarcodeFormats()
             };
             MobileBarcodeScanner.Initialize(Activity.Application);
-            var result = await new MobileBarcodeScanner().Scan(scanner);
+            var result = await new MobileBarcodeScanner().Scan(scanningOptions);
 
             if (result != null && !string.IsNullOrEmpty(result.Text))
             {
