@@ -122,7 +122,7 @@ namespace Presentation.Models
             }
             catch (LineDiscountPercentageTooHighException)
             {
-                ShowDialog(2131427788);
+                ShowDialog(Resource.String.TransactionModelLineDiscountToHigh);
             }
             catch (Exception ex)
             {
@@ -139,7 +139,7 @@ namespace Presentation.Models
             }
             catch (LineDiscountHigherThanSaleLineAmountException)
             {
-                ShowDialog(2131427789);
+                ShowDialog(Resource.String.TransactionModelLineDiscountExceedsSaleLineAmount);
             }
             catch (Exception ex)
             {
@@ -185,7 +185,7 @@ namespace Presentation.Models
             if (AppData.Transaction == null)
             {
                 var progressDialog = new PosProgressDialog(Context);
-                progressDialog.SetMessage(Context.GetString(2131427801));
+                progressDialog.SetMessage(Context.GetString(Resource.String.TransactionModelStartingTransaction));
                 progressDialog.Show();
                 try
                 {
@@ -243,11 +243,11 @@ namespace Presentation.Models
             }
             catch (TotalDiscountPercentageTooHighException)
             {
-                ShowDialog(2131427790);
+                ShowDialog(Resource.String.TransactionModelTotalDiscountToHigh);
             }
             catch (TotalDiscountZeroGrossAmountException)
             {
-                ShowDialog(2131427791);
+                ShowDialog(Resource.String.TransactionModelNoItemsToDiscount);
             }
             catch (Exception ex)
             {
@@ -264,7 +264,7 @@ namespace Presentation.Models
             }
             catch (TotalDiscountHighterThanTransactionBalanceException)
             {
-                ShowDialog(2131427792);
+                ShowDialog(Resource.String.TransactionModelDiscountExceedsTransactionBalance);
             }
             catch (Exception ex)
             {
@@ -424,9 +424,9 @@ namespace Presentation.Models
         public async Task<bool> VoidTransactionWithConfirmation()
         {
             var confirmDialog = new AsyncDialog(Context);
-            confirmDialog.SetMessage(2131427803);
-            confirmDialog.SetPositiveButton(2131427398);
-            confirmDialog.SetNegativeButton(2131427399);
+            confirmDialog.SetMessage(Resource.String.TransactionModelVoidConfirmation);
+            confirmDialog.SetPositiveButton(Resource.String.Ok);
+            confirmDialog.SetNegativeButton(Resource.String.Cancel);
             return await confirmDialog.Show() == AsyncDialog.PosDialogResult.Ok && await VoidTransaction();
         }
 
@@ -442,7 +442,7 @@ namespace Presentation.Models
             }
 
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.Resources.GetString(2131427802));
+            progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelVoidingTransaction));
             try
             {
                 if (AppData.Transaction.NumberOfSaleLines == 0)
@@ -467,7 +467,7 @@ namespace Presentation.Models
             }
             catch (VoidingDueToTenderlinesExceptions)
             {
-                ShowDialog(2131427794);
+                ShowDialog(Resource.String.TransactionModelVoidTransactionErrorActiveTenderlines);
                 return false;
             }
             catch (Exception ex)
@@ -514,9 +514,9 @@ namespace Presentation.Models
                 }
 
                 var editTextDialog = new EditTextDialog(Context);
-                editTextDialog.SetMessage(2131427808);
-                editTextDialog.SetPositiveButton(2131427398);
-                editTextDialog.SetNegativeButton(2131427399);
+                editTextDialog.SetMessage(Resource.String.TransactionModelEnterIdentifier);
+                editTextDialog.SetPositiveButton(Resource.String.Ok);
+                editTextDialog.SetNegativeButton(Resource.String.Cancel);
                 if (await editTextDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     return await SuspendTransactionRemotelyAsync(editTextDialog.EditText.Text, false);
@@ -531,7 +531,7 @@ namespace Presentation.Models
             if (!validateTransactionCanBeSuspended || ValidateTransactionCanBeSuspended())
             {
                 var progressDialog = new PosProgressDialog(Context);
-                progressDialog.SetMessage(Context.Resources.GetString(2131427806));
+                progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelSuspendingTransaction));
                 progressDialog.Show();
 
                 try
@@ -561,7 +561,7 @@ namespace Presentation.Models
         {
             var success = false;
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.GetString(2131427807));
+            progressDialog.SetMessage(Context.GetString(Resource.String.TransactionModelRetrievingTransaction));
             progressDialog.Show();
 
             try
@@ -573,7 +573,7 @@ namespace Presentation.Models
             {
                 if(GetInnerException(ex) is SuspendedTransactionNotFoundException)
                 {
-                    await ShowDialogAsync(2131427795);
+                    await ShowDialogAsync(Resource.String.TransactionModelSuspendedTransactionNotFound);
                 }
                 else
                 {
@@ -594,12 +594,12 @@ namespace Presentation.Models
             }
             catch (SuspendNullTransactionException)
             {
-                ShowDialog(2131427796);
+                ShowDialog(Resource.String.TransactionModelSuspendNullTransactionMessage);
                 return false;
             }
             catch (SuspendWithNoSaleLinesException)
             {
-                ShowDialog(2131427797);
+                ShowDialog(Resource.String.TransactionModelSuspendEmptyTransactionMessage);
                 return false;
             }
             catch (Exception ex)
@@ -631,10 +631,10 @@ namespace Presentation.Models
 
             var editTextDialog = new EditTextDialog(Context);
             editTextDialog.EditText.Text = email;
-            editTextDialog.SetTitle(2131427686);
-            editTextDialog.SetMessage(2131427687);
-            editTextDialog.SetPositiveButton(2131427398);
-            editTextDialog.SetNegativeButton(2131427685);
+            editTextDialog.SetTitle(Resource.String.PaymentEmailReceiptPromptTitle);
+            editTextDialog.SetMessage(Resource.String.PaymentEmailReceiptPromptMessage);
+            editTextDialog.SetPositiveButton(Resource.String.Ok);
+            editTextDialog.SetNegativeButton(Resource.String.PaymentDontSent);
             if (await editTextDialog.Show() == AsyncDialog.PosDialogResult.Ok)
             {
                 var result = false;
@@ -652,9 +652,9 @@ namespace Presentation.Models
                     return;
                 }
                 var dialog = new AsyncDialog(Context);
-                dialog.SetMessage(2131427688);
-                dialog.SetPositiveButton(2131427402);
-                dialog.SetNegativeButton(2131427403);
+                dialog.SetMessage(Resource.String.PaymentEmailReceiptTryAgain);
+                dialog.SetPositiveButton(Resource.String.Yes);
+                dialog.SetNegativeButton(Resource.String.No);
                 if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     await EmailReceipt(editTextDialog.EditText.Text);
@@ -666,12 +666,12 @@ namespace Presentation.Models
         {
             if (AppData.Transaction.GetStatus(refundMode) != TransactionStatus.Posted)
             {
-                await ShowDialogAsync(2131427798);
+                await ShowDialogAsync(Resource.String.TransactionModelTransactionCannotBePosted);
                 return false;
             }
 
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.Resources.GetString(2131427804));
+            progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelPostingTransaction));
             progressDialog.Show();
             try
             {
@@ -738,7 +738,7 @@ namespace Presentation.Models
         public async void CalculateRetailTransactionRemotely(bool showDialog = false)
         {
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.Resources.GetString(2131427805));
+            progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelCalculatingTransaction));
 
             if (showDialog)
             {
@@ -768,7 +768,7 @@ namespace Presentation.Models
         {
             var printerName = string.Empty;
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.GetString(2131427699));
+            progressDialog.SetMessage(Context.GetString(Resource.String.PaymentPrintingPaymentReceipts));
             if (showProgressDialog)
             {
                 progressDialog.Show();
@@ -781,9 +781,9 @@ namespace Presentation.Models
             catch (Exception)
             {
                 var confirmDialog = new AsyncDialog(Context);
-                confirmDialog.SetMessage(Context.GetString(2131427700));
-                confirmDialog.SetPositiveButton(2131427402);
-                confirmDialog.SetNegativeButton(2131427403);
+                confirmDialog.SetMessage(Context.GetString(Resource.String.PaymentPrintingReceiptRetry));
+                confirmDialog.SetPositiveButton(Resource.String.Yes);
+                confirmDialog.SetNegativeButton(Resource.String.No);
                 if (await confirmDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     printerName = await PrintTenderLineReceipt(tenderLine, printAsCopy, printCustomerReceiptCopy, printMerchantReceiptCopy, false);
@@ -803,7 +803,7 @@ namespace Presentation.Models
         {
             var printerName = string.Empty;
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.GetString(2131427699));
+            progressDialog.SetMessage(Context.GetString(Resource.String.PaymentPrintingPaymentReceipts));
             if (showProgressDialog)
             {
                 progressDialog.Show();
@@ -822,9 +822,9 @@ namespace Presentation.Models
             catch (Exception)
             {
                 var confirmDialog = new AsyncDialog(Context);
-                confirmDialog.SetMessage(Context.GetString(2131427700));
-                confirmDialog.SetPositiveButton(2131427402);
-                confirmDialog.SetNegativeButton(2131427403);
+                confirmDialog.SetMessage(Context.GetString(Resource.String.PaymentPrintingReceiptRetry));
+                confirmDialog.SetPositiveButton(Resource.String.Yes);
+                confirmDialog.SetNegativeButton(Resource.String.No);
                 if (await confirmDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     printerName = await PrintTenderLineReceipts(tenderLines.GetRange(printed, tenderLines.Count - printed), printAsCopy, printCustomerReceiptCopy,
@@ -849,7 +849,7 @@ namespace Presentation.Models
 
             var printTotalReceipt = true;
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.Resources.GetString(2131427810));
+            progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelPrintingReceipt));
             progressDialog.Show();
             try
             {
@@ -870,10 +870,10 @@ namespace Presentation.Models
 
         public async void PrintXZReport(string storeId, string terminalId, string staffId, bool isXreport)
         {
-            var progressMessage = Context.Resources.GetString(2131427816);
+            var progressMessage = Context.Resources.GetString(Resource.String.TransactionModelPrintingXReport);
             if (!isXreport)
             {
-                progressMessage = Context.Resources.GetString(2131427817);
+                progressMessage = Context.Resources.GetString(Resource.String.TransactionModelPrintingZReport);
             }
 
             var progressDialog = new PosProgressDialog(Context);
@@ -901,9 +901,9 @@ namespace Presentation.Models
             if (!success)
             {
                 var confirmDialog = new AsyncDialog(Context);
-                confirmDialog.SetMessage(2131427818);
-                confirmDialog.SetPositiveButton(2131427418);
-                confirmDialog.SetNegativeButton(2131427399);
+                confirmDialog.SetMessage(Resource.String.TransactionModelCouldNotPrintReport);
+                confirmDialog.SetPositiveButton(Resource.String.TryAgain);
+                confirmDialog.SetNegativeButton(Resource.String.Cancel);
                 if (await confirmDialog.Show() == AsyncDialog.PosDialogResult.Ok)
                 {
                     await PrintReport(report);
@@ -913,10 +913,10 @@ namespace Presentation.Models
 
         public async void ShiftChange(string storeId, string terminalId, string staffId, decimal amount, bool isFloatEntry, TenderTypeName tenderTypeName)
         {
-            var progressMessage = Context.Resources.GetString(2131427815);
+            var progressMessage = Context.Resources.GetString(Resource.String.TransactionModelFloatEntry);
             if (!isFloatEntry)
             {
-                progressMessage = Context.Resources.GetString(2131427814);
+                progressMessage = Context.Resources.GetString(Resource.String.TransactionModelTenderDeclaration);
             }
 
             var progressDialog = new PosProgressDialog(Context);
@@ -941,7 +941,7 @@ namespace Presentation.Models
         {
             var success = false;
             var progressDialog = new PosProgressDialog(Context);
-            progressDialog.SetMessage(Context.Resources.GetString(2131427811));
+            progressDialog.SetMessage(Context.Resources.GetString(Resource.String.TransactionModelEmailingReceipt));
             progressDialog.Show();
             try
             {
@@ -970,8 +970,8 @@ namespace Presentation.Models
                 if (transaction == null)
                 {
                     var dialog = new AsyncDialog(Context);
-                    dialog.SetMessage(2131427800);
-                    dialog.SetPositiveButton(2131427398);
+                    dialog.SetMessage(Resource.String.ReturnByReceiptTransactionNotFound);
+                    dialog.SetPositiveButton(Resource.String.Ok);
                     await dialog.Show();
                 }
             }
