@@ -58,8 +58,8 @@ namespace Presentation.Models
 
         public async Task AddItemToRetailTransaction(RetailItem item, int qty = 1)
         {
-            var RetItemModel = new RetailItemModel(Context);
-            if (RetItemModel.RetailItemHasVariant(item.Id))
+            var retailItemModel = new RetailItemModel(Context);
+            if (retailItemModel.RetailItemHasVariant(item.Id))
             {
                 var intent = new Intent();
                 intent.SetClass(Context, typeof(SelectVariantActivity));
@@ -75,8 +75,8 @@ namespace Presentation.Models
 
         public async Task AddItemToRetailTransaction(RetailItem item, VariantRegistration variant, decimal qty = 1, int originalTransactionLineNo = 0)
         {
-            var RetItemModel = new RetailItemModel(Context);
-            item = RetItemModel.GetRetailItemById(item.Id);
+            var retailItemModel = new RetailItemModel(Context);
+            item = retailItemModel.GetRetailItemById(item.Id);
             if (!(item is UnknownRetailItem))
             {
                 await CreateRetailTransaction();
