@@ -104,11 +104,11 @@ namespace Presentation.Models
                 return false;
             }
 
-            bool usesWith = AppData.Printer.UsesPrinterWidth;
+            bool usesWidth = AppData.Printer.UsesPrinterWidth;
 
             ClearPrinter();
 
-            return usesWith;
+            return usesWidth;
         }
 
         public void ClearPrinter()
