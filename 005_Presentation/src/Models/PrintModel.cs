@@ -68,7 +68,7 @@ namespace Presentation.Models
 
             if (AppData.Printer.ConnectionType == PrinterConnectionTypes.External || AppData.Printer.ConnectionType == PrinterConnectionTypes.Folder)
             {
-                if (PreferenceUtils.GetInt(Context, "SelectedExternalAccessory", 0) == 3)
+                if (PreferenceUtils.GetInt(Context, "SelectedExternalAccessory", 0) == (int)ExternalAccessoryType.SytaRen)
                 {
                     string fontFilename = PreferenceUtils.GetString(Context, "SytaRenFontPath", "");
                     printConnect = await AppData.Printer.Connect(fontFilename);
@@ -392,7 +392,7 @@ namespace Presentation.Models
 
         private bool IsMobilePrinter()
         {
-            if (PreferenceUtils.GetInt(Context, "SelectedPrinter", 0) == 0)
+            if (PreferenceUtils.GetInt(Context, "SelectedPrinter", 0) == (int)PrinterTypes.EpsonTMEPOSM1023)
                 return false;
             return true;
         }
@@ -435,7 +435,7 @@ namespace Presentation.Models
                 InitPrinter(Context);
                 bool print = true;
 
-                if (PreferenceUtils.GetInt(Context, "SelectedPrinter", 0) == 3)
+                if (PreferenceUtils.GetInt(Context, "SelectedPrinter", 0) == (int)PrinterTypes.EpsonFPhzRS232EthBhBl)
                 {
                     string report = "";
 
