@@ -160,10 +160,10 @@ namespace Presentation.Adapters
                 {
                     viewHolder.ItemName.Text = saleLine.Item.Description;
 
-                    if (saleLine.Item is RetailItem && ((RetailItem) saleLine.Item).SelectedVariant != null)
+                    if (saleLine.Item is RetailItem && saleLine.Item.SelectedVariant != null)
                     {
                         viewHolder.ItemVariant.Visibility = ViewStates.Visible;
-                        viewHolder.ItemVariant.Text = ((RetailItem)saleLine.Item).SelectedVariant.ToString();
+                        viewHolder.ItemVariant.Text = saleLine.Item.SelectedVariant.ToString();
                     }
                     else
                     {
@@ -176,7 +176,7 @@ namespace Presentation.Adapters
 
                     var imageSize = new ImageSize(100, 100); 
 
-                    var image = await itemModel.ImageGetByRetailItemId(saleLine.Item.Id, ((RetailItem)saleLine.Item).SelectedVariant?.Id, imageSize);
+                    var image = await itemModel.ImageGetByRetailItemId(saleLine.Item.Id, saleLine.Item.SelectedVariant?.Id, imageSize);
 
                     if (image == null)
                     {
