@@ -51,7 +51,7 @@ namespace Presentation.Adapters
             discount.Add(new LoyaltyContactTransactionDetailTotalLine { Description = context.GetString(Resource.String.order_detail_discount), Amount = transaction.DiscountAmount });
             foreach (LoyTenderLine line in transaction.TenderLines)
             {
-                TenderType tType = transactionModel.GetTenderTypeById(line.Type.ToString());
+                TenderType tType = transactionModel.GetTenderTypeById(line.Type);
                 tender.Add(new LoyaltyContactTransactionDetailTotalLine { Description = tType != null ? tType.Name + ":" : context.GetString(Resource.String.order_detail_unknown_tender), Amount = line.Amount });
             }
 
