@@ -320,8 +320,7 @@ namespace Presentation.Utils
             public static bool GetBool(Context context, string key, bool defaultValue = false)
             {
                 ISharedPreferences settings = context.GetSharedPreferences(myPrefs, FileCreationMode.Private);
-                bool value = settings.GetBoolean(key, defaultValue);
-                return value;
+                return settings.GetBoolean(key, defaultValue);
             }
 
             public static void SetBool(Context context, string key, bool value)
@@ -335,8 +334,7 @@ namespace Presentation.Utils
             public static string GetString(Context context, string key, string defaultValue = "")
             {
                 ISharedPreferences settings = context.GetSharedPreferences(myPrefs, FileCreationMode.Private);
-                string value = settings.GetString(key, defaultValue);
-                return value;
+                return settings.GetString(key, defaultValue);
             }
 
             public static void SetString(Context context, string key, string value)
@@ -350,8 +348,7 @@ namespace Presentation.Utils
             public static int GetInt(Context context, string key, int defaultValue = 0)
             {
                 ISharedPreferences settings = context.GetSharedPreferences(myPrefs, FileCreationMode.Private);
-                int value = settings.GetInt(key, defaultValue);
-                return value;
+                return settings.GetInt(key, defaultValue);
             }
 
             public static void SetInt(Context context, string key, int value)
@@ -365,8 +362,7 @@ namespace Presentation.Utils
             public static long GetLong(Context context, string key, long defaultValue = 0)
             {
                 ISharedPreferences settings = context.GetSharedPreferences(myPrefs, FileCreationMode.Private);
-                long value = settings.GetLong(key, defaultValue);
-                return value;
+                return settings.GetLong(key, defaultValue);
             }
 
             public static void SetLong(Context context, string key, long value)
