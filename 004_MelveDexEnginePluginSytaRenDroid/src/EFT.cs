@@ -419,12 +419,10 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 foreach (var s in lines)
                 {
                     var line = s;
-                    var output = string.Empty;
                     var charLimit = 25;
                     var textSize = TextSize.Large;
                     var textWeight = TextWeight.Normal;
 
-                    var lineParts = s.Split(' ');
                     if (s.Contains("PURCHASE") || s.Contains("VOID") || s.Contains("REFUND") || s.Contains("REVERSE"))
                     {
                         textWeight = TextWeight.Bold;
@@ -444,7 +442,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
 
                     if (type.Equals(Receipt.ReceiptType.Customer) && s.Contains("AMOUNT"))
                     {
-                        var extraWeigt = TextWeight.Normal;
+                        var extraWeight = TextWeight.Normal;
                         var extraLine = "--- CUSTOMER COPY ---";
 
                         receipt.Lines.Add(new ReceiptLine()
@@ -463,7 +461,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                         {
                             Line = extraLine,
                             TextSize = textSize,
-                            TextWeight = extraWeigt
+                            TextWeight = extraWeight
                         });
                     }
                     else
@@ -652,8 +650,8 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             var json = string.Empty;
             try
             {
-                var responsetQuery = ProcessQuery(intent);
-                if(responsetQuery.AuthorizationStatus == AuthorizationStatus.Cancelled || responsetQuery.AuthorizationStatus == AuthorizationStatus.Unknown)
+                var responseQuery = ProcessQuery(intent);
+                if(responseQuery.AuthorizationStatus == AuthorizationStatus.Cancelled || responseQuery.AuthorizationStatus == AuthorizationStatus.Unknown)
                 {
                     return null;
                 }
@@ -664,18 +662,18 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 {
                     var fd = new Java.IO.FileInputStream(pfd.FileDescriptor);
                     var size = fd.Available();
-                    var result = new byte[Math.Max((int)size, 4096)];
+                    var buffer = new byte[Math.Max(size, 4096)];
                     var content = new System.IO.MemoryStream();
                     int read;
-                    while ((read = fd.Read(result)) > 0)
-                        content.Write(result, 0, read);
+                    while ((read = fd.Read(buffer)) > 0)
+                        content.Write(buffer, 0, read);
                     json = System.Text.Encoding.Default.GetString(content.ToArray());
                 }
 
                 if (!string.IsNullOrEmpty(json))
                 {
                     Logger.Log(LoggingLevel.Debug, json);
-                    return ParseToJson(json); 
+                    return ParseJson(json); 
                 }
                 else
                 {
@@ -689,7 +687,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 throw new EFTException(EFTException.EFTErrorCode.GeneralFailure, "Could not read file from Pax", ex);
             }
         }
-        JsonPurchaseResponse ParseToJson(string json)
+        JsonPurchaseResponse ParseJson(string json)
         {
             try
             {
