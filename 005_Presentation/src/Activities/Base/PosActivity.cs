@@ -52,7 +52,7 @@ namespace Presentation.Activities.Base
         {
             Logger.Init(this);
             Logger.Log(LogLevel.Debug, $"{GetType().Name}:OnCreate");
-            SetStartingOrientaion();
+            SetStartingOrientation();
             AppCompatDelegate.CompatVectorFromResourcesEnabled = true;
             base.OnCreate(bundle);
             if (WindowBackgroundColor != 0)
@@ -108,7 +108,7 @@ namespace Presentation.Activities.Base
         }
 
         // Set starting orientation to landscape if it's set to landscape
-        protected virtual void SetStartingOrientaion()
+        protected virtual void SetStartingOrientation()
         {
             if (PreferenceUtils.GetBool(this, PreferenceUtils.UseLandscape))
             {

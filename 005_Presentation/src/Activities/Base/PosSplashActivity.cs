@@ -68,7 +68,7 @@ namespace Presentation.Activities.Base
             }
         }
 
-        protected override void SetStartingOrientaion()
+        protected override void SetStartingOrientation()
         {
         }
 

@@ -16,7 +16,6 @@ using Presentation.Dialogs;
 using Presentation.Models;
 using Android.Content;
 using Presentation.Utils.Utils;
-using Presentation.Activities.Journal;
 
 namespace Presentation.Activities.RetailHome
 {

@@ -35,7 +35,7 @@ namespace Presentation.Activities.Settings
             tabLayout.TabMode = TabLayout.ModeScrollable;
             tabLayout.TabGravity = TabLayout.GravityCenter;
 
-            if ((int) Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 tabLayout.Elevation = (Activity as PosActivity).SupportActionBar.Elevation;
                 (Activity as PosActivity).SupportActionBar.Elevation = 0;

@@ -32,7 +32,7 @@ namespace Presentation.Activities.SignaturePad
         {
         }
 
-        protected override void SetStartingOrientaion()
+        protected override void SetStartingOrientation()
         {
             RequestedOrientation = ScreenOrientation.Landscape;
         }
