@@ -110,7 +110,7 @@ namespace Presentation.Activities.RetailHomeFunctions
                     break;
                 case Resource.Id.home_function_recall_button:
                     Intent newIntent = new Intent();
-                    newIntent.SetClass(Activity, typeof(Activities.SuspnededTransactions.SuspendedTransactionsActivity));
+                    newIntent.SetClass(Activity, typeof(Activities.SuspendedTransactions.SuspendedTransactionsActivity));
                     StartActivity(newIntent);
                     break;
                 case Resource.Id.home_function_x_report_button:

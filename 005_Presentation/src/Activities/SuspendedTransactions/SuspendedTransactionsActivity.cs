@@ -15,7 +15,7 @@ using Presentation.Adapters;
 using Presentation.Models;
 using Presentation.Utils;
 
-namespace Presentation.Activities.SuspnededTransactions
+namespace Presentation.Activities.SuspendedTransactions
 {
     [Activity(Label = "SuspendedTransactionsActivity", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class SuspendedTransactionsActivity : PosActivity
